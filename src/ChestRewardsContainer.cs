@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using TSGUI;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ChestRewardsContainer : MonoBehaviour
+{
+	[Serializable]
+	private class RewardPanel
+	{
+		public GameObject gameObject;
+
+		public Text textRewardValue;
+
+		public Image imageReward;
+	}
+
+	[SerializeField]
+	private List<RewardPanel> chestRewards = new List<RewardPanel>();
+
+	[SerializeField]
+	private List<TSEffectsGroup> openChestRewardEffects;
+
+	public void SetRewards(List<SingleReward> rewards)
+	{
+		int num = 0;
+		// Rewards beyond the number of panels are not shown.
+		while (num < rewards.Count && num < chestRewards.Count)
+		{
+			RewardPanel rewardPanel = chestRewards[num];
+			SingleReward singleReward = rewards[num];
+			chestRewards[num].gameObject.SetActive(true);
+			string text = singleReward.rewardValue;
+			int result = 0;
+			// Numeric values and prizewheel rewards take their icon from the reward type; any
+			// other value names the icon itself. For example, type "coins" with value "250" gives
+			// icon key "coins" and label "250".
+			if (singleReward.rewardType == "prizewheel" || int.TryParse(singleReward.rewardValue, out result))
+			{
+				text = singleReward.rewardType;
+			}
+			Sprite sprite = RewardManager.GetSprite(SpriteSize.Small, singleReward.rewardType, text);
+			rewardPanel.imageReward.sprite = sprite;
+			// Text differs from the type only when the value was not numeric, so such rewards and
+			// prizewheel get no number.
+			if (singleReward.rewardType != text || singleReward.rewardType == "prizewheel")
+			{
+				rewardPanel.textRewardValue.text = string.Empty;
+			}
+			else
+			{
+				rewardPanel.textRewardValue.text = result.ToString();
+			}
+			num++;
+		}
+		// Hides the leftover panels so rewards from a previous chest do not stay visible.
+		while (num < chestRewards.Count)
+		{
+			chestRewards[num].gameObject.SetActive(false);
+			num++;
+		}
+	}
+
+	public void ResetAnimation()
+	{
+		for (int i = 0; i < openChestRewardEffects.Count; i++)
+		{
+			openChestRewardEffects[i].ResetTweensManual();
+		}
+	}
+
+	public void PlayAnimation()
+	{
+		for (int i = 0; i < openChestRewardEffects.Count; i++)
+		{
+			openChestRewardEffects[i].Play(true);
+		}
+	}
+}

@@ -1,0 +1,77 @@
+using UnityEngine;
+
+[RequireComponent(typeof(SkinnedMeshRenderer))]
+public class Dance : MonoBehaviour
+{
+	[SerializeField]
+	private SkinnedMeshRenderer skinnedMeshRenderer;
+
+	public float Speed = 1f;
+
+	[Range(1f, 20f)]
+	public float Power = 1f;
+
+	public bool Random;
+
+	public bool Normalized;
+
+	private float offset;
+
+	private float[] weights;
+
+	private void Awake()
+	{
+		if (skinnedMeshRenderer == null)
+		{
+			skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
+		}
+		// There is one extra slot. Index 0 is computed and counts toward the normalizing sum, but
+		// only slots 1..n drive blend shapes k-1.
+		weights = new float[skinnedMeshRenderer.sharedMesh.blendShapeCount + 1];
+		offset = UnityEngine.Random.value;
+	}
+
+	private void Update()
+	{
+		float time = (Time.time + offset) * Speed;
+		float num = 0f;
+		if (Random)
+		{
+			for (int i = 0; i < weights.Length; i++)
+			{
+				float value = Mathf.Clamp01(Mathf.PerlinNoise(time, (float)i + 0.5f));
+				weights[i] = Mathf.Pow(value, Power);
+				num += weights[i];
+			}
+		}
+		else
+		{
+			for (int j = 0; j < weights.Length; j++)
+			{
+				// Phases are spread evenly over one cycle. With 4 slots, the offsets are 0, π/2, π
+				// and 3π/2.
+				float value2 = Mathf.Sin((time + (float)j / (float)weights.Length * 2f) * Mathf.PI);
+				weights[j] = Mathf.Pow((value2 + 1f) / 2f, Power);
+				num += weights[j];
+			}
+		}
+		if (Normalized)
+		{
+			for (int k = 1; k < weights.Length; k++)
+			{
+				// Each weight is a share of a total that includes slot 0, so the applied weights
+				// sum to less than 100.
+				float weight = weights[k] / num * 100f;
+				skinnedMeshRenderer.SetBlendShapeWeight(k - 1, weight);
+			}
+		}
+		else
+		{
+			for (int l = 1; l < weights.Length; l++)
+			{
+				float weight2 = weights[l] * 100f;
+				skinnedMeshRenderer.SetBlendShapeWeight(l - 1, weight2);
+			}
+		}
+	}
+}

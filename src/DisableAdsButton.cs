@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class DisableAdsButton : MonoBehaviour
+{
+    [SerializeField]
+    private IAPInstantBuyCurrencyPopupView iapPurchase = null;
+    [SerializeField]
+    private bool correctForSafeAreaBottomMargin = true;
+    
+    /// <summary>
+    /// Starts hidden; only the purchase change callback shows it again, when value is false.
+    /// </summary>
+    private void Awake()
+    {
+        gameObject.SetActive(false);
+    }
+
+    private void OnDestroy()
+    {
+        // Unsubscribes in case a subscription was added elsewhere; no handler is added in this
+        // class.
+        GameController.PlayerData.onValueChanged_PurchasedAnyIAP -= OnValueChanged_PurchasedAnyIAP;
+    }
+
+    private void OnValueChanged_PurchasedAnyIAP(bool value)
+    {
+        gameObject.SetActive(!value);
+    }
+
+    public void OnPress_DisableAds()
+    {
+        iapPurchase.ShowDisableIAPPack();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and has no behaviour.
+/// </summary>
+public class IOSUtils {
+}

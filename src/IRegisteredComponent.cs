@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Implementers report the base class type they are registered under.
+/// </summary>
+public interface IRegisteredComponent
+{
+    Type GetRegisteredComponentBaseClassType();
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class PlatformSpecificObject : MonoBehaviour
+{
+	/// <summary>
+	/// The Android override is applied after the default, so it wins. None at either step keeps the
+	/// earlier choice, and None for both leaves the active state untouched.
+	/// </summary>
+	private void Awake()
+	{
+		bool? flag = default(bool?);
+		if (this.defaultState == PlatformSpecificObject.ObjectState.Enabled)
+		{
+			flag = new bool?(true);
+		}
+		else if (this.defaultState == PlatformSpecificObject.ObjectState.Disabled)
+		{
+			flag = new bool?(false);
+		}
+		if (this.androidOverride == PlatformSpecificObject.ObjectState.Enabled)
+		{
+			flag = new bool?(true);
+		}
+		else if (this.androidOverride == PlatformSpecificObject.ObjectState.Disabled)
+		{
+			flag = new bool?(false);
+		}
+		if (flag != null)
+		{
+			base.gameObject.SetActive(flag.Value);
+		}
+	}
+
+	public PlatformSpecificObject.ObjectState androidOverride;
+
+	public PlatformSpecificObject.ObjectState iosOverrride;
+
+	public PlatformSpecificObject.ObjectState tvosOverride;
+
+	public PlatformSpecificObject.ObjectState defaultState = PlatformSpecificObject.ObjectState.Enabled;
+
+	public enum ObjectState
+	{
+		None,
+		Enabled,
+		Disabled
+	}
+}

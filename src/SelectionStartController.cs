@@ -1,0 +1,298 @@
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+
+/// <summary>
+/// Controls which start button is shown for the selected level. On a press, it may first open a
+/// try-out offer for recommended gear, and only then starts the chosen mode.
+/// </summary>
+public class SelectionStartController : MonoBehaviour
+{
+    #region Start buttons
+    [Header("Start buttons")]
+    [SerializeField] private GameObject greenStartButtonGameObject = default;
+    [SerializeField] private GameObject redStartButtonGameObject = default;
+    [SerializeField] private GameObject goldDailyChallengeStartButtonGameObject = default;
+    [SerializeField] private Text anteAmountLabel = default;
+
+    #endregion //Start buttons
+
+    #region External elements
+    [Header("External elements")]
+    [SerializeField] private SelectWorldViewController selectWorldViewController = default;
+    [SerializeField] private IAPInstantBuyCurrencyPopupView instantBuyCurrencyPopup = default;
+    #endregion //External elements
+
+    private bool hasRecommendedStats = false;
+    private bool charRecommended;
+    private bool rideRecommended;
+    private bool ignoreButtons = false;  // if one button was pressed, prevent the others from firing
+    private int dailyChallengeAnteAmount = -1;
+
+    private SelectionViewController selectionViewController;
+    private LevelSelectionType currentType;
+
+    private ParsedDataSheet DataSheet { get { return GameController.DataSheet; } }
+    private PlayerData PlayerData { get { return GameController.PlayerData; } }
+    private GameController GameController { get { return Singleton<GameController>.Instance; } }
+
+    public void Init(SelectionViewController selectionViewController)
+    {
+        this.selectionViewController = selectionViewController;
+    }
+
+    /// <summary>
+    /// The green button shows when the selected character and ride both meet the level's
+    /// recommended stats, and the red one otherwise. Does nothing until Init has supplied the
+    /// selection view controller.
+    /// </summary>
+    public void UpdateStartButton()
+    {
+        if(selectionViewController == null)
+        {
+            return;
+        }
+        
+        string selectedCharacterIdentifier = PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier;
+        string selectedRideIdentifier = PlayerData.RideSkinSelections.mainSelectedSkin.identifier;
+
+        charRecommended = DataSheet.Characters.CheckRecommendedStats(selectedCharacterIdentifier, (int)PlayerData.selectedLevelIndex);
+        rideRecommended = DataSheet.Rides.CheckRecommendedStats(selectedRideIdentifier, (int)PlayerData.selectedLevelIndex);
+        hasRecommendedStats = charRecommended && rideRecommended;
+
+        // Only Normal, DailyChallenge and Endless are held to the recommendation, so every other
+        // mode gets the green button.
+        if(currentType != LevelSelectionType.Normal && currentType != LevelSelectionType.DailyChallenge && currentType != LevelSelectionType.Endless)
+        {
+            hasRecommendedStats = true;
+        }
+
+        if(Tutorial.IsActive)
+        {
+            hasRecommendedStats = true;
+        }
+
+        // All three are hidden first, so the gold daily challenge button always ends up hidden
+        // here.
+        greenStartButtonGameObject.SetActive(false);
+        redStartButtonGameObject.SetActive(false);
+        goldDailyChallengeStartButtonGameObject.SetActive(false);
+        greenStartButtonGameObject.SetActive(hasRecommendedStats);
+        redStartButtonGameObject.SetActive(!hasRecommendedStats);
+    }
+
+    private void ShowInstantBuyDiamondsPopup(int nrOfDiamonds)
+    {
+        if(instantBuyCurrencyPopup != null)
+        {
+            instantBuyCurrencyPopup.ShowBuyDiamondsPopup(nrOfDiamonds);
+        }
+    }
+
+    /// <summary>
+    /// currentType is stored before the refresh because UpdateStartButton reads it. forced is not
+    /// used.
+    /// </summary>
+    public void UpdateDisplay(LevelSelectionType levelSelectedType, bool forced)
+    {
+        currentType = levelSelectedType;
+        if(selectionViewController != null)
+        {
+            UpdateStartButton();
+        }
+        
+    }
+
+    public void OnStartLevelButtonVideoClicked()
+    {
+        OnStartLevelButtonClicked();
+    }
+
+    public void OnStartLevelButtonNormalClicked()
+    {
+        OnStartLevelButtonClicked();
+    }
+
+    public void OnStartDailyChallengeWithGoldButtonClicked()
+    {
+        OnStartLevelButtonClicked();
+    }
+
+    /// <summary>
+    /// The order is: the forced try-out offer, then the recommended ride, then the recommended
+    /// character. Each offer opens a popup and returns without starting the level. Passing true, or
+    /// having a try-out already in progress, skips every offer.
+    /// </summary>
+    public void OnStartLevelButtonClicked(bool skipRecommendedStatsCheck = false)
+    {
+        if(selectionViewController == null)
+        {
+            return;
+        }
+
+        if(!skipRecommendedStatsCheck)
+        {
+            skipRecommendedStatsCheck = !string.IsNullOrEmpty(PlayerData.TryOuts.CurrentTryingOutIdentifier);
+        }
+
+        if(!skipRecommendedStatsCheck)
+        {
+            // Forced trying gear after X levels
+            int showForcedRecommendedAfterXLevels = DataSheet.Settings.GetInt("show_forced_recommended_ride_or_character_after_levels");
+            bool hasShownFirstLevel = false;
+            string forcedRecommendedWeapon = string.Empty;
+
+            // A setting of -1 turns the forced offer off. It is also skipped once player data says
+            // the forced try-out was used today.
+            if(showForcedRecommendedAfterXLevels != -1 && !PlayerData.HasUsedForcedTryoutToday)
+            {
+                string weaponMale = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
+                string weaponFemale = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
+                bool hasWeaponMale = PlayerData.RideUnlocks.HasUnlocked(weaponMale) || PlayerData.RideUnlocks.HasUnlocked(weaponFemale);
+                bool hasWeaponFemale = PlayerData.CharacterUnlocks.HasUnlocked(weaponMale) || PlayerData.CharacterUnlocks.HasUnlocked(weaponFemale);
+                var sex = PlayerData.CharacterSkinSelections.GetSelectedSex();
+
+                if(sex == Sex.Male)
+                {
+                    forcedRecommendedWeapon = weaponMale;
+                }
+                else
+                {
+                    forcedRecommendedWeapon = weaponFemale;
+                }
+
+                if(!hasWeaponMale && !hasWeaponFemale)
+                {
+                    // Fires on every Nth normal race start, with N from settings. For example, N =
+                    // 5 fires at counts 5, 10 and 15, but never at 0. The setting must not be 0,
+                    // because integer modulo by zero throws.
+                    hasShownFirstLevel = (PlayerData.NumberOfTimesStartedNormalRace % showForcedRecommendedAfterXLevels == 0 && PlayerData.NumberOfTimesStartedNormalRace != 0);
+                }
+            }
+
+            if(hasShownFirstLevel)
+            {
+                // The kind of identifier decides whether the character or the ride try-out popup
+                // opens.
+                if(IdentifierUtil.IsCharacterId(forcedRecommendedWeapon))
+                {
+                    selectionViewController.ShowTryOutRecommendedCharacter(forcedRecommendedWeapon, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier, true);
+                }
+                else
+                {
+                    selectionViewController.ShowTryOutRecommendedRide(forcedRecommendedWeapon, true);
+                }
+
+                return;  // don't start the level yet
+            }
+            // end Forced trying gear after X levels
+
+            if(!hasRecommendedStats)
+            {
+                // Reached only in the red-button state. The ride is checked before the character,
+                // so one press opens at most one offer.
+                var sex = PlayerData.CharacterSkinSelections.GetSelectedSex();
+                string recommendedRideIdentifier = DataSheet.Levels.GetRecommendedRideById((int)PlayerData.selectedLevelIndex);
+                forcedRecommendedWeapon = (sex == Sex.Male ? DataSheet.Levels.GetRecommendedMaleCharacterById((int)PlayerData.selectedLevelIndex) : DataSheet.Levels.GetRecommendedFemaleCharacterById((int)PlayerData.selectedLevelIndex));
+
+                bool hasRecommendedRide = DataSheet.Rides.HasRide(recommendedRideIdentifier);
+                bool hasRecommendedCharacter = DataSheet.Characters.HasCharacter(forcedRecommendedWeapon);
+
+                // An offer is made only for gear the data sheet knows and the player has not
+                // unlocked yet.
+                bool alreadyUnlockedRecommendedRide = PlayerData.RideUnlocks.GetRideById(recommendedRideIdentifier) != null;
+                bool alreadyUnlockedRecommendedCharacter = PlayerData.CharacterUnlocks.GetCharacterById(forcedRecommendedWeapon) != null;
+
+                if(!rideRecommended && !alreadyUnlockedRecommendedRide)
+                {
+                    if(hasRecommendedRide)
+                    {
+                        selectionViewController.ShowTryOutRecommendedRide(recommendedRideIdentifier);
+                        return;  // don't start the level yet
+                    }
+                }
+
+                if(!charRecommended && !alreadyUnlockedRecommendedCharacter)
+                {
+                    if(hasRecommendedCharacter)
+                    {
+                        selectionViewController.ShowTryOutRecommendedCharacter(forcedRecommendedWeapon, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier);
+                        return;  // don't start the level yet
+                    }
+                }
+            }
+        }
+
+        // This guard sits after the offers, so a press that opens a try-out does not lock the
+        // buttons. After a real start, later presses are ignored until ShowWorldViewController
+        // clears the flag.
+        if(ignoreButtons)
+        {
+            return;
+        }
+
+        ignoreButtons = true;
+
+        // Opening the editor in create mode does not count toward normalFreeStartCounter.
+        if(currentType != LevelSelectionType.LevelEditorCreate)
+        {
+            PlayerData.normalFreeStartCounter++;
+        }
+
+        switch(currentType)
+        {
+            case LevelSelectionType.Normal:
+                GameController.InitializeNormalGameMode();
+                GameController.StartCampaignGameFromMenu();
+
+                break;
+            case LevelSelectionType.DailyChallenge:
+                GameController.InitializeDailyChallengeGameMode();
+                GameController.StartCampaignGameFromMenu();
+
+                break;
+
+            case LevelSelectionType.UserCreated:
+                GameController.InitializeUserCreatedGameMode();
+                GameController.LoadUserCreatedScene(fadeToBlack: true, showPlayerWithLink: true);
+
+                break;
+
+            case LevelSelectionType.UserCreatedNoAd:
+                GameController.InitializeUserCreatedGameMode();
+                GameController.LoadUserCreatedScene(fadeToBlack: true, showPlayerWithLink: true);
+
+                break;
+
+            // Create mode pushes the world picker instead of loading a scene, and
+            // ShowWorldViewController unlocks the buttons again.
+            case LevelSelectionType.LevelEditorCreate:
+                GameController.InitializeUserCreatedGameMode();
+                ShowWorldViewController();
+
+                break;
+
+
+            case LevelSelectionType.LevelEditorEdit:
+                GameController.InitializeUserCreatedGameMode();
+                GameController.LoadGameEditorScene(fadeToBlack: true, showPlayerWithLink: true);
+
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Re-enables the start buttons even when the push is skipped because the navigation controller
+    /// is missing or mid-transition.
+    /// </summary>
+    public void ShowWorldViewController()
+    {
+        ignoreButtons = false;
+        if(selectWorldViewController != null && selectionViewController.NavigationController != null && !selectionViewController.NavigationController.IsInTransition)
+        {
+            selectionViewController.NavigationController.PushViewController(selectWorldViewController, ignoreCheck: true);
+        }
+    }
+    
+}

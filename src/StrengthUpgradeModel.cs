@@ -1,0 +1,40 @@
+public class StrengthUpgradeModel : DataSheetModel<StrengthUpgradeRecord, StrengthUpgradeRecordRaw, StrengthUpgradeIdentifier>
+{
+  public override StrengthUpgradeRecord CreateDataSheetRecordInstance(StrengthUpgradeRecordRaw recordRaw)
+  {
+    return new StrengthUpgradeRecord(recordRaw);
+  }
+
+  public override DataSheetType GetDataSheetType()
+  {
+    return DataSheetType.StrengthUpgrade;
+  }
+
+  protected override int IdentifierToInt(StrengthUpgradeIdentifier identifier)
+  {
+    return (short) identifier;
+  }
+  
+  public StrengthUpgradeRecord GetDataSheetRecord(int upgradeLevel)
+  {
+    // Returns the record whose level matches exactly.
+    var upgradeRecord = dataSheetRecords.Values.FindSafe(i => i.upgradeLevel == upgradeLevel);
+
+    if (upgradeRecord != null)
+    {
+      return upgradeRecord;
+    }
+
+    // When no level matches, the highest level is returned, so a level past the end clamps to the
+    // top. An empty sheet gives null.
+    foreach (var record in dataSheetRecords.Values)
+    {
+      if (upgradeRecord == null)
+        upgradeRecord = record;
+      else if (upgradeRecord.upgradeLevel < record.upgradeLevel)
+        upgradeRecord = record;
+    }
+
+    return upgradeRecord;
+  }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class TextureAnimator : UpdatableMonoBehaviour {
+
+    [SerializeField]
+    Material materialToAnimate;
+
+    [SerializeField]
+    Vector2[] tileOffsets;
+
+    [SerializeField]
+    float fps;
+
+    /// <summary>
+    /// Static, so every animator shares one frame counter and stays in step.
+    /// </summary>
+    static float frame;
+    static bool updatedThisFrame;
+
+    void OnDestroy()
+    {
+        // Resets the shared material so the offset does not persist on it.
+        materialToAnimate.mainTextureOffset = Vector2.zero;
+    }
+
+    public override void OnUpdate(float deltaTime)
+    {
+        // Only the first instance updating each frame advances the counter; LateUpdate clears the
+        // flag for the next frame.
+        if (!updatedThisFrame) {
+            updatedThisFrame = true;
+            frame = (frame + deltaTime * fps) % tileOffsets.Length;
+        }
+        materialToAnimate.mainTextureOffset = tileOffsets[Mathf.FloorToInt(frame)];
+
+    }
+
+    public void LateUpdate()
+    {
+        updatedThisFrame = false;
+    }
+}

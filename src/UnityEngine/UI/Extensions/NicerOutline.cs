@@ -1,0 +1,180 @@
+namespace UnityEngine.UI.Extensions
+{
+	/// <summary>
+	/// Draws the graphic eight times, offset to each corner and side, under the original, giving an
+	/// outline on all sides.
+	/// </summary>
+	[AddComponentMenu("UI/Effects/Extensions/Nicer Outline")]
+	public sealed class NicerOutline : BaseMeshEffect
+	{
+		[SerializeField]
+		private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
+
+		[SerializeField]
+		private Vector2 m_EffectDistance = new Vector2(1f, -1f);
+
+		[SerializeField]
+		private bool m_UseGraphicAlpha = true;
+
+		public Color effectColor
+		{
+			get
+			{
+				return this.m_EffectColor;
+			}
+			set
+			{
+				this.m_EffectColor = value;
+				if (base.graphic != null)
+				{
+					base.graphic.SetVerticesDirty();
+				}
+			}
+		}
+
+		public Vector2 effectDistance
+		{
+			get
+			{
+				return this.m_EffectDistance;
+			}
+			set
+			{
+				// Each axis is clamped to -600..600, so (900, -700) is stored as (600, -600).
+				if (value.x > 600f)
+				{
+					value.x = 600f;
+				}
+				if (value.x < -600f)
+				{
+					value.x = -600f;
+				}
+				if (value.y > 600f)
+				{
+					value.y = 600f;
+				}
+				if (value.y < -600f)
+				{
+					value.y = -600f;
+				}
+				// Setting the same distance again returns without rebuilding the mesh.
+				if (this.m_EffectDistance == value)
+				{
+					return;
+				}
+				this.m_EffectDistance = value;
+				if (base.graphic != null)
+				{
+					base.graphic.SetVerticesDirty();
+				}
+			}
+		}
+
+		public bool useGraphicAlpha
+		{
+			get
+			{
+				return this.m_UseGraphicAlpha;
+			}
+			set
+			{
+				this.m_UseGraphicAlpha = value;
+				if (base.graphic != null)
+				{
+					base.graphic.SetVerticesDirty();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Appends an untouched copy of each vertex in [start, end) and overwrites the original
+		/// slot with the shifted, recoloured copy. The untouched vertices therefore always end up
+		/// after the shadows and draw on top.
+		/// </summary>
+		private void ApplyShadowZeroAlloc(System.Collections.Generic.List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
+		{
+			int num = verts.Count * 2;
+			if (verts.Capacity < num)
+			{
+				verts.Capacity = num;
+			}
+			for (int i = start; i < end; i++)
+			{
+				UIVertex item = verts[i];
+				verts.Add(item);
+				Vector3 position = item.position;
+				position.x += x;
+				position.y += y;
+				item.position = position;
+				Color32 color2 = color;
+				if (this.m_UseGraphicAlpha)
+				{
+					// With graphic alpha on, the shadow alpha is scaled by the vertex alpha: 128 *
+					// 128 / 255 = 64.
+					color2.a = (byte)((int)color2.a * (int)verts[i].color.a / 255);
+				}
+				item.color = color2;
+				verts[i] = item;
+			}
+		}
+
+		private void ApplyShadow(System.Collections.Generic.List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
+		{
+			int num = verts.Count * 2;
+			if (verts.Capacity < num)
+			{
+				verts.Capacity = num;
+			}
+			this.ApplyShadowZeroAlloc(verts, color, start, end, x, y);
+		}
+
+		public override void ModifyMesh(VertexHelper vh)
+		{
+			if (!this.IsActive())
+			{
+				return;
+			}
+			System.Collections.Generic.List<UIVertex> list = new System.Collections.Generic.List<UIVertex>();
+			vh.GetUIVertexStream(list);
+			Text component = base.GetComponent<Text>();
+			float num = 1f;
+			if (component && component.resizeTextForBestFit)
+			{
+				// Shrinks the offset in step with best-fit text. A used size of 20 with a max size
+				// of 41 gives 20 / 40 = 0.5.
+				num = (float)component.cachedTextGenerator.fontSizeUsedForBestFit / (float)(component.resizeTextMaxSize - 1);
+			}
+			float x2 = this.effectDistance.x * num;
+			float y2 = this.effectDistance.y * num;
+			int num2 = 0;
+			int count = list.Count;
+			// Each pass works only on the block the last pass appended, so a vertex count n grows
+			// to 9n after the eight passes.
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, x2, y2);
+			num2 = count;
+			count = list.Count;
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, x2, -y2);
+			num2 = count;
+			count = list.Count;
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, -x2, y2);
+			num2 = count;
+			count = list.Count;
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, -x2, -y2);
+			num2 = count;
+			count = list.Count;
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, x2, 0f);
+			num2 = count;
+			count = list.Count;
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, -x2, 0f);
+			num2 = count;
+			count = list.Count;
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, 0f, y2);
+			num2 = count;
+			count = list.Count;
+			this.ApplyShadow(list, this.effectColor, num2, list.Count, 0f, -y2);
+			// The whole mesh is replaced by the expanded triangle stream.
+			vh.Clear();
+			vh.AddUIVertexTriangleStream(list);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using Xunit;
+
+public class DataFormatTests : GameTest
+{
+	[Fact]
+	public void CsvRowsBecomeJsonObjectsKeyedByTheHeader()
+	{
+		var rows = CSVToJson.CsvToJson("id,name\n1,\"Bike, red\"\n2,Quad");
+		Assert.Equal(new[] { "{\"id\":\"1\",\"name\":\"Bike, red\"}", "{\"id\":\"2\",\"name\":\"Quad\"}" }, rows);
+		Assert.Empty(CSVToJson.CsvToJson("id,name"));
+	}
+
+	[Fact]
+	public void VersionsCompareByNumericPartsTheyShare()
+	{
+		Assert.Equal(-1, VersionComparer.CompareVersions("1.2", "1.10"));
+		Assert.Equal(1, VersionComparer.CompareVersions("2.0.1", "2.0.0"));
+		Assert.Equal(0, VersionComparer.CompareVersions("1.2", "1.2.5"));
+		Assert.Equal(1, VersionComparer.CompareVersions(null, "1.0"));
+	}
+}

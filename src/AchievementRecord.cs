@@ -15,7 +15,7 @@ public class AchievementRecord : DataSheetRecord<AchievementRecordRaw, Achieveme
         switch (Constants.GAME_TYPE)
         {
             case GameType.Original:
-                if (Constants.OPERATING_TYPE == AndroidOrIos.Android)
+                if (Constants.OPERATING_TYPE == OperatingType.Android)
                 {
                     socialIdentifier = recordRaw.oggoogleplayidentifier;
                 }
@@ -25,7 +25,7 @@ public class AchievementRecord : DataSheetRecord<AchievementRecordRaw, Achieveme
                 }
                 break;
             case GameType.USA:
-                if (Constants.OPERATING_TYPE == AndroidOrIos.Android)
+                if (Constants.OPERATING_TYPE == OperatingType.Android)
                 {
                     socialIdentifier = recordRaw.usagoogleplayidentifier;
                 }
@@ -35,7 +35,7 @@ public class AchievementRecord : DataSheetRecord<AchievementRecordRaw, Achieveme
                 }
                 break;
             case GameType.ThrillRush:
-                if (Constants.OPERATING_TYPE == AndroidOrIos.Android)
+                if (Constants.OPERATING_TYPE == OperatingType.Android)
                 {
                     socialIdentifier = recordRaw.thrillgoogleplayidentifier;
                 }

@@ -96,6 +96,7 @@ public class ChallengeScoreView
         else
         {
             int scoreOpponent = Mathf.FloorToInt(opponent.Score);
+            scoreTextOpponent.text = string.Empty + scoreOpponent;
             nameTextOpponent.text = opponent.PlayerName;
             targetScoreContainer.SetActive(false);
             scoreContainerOpponent.SetActive(true);

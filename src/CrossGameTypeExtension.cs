@@ -56,7 +56,7 @@ public static class CrossGameTypeExtension
     {
         SetProperGameType(ref gameType);
 
-        if (Constants.OPERATING_TYPE == OperatingSystemType.Android)
+        if (Constants.OPERATING_TYPE == OperatingType.Android)
         {
             const string UNIFIED_LINK_FORMAT = @"market://details?id={0}";
             switch (gameType)

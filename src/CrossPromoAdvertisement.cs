@@ -31,7 +31,7 @@ public class CrossPromoAdvertisement : MonoBehaviour
     {
         get
         {
-            if (Constants.OPERATING_TYPE == OperatingSystemType.Android)
+            if (Constants.OPERATING_TYPE == OperatingType.Android)
             {
                 return gameType_Android;
             }

@@ -184,7 +184,7 @@ public static class DailyChallengeModel
   /// Both challenge types read the track length from the distance sheet, so that sheet needs a row
   /// for every league even in score mode.
   /// </summary>
-  public static int GetTrackSize(DailyChallengeLeague identifier)
+  public static int GetTrackSize(this DailyChallengeLeague identifier)
   {
     switch (Constants.DAILYCHALLENGE_TYPE)
     {          

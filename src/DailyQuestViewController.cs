@@ -90,6 +90,8 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     /// </summary>
     public override void ViewDidAppear(bool animated) {
         base.ViewDidAppear(animated);
+        SetSpriteValues();
+        RefreshItems();
         UREvents.SetCurrentScreen("Daily Quest Overview");
         StartCoroutine(PlayStartEffects());
         UpdateQuestpanelEffects();
@@ -814,7 +816,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         public void StartStatusEffect() {
             bool hasEffects = statusEffects != null;
             if (hasEffects) {
-                statusEffects.PlayAllEffects();
+                statusEffects.PlayAllEffects(true);
             }
         }
         

@@ -12,13 +12,13 @@ public class DisableAdsButton : MonoBehaviour
     /// </summary>
     private void Awake()
     {
+        GameController.PlayerData.onValueChanged_PurchasedAnyIAP += OnValueChanged_PurchasedAnyIAP;
         gameObject.SetActive(false);
     }
 
     private void OnDestroy()
     {
-        // Unsubscribes in case a subscription was added elsewhere; no handler is added in this
-        // class.
+        // Removes the handler that Awake added.
         GameController.PlayerData.onValueChanged_PurchasedAnyIAP -= OnValueChanged_PurchasedAnyIAP;
     }
 

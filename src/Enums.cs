@@ -10,7 +10,8 @@ public enum ResourceType
 public enum OperatingType
 {
 	Android, 
-	IOS
+	IOS,
+	Adhoc
 }
 public enum GameState
 {
@@ -33,14 +34,16 @@ public enum PackType
 
 /// <summary>
 /// Identifier texts equal the POWERUP_ constants in RewardIdentifiers; change both together.
+/// Values are tied to the DataPowerupPack type constants, so casting between the two keeps
+/// matching.
 /// </summary>
 public enum PowerupType
 {
 	[Identifier("None")] None,
-	[Identifier("PU_Shield")] Shield,
-	[Identifier("PU_CoinDoubler")] CoinDoubler,
-	[Identifier("PU_SuperTurbo")] Turbo,
-	[Identifier("PU_SuperHero")] SuperHero
+	[Identifier("PU_Shield")] Shield = DataPowerupPack.POWERUP_TYPE_SHIELD,
+	[Identifier("PU_CoinDoubler")] CoinDoubler = DataPowerupPack.POWERUP_TYPE_COINDOUBLER,
+	[Identifier("PU_SuperTurbo")] Turbo = DataPowerupPack.POWERUP_TYPE_TURBO,
+	[Identifier("PU_SuperHero")] SuperHero = DataPowerupPack.POWERUP_TYPE_SUPERHERO
 }
 
 public enum FixtureType
@@ -159,7 +162,8 @@ public enum DailyChallengeState
 	LoadingRace,
 	Racing,
 	CompletedRace,
-	CompletedAllRaces
+	CompletedAllRaces,
+	CheckingForNewChallenge
 }
 
 public enum PlayerControlType

@@ -523,8 +523,8 @@ public class GameController : Singleton<GameController>
         }
     }
 
-    public void SavePlayerData (bool saveOnline = false, System.Action<bool> callback = null) {
-        Debug.LogFormat("GameController:SavePlayerData - Attempting to save playerdata with parameters: saveonline={0} , callback={1}", saveOnline, callback);
+    public void SavePlayerData (bool includeCloudSave = false, System.Action<bool> callback = null) {
+        Debug.LogFormat("GameController:SavePlayerData - Attempting to save playerdata with parameters: saveonline={0} , callback={1}", includeCloudSave, callback);
 
         // Saving is refused while the tutorial is running or still pending. The callback still
         // fires, with false.
@@ -555,10 +555,10 @@ public class GameController : Singleton<GameController>
             Debug.LogFormat("GameController:SavePlayerData -- SavePlayerDataLocally Callback - local player save succes:{0}", success);            
             if (success) {
                 // An online sync is attempted only after a successful local save, with a login
-                // token present and saveOnline set.
+                // token present and includeCloudSave set.
                 bool canSaveToServer = !String.IsNullOrEmpty(PlayerData.LoginToken);
                 if (canSaveToServer) {
-                    if (saveOnline) {
+                    if (includeCloudSave) {
                         Debug.LogFormat("GameController:SavePlayerData -- SavePlayerDataLocally Callback -> Syncing online playerdata - DataManager:SyncOnlinePlayerdata");
                         DataManager.SyncOnlinePlayerData(syncSuccess => {
                             if (cachedcallback != null) {
@@ -831,7 +831,7 @@ public class GameController : Singleton<GameController>
 
     public bool IsObserving { get; private set; }
 
-    public void LoadMainMenuScene(bool fromMainMenu, bool showLoadingPopup, bool shouldShowAd)
+    public void LoadMainMenuScene(bool fromMainMenu, bool showLoadingPopup, bool shouldShowAd = false)
     {
         string currentTryingOutIdentifier = PlayerData.TryOuts.CurrentTryingOutIdentifier;
         // A pending try-out in Normal mode takes precedence. Returning from it routes to the
@@ -1427,8 +1427,8 @@ public class GameController : Singleton<GameController>
 
     public bool StarterPackIsAvailable()
     {
-        // Starter packs exist only for the UphillRush3 product type.
-        if (Constants.GAME_TYPE != ProductType.UphillRush3)
+        // Starter packs exist only for the ThrillRush game type.
+        if (Constants.GAME_TYPE != GameType.ThrillRush)
         {
             return false;
         }

@@ -1186,10 +1186,10 @@ public sealed class GameHUDViewController : TSViewController
 			return;
 		}
 
-		string reason = ZaltabexWalletUtil.Reason_ItemBought;
+		string reason = SpilWalletUtil.Reason_ItemBought;
 		PlayerData.Powerups.AddPowerupCount(powerup.type, 1, reason, "Ingame", true, false);
 		PlayerData.Currencies.AddDiamonds(-priceInDiamonds, reason, "Ingame", string.Empty, true, true, true);
-		ZaltabexWalletUtil.SendWalletEvent(reason);
+		SpilWalletUtil.SendWalletEvent(reason);
 		PlayerData.Powerups.SelectPowerup(powerup.type);
 		// Selecting the bought turbo and pressing the powerup input fires it at once, so one tap
 		// buys and uses.

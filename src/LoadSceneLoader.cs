@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Lives in the additively loaded LoadingScreen scene. It steps through the states
+/// Lives in the additively loaded LoadingScreen scene. From Started it steps through the states
 /// PopupWaitBeforeShow, PopupFadingIn, PopupShowing, PopupDoneShowing and PopupFadingOut, then
 /// unloads its own scene.
 /// </summary>
@@ -155,7 +155,7 @@ public class LoadSceneLoader : MonoBehaviour
             // The range test depends on the declaration order of LoadSceneShowingState. Anything
             // outside it starts the teardown of the loading scene.
             if (
-                showingLogoState >= LoadSceneShowingState.PopupWaitBeforeShow &&
+                showingLogoState >= LoadSceneShowingState.Started &&
                 showingLogoState <= LoadSceneShowingState.PopupFadingOut &&
                 currentLogoShowingIndex < 1
                 )
@@ -435,8 +435,8 @@ public class LoadSceneLoader : MonoBehaviour
 
 	void Update ()
 	{
-		// Update does nothing in the Started and Done states.
-		if (showingLogoState != LoadSceneShowingState.Started && showingLogoState != LoadSceneShowingState.Done)
+		// Update does nothing in the Off and Done states.
+		if (showingLogoState != LoadSceneShowingState.Off && showingLogoState != LoadSceneShowingState.Done)
 		{
 			UpdateShowAllLogos();
 		}

@@ -517,7 +517,7 @@ public sealed class MainMenuViewController : TSViewController
         // platforms show Game Center only.
         if (objectToGooglePlay != null && objectToGameCenter != null)
         {
-            if (Constants.OPERATING_TYPE == OperatingType.ANDROID)
+            if (Constants.OPERATING_TYPE == OperatingType.Android)
             {
                 if (Constants.GAME_TYPE == GameType.USA)
                 {
@@ -550,7 +550,7 @@ public sealed class MainMenuViewController : TSViewController
 
         var shouldShowVIPButton = PlayerData.ShouldShowVIP;
 
-        if (Constants.GAME_TYPE == GameType.WORLD && Constants.OPERATING_TYPE == OperatingType.IOS) {
+        if (Constants.GAME_TYPE == GameType.Original && Constants.OPERATING_TYPE == OperatingType.IOS) {
             objectVIPButton.SetActive(PlayerData.ShouldShowVIP);
         } else {
             objectVIPButton.SetActive(false);
@@ -695,7 +695,7 @@ public sealed class MainMenuViewController : TSViewController
                     PopupUtil.Show("error_nointernet");
                     return;
                 }
-                SocialNetwork.LoginToNetwork(TSSocialNetwork.Facebook);
+                SocialNetwork.LoginToNetwork(TSSocialNetwork.Facebook, (success, error) => { });
             },
             () => { return; });
         }
@@ -910,7 +910,7 @@ public sealed class MainMenuViewController : TSViewController
     {
         if (ignoreButtons) return;
 
-        if (Constants.OPERATING_TYPE == OperatingType.ANDROID && Constants.GAME_TYPE == GameType.USA) return;
+        if (Constants.OPERATING_TYPE == OperatingType.Android && Constants.GAME_TYPE == GameType.USA) return;
 
         UREvents.TrackClickedMainMenuButton("Social");
 
@@ -976,7 +976,7 @@ public sealed class MainMenuViewController : TSViewController
         if (Tutorial.IsActive)
             return;
 
-        if ( Constants.OPERATING_TYPE == OperatingType.ANDROID)
+        if ( Constants.OPERATING_TYPE == OperatingType.Android)
             Application.Quit();
         else
             base.Back();
@@ -992,13 +992,13 @@ public sealed class MainMenuViewController : TSViewController
         // Check for if the "watch video to earn" button should be enabled
         shouldShowWatchAdButton = RemoteSettingsUtil.ShouldEnableWatchAdForDiamonds;
         if (shouldShowWatchAdButton == true) {
-            ZaltabexAds.RegisterRewardedAdCallbacks(OnRewardVideoAvailable, OnRewardVideoNotAvailable);
+            SpilAds.RegisterRewardedAdCallbacks(OnRewardVideoAvailable, OnRewardVideoNotAvailable);
         }
     }
 
     void OnDisable()
     {
-        ZaltabexAds.UnregisterRewardedAdCallbacks(OnRewardVideoAvailable, OnRewardVideoNotAvailable);
+        SpilAds.UnregisterRewardedAdCallbacks(OnRewardVideoAvailable, OnRewardVideoNotAvailable);
     }
 
     public void OnWatchVideoButtonClick()
@@ -1009,7 +1009,7 @@ public sealed class MainMenuViewController : TSViewController
 
         FabricEvents.LogShowVideoAdEvent("Diamonds Button ( Main Menu Screen )");
         UREvents.TrackShowVideoAdEvent("Diamonds Button ( Main Menu Screen )");
-        ZaltabexAds.ShowRewardedAd(OnWatchedVideoAd);
+        SpilAds.ShowRewardedAd(OnWatchedVideoAd);
     }
 
     /// <summary>

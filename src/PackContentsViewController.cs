@@ -114,7 +114,7 @@ public class PackContentsViewController : TSGUI.TSViewController
         // unblocks the screen.
         objectPurchasingOverlay.SetActive(false);
 
-        if (transactionResult != TransactionResult.Success)
+        if (transactionResult != TransactionResult.Succesfull)
         {
             UnityIAP.ShowErrorPopupForMessage(transactionResult);
             return;

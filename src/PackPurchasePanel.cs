@@ -135,7 +135,7 @@ public class PackPurchasePanel : DataDrivenUI<string>
         private void OnIAPPurchaseCallback(TransactionResult transactionResult)
         {
             // Any result other than success shows the store error popup and grants nothing.
-            if (transactionResult != TransactionResult.kStatusSuccess)
+            if (transactionResult != TransactionResult.Succesfull)
             {
                 UnityIAP.ShowErrorPopupForMessage(transactionResult);
                 return;

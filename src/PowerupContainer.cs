@@ -268,7 +268,7 @@ public class PowerupContainer : MonoBehaviour {
 
     private void Callback_IAPPurchase(TransactionResult transactionResult)
     {
-        if (transactionResult == TransactionResult.Success)
+        if (transactionResult == TransactionResult.Succesfull)
         {
             // The reward is keyed by the SuperHero constant whatever this tile's type is.
             var reward = new DataReward()

@@ -2,17 +2,6 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Values are tied to the DataPowerupPack type constants, so casting between the two keeps
-/// matching.
-/// </summary>
-public enum PowerupType {
-    Turbo = DataPowerupPack.POWERUP_TYPE_TURBO,
-    Shield = DataPowerupPack.POWERUP_TYPE_SHIELD,
-    CoinDoubler = DataPowerupPack.POWERUP_TYPE_COINDOUBLER,
-    SuperHero = DataPowerupPack.POWERUP_TYPE_SUPERHERO
-}
-
-/// <summary>
 /// Extension class for PowerupType.
 /// </summary>
 public static class PowerupTypeExtensions
@@ -53,8 +42,8 @@ public static class PowerupTypeExtensions
             case PowerupType.Shield:
 
                 // The Shield picture depends on the build's game type. Any type other than
-                // Standard or ThrillRush gets the USA image.
-                if (Constants.GAME_TYPE == GameType.Standard) return PowerupImageReferencer.ShieldImage;
+                // Original or ThrillRush gets the USA image.
+                if (Constants.GAME_TYPE == GameType.Original) return PowerupImageReferencer.ShieldImage;
 
                 if (Constants.GAME_TYPE == GameType.ThrillRush) return PowerupImageReferencer.ShieldImageTR;
 

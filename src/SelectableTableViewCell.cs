@@ -143,7 +143,7 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 		{
 			vipBadgeActive = false;
 		}
-		if (Constants.OPERATING_TYPE == OperatingTypes.Adhoc)
+		if (Constants.OPERATING_TYPE == OperatingType.Adhoc)
 		{
    			vipBadgeActive = false;
 		}

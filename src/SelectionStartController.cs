@@ -148,7 +148,7 @@ public class SelectionStartController : MonoBehaviour
             if(showForcedRecommendedAfterXLevels != -1 && !PlayerData.HasUsedForcedTryoutToday)
             {
                 string weaponMale = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
-                string weaponFemale = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
+                string weaponFemale = DataSheet.Settings.Get(Constants.C_FORCED_RECOMMENDED_CHAR_OR_RIDE_FEMALE);
                 bool hasWeaponMale = PlayerData.RideUnlocks.HasUnlocked(weaponMale) || PlayerData.RideUnlocks.HasUnlocked(weaponFemale);
                 bool hasWeaponFemale = PlayerData.CharacterUnlocks.HasUnlocked(weaponMale) || PlayerData.CharacterUnlocks.HasUnlocked(weaponFemale);
                 var sex = PlayerData.CharacterSkinSelections.GetSelectedSex();
@@ -255,13 +255,13 @@ public class SelectionStartController : MonoBehaviour
 
             case LevelSelectionType.UserCreated:
                 GameController.InitializeUserCreatedGameMode();
-                GameController.LoadUserCreatedScene(fadeToBlack: true, showPlayerWithLink: true);
+                GameController.LoadUserCreatedScene(true, true);
 
                 break;
 
             case LevelSelectionType.UserCreatedNoAd:
                 GameController.InitializeUserCreatedGameMode();
-                GameController.LoadUserCreatedScene(fadeToBlack: true, showPlayerWithLink: true);
+                GameController.LoadUserCreatedScene(true, true);
 
                 break;
 
@@ -276,7 +276,7 @@ public class SelectionStartController : MonoBehaviour
 
             case LevelSelectionType.LevelEditorEdit:
                 GameController.InitializeUserCreatedGameMode();
-                GameController.LoadGameEditorScene(fadeToBlack: true, showPlayerWithLink: true);
+                GameController.LoadGameEditorScene(true, true);
 
                 break;
         }
@@ -291,6 +291,7 @@ public class SelectionStartController : MonoBehaviour
         ignoreButtons = false;
         if(selectWorldViewController != null && selectionViewController.NavigationController != null && !selectionViewController.NavigationController.IsInTransition)
         {
+            selectWorldViewController.SetValues(SelectWorldType.Menu_Create);
             selectionViewController.NavigationController.PushViewController(selectWorldViewController, ignoreCheck: true);
         }
     }

@@ -895,9 +895,9 @@ public sealed class SelectionViewController : TSViewController
 
                 bool shouldShowVIP = PlayerData.ShouldShowVIP;
 
-                // VIP is forced off for the Global operating type and the USA game type, whatever
+                // VIP is forced off for the Android operating type and the USA game type, whatever
                 // the player data says.
-                if(Constants.OPERATING_TYPE == OperatingVersions.Global || Constants.GAME_TYPE == GameType.USA)
+                if(Constants.OPERATING_TYPE == OperatingType.Android || Constants.GAME_TYPE == GameType.USA)
                 {
                     shouldShowVIP = false;
                 }
@@ -1806,6 +1806,7 @@ public sealed class SelectionViewController : TSViewController
     void OnStatUpgraded()
     {
         UpdateUserValues(true);
+        CheckStatUpgradeAchievement();
     }
 
     void OnBoostViewCloseRequest()
@@ -1896,7 +1897,7 @@ public sealed class SelectionViewController : TSViewController
     {
         objectPurchasingOverlay.SetActive(false);
 
-        if (transactionResult != TransactionResult.Success)
+        if (transactionResult != TransactionResult.Succesfull)
         {
             UnityIAP.ShowErrorPopupForMessage(transactionResult);
             return;

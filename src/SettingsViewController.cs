@@ -146,7 +146,7 @@ public sealed class SettingsViewController : TSViewController
 
       // The ID texts show only while Spil.Instance exists. Either text field may be unassigned and
       // is then skipped.
-      if (Spil.Instance != null)
+      if (SpilGames.Unity.Spil.Instance != null)
       {
         if (textUserId != null)
         {
@@ -225,7 +225,7 @@ public sealed class SettingsViewController : TSViewController
 
 	public void OnPrivacyPolicySettingsButtonClick()
 	{
-		Spil.Instance.ShowPrivacyPolicySettings();
+		SpilGames.Unity.Spil.Instance.ShowPrivacyPolicySettings();
 	}
 
 	public void OnMusicVolumeSliderValueChanged(float value)

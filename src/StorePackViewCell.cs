@@ -79,7 +79,7 @@ public class StorePackViewCell : DataDrivenEnhancedCell<StorePackViewCellData> {
     }
 
     private void Callback_IAPPurchase(TransactionResult transactionResult) {
-        if (transactionResult != TransactionResult.Success) {
+        if (transactionResult != TransactionResult.Succesfull) {
             UnityIAP.ShowErrorPopupForMessage(transactionResult);
             return;
         }

@@ -1141,7 +1141,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         }
     }
 
-    public Vector3 GetStartingPosition(string currentCheckpointIdentifier)
+    public Vector3 GetStartingPosition(string currentCheckpointIdentifier = "")
     {
         // In the editor, the caches are rebuilt on every call so edited pieces are reflected.
         if (SingleSceneSingleton<LevelManager>.Instance.IsLevelEditor)

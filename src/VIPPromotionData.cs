@@ -17,8 +17,8 @@ public static class VIPPromotionData
     {
         get {
 
-            // Only show in easy mode
-            if (Constants.GAME_TYPE != GameType.EASY) return false;
+            // Only show in the Original game type
+            if (Constants.GAME_TYPE != GameType.Original) return false;
 
             // Only show in IOS environment
             if (Constants.OPERATING_TYPE != OperatingType.IOS) return false;

@@ -1,10 +1,3 @@
-public enum VIPVersion
-{
-    UNKNOWN=-1,
-    ALL_RIDES_CHARACTERS=0,
-    IAP_RIDES_AND_WORLDS = 1
-}
-
 public static class VIPVersionHelper
 {
     /// <summary>

@@ -1,5 +1,10 @@
 // Stand-in for the Spil Games SDK (Spil, SpilGames.Unity): there is no Spil service here.
-// The SDK object exists, but its privacy settings screen is not available.
+// The SDK object exists, but its privacy settings screen is not available, no ad network answers (no ad of
+// any kind is ever available, so none is shown), events are written to Debug.Log, and no privacy choice
+// (consent, no-ads) was ever recorded.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Spil.Events { }
@@ -13,6 +18,24 @@ namespace SpilGames.Unity
         private Spil() { }
 
         public void ShowPrivacyPolicySettings() => Debug.Log("Spil: privacy policy settings not available (no Spil service)");
+
+        public bool IsAdAvailable(string adType) => false;
+
+        // Nothing to show: answers at once that the ad was not shown (so nothing is rewarded).
+        public void ShowAd(string adType, Action<bool> onClosed)
+        {
+            Debug.Log("Spil: no " + adType + " ad available (no Spil service)");
+            onClosed?.Invoke(false);
+        }
+
+        public bool HasGivenFullConsent => false;
+        public bool HasNoAdsSetting => false;
+
+        public void TrackEvent(string eventName, Dictionary<string, object> data = null)
+        {
+            string attrs = data == null ? "" : string.Join(", ", data.Select(p => p.Key + "=" + p.Value));
+            Debug.Log("Spil event: " + eventName + " {" + attrs + "}");
+        }
     }
 }
 

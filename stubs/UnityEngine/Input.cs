@@ -24,3 +24,12 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => false;
     }
 }
+
+namespace UnityEngine
+{
+	// The system clipboard of the player: a plain text kept in memory.
+	public static class GUIUtility
+	{
+		public static string systemCopyBuffer { get; set; } = "";
+	}
+}

@@ -70,3 +70,23 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
     }
 }
+
+namespace UnityEngine
+{
+	// Layers by name: Unity's built-in ones, then the project's own layers numbered from 8 in the order they are asked for.
+	public struct LayerMask
+	{
+		static readonly System.Collections.Generic.Dictionary<string, int> layers = new System.Collections.Generic.Dictionary<string, int>
+		{ { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
+
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			lock (layers)
+			{
+				if (!layers.TryGetValue(layerName, out int layer)) layers[layerName] = layer = 8 + layers.Count - 5;
+				return layer < 32 ? layer : -1;
+			}
+		}
+	}
+}

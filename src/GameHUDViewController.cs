@@ -508,7 +508,7 @@ public sealed class GameHUDViewController : TSViewController
 			textGameScore.text = trialScore.ToString();
 		}
 
-		int currentGoldAmount = 0;
+		int currentGoldAmount = (int)LevelManager.scoreManager.Gold;
 
 		if (cachedGoldAmount != currentGoldAmount && textGoldAmount != null)
 		{

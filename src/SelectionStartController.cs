@@ -208,7 +208,7 @@ public class SelectionStartController : MonoBehaviour
                 {
                     if(hasRecommendedRide)
                     {
-                        selectionViewController.ShowTryOutRecommendedRide(recommendedRideIdentifier);
+                        selectionViewController.ShowTryOutRecommendedRide(recommendedRideIdentifier, false);
                         return;  // don't start the level yet
                     }
                 }
@@ -217,7 +217,7 @@ public class SelectionStartController : MonoBehaviour
                 {
                     if(hasRecommendedCharacter)
                     {
-                        selectionViewController.ShowTryOutRecommendedCharacter(forcedRecommendedWeapon, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier);
+                        selectionViewController.ShowTryOutRecommendedCharacter(forcedRecommendedWeapon, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier, false);
                         return;  // don't start the level yet
                     }
                 }

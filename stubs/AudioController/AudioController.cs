@@ -7,6 +7,7 @@ using UnityEngine;
 public class AudioController : MonoBehaviour
 {
     private static readonly HashSet<string> playing = new HashSet<string>();
+    private static readonly Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
 
     public static string CurrentMusic { get; private set; }
     public static float MusicVolume { get; private set; }
@@ -26,4 +27,8 @@ public class AudioController : MonoBehaviour
     }
 
     public static void StopMusic(float fadeOut) => CurrentMusic = null;
+
+    public static void SetCategoryVolume(string name, float volume) => categoryVolumes[name] = volume;
+
+    public static float GetCategoryVolume(string name) => categoryVolumes.TryGetValue(name, out float volume) ? volume : 1f;
 }

@@ -7,8 +7,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace Spil.Events { }
-namespace Spil.Requests { }
+// src only imports these two; a namespace exists in a referenced assembly only when it holds a type.
+namespace Spil.Events { public static class NamespaceMarker { } }
+namespace Spil.Requests { public static class NamespaceMarker { } }
 
 namespace SpilGames.Unity
 {

@@ -46,6 +46,13 @@ namespace UnityEngine
                 p.Readable = p.Writable = true;
                 return p;
             }
+            // The engine makes serialized objects without calling a constructor when a class has no parameterless one.
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                var c = base.CreateObjectContract(objectType);
+                if (c.DefaultCreator == null && !objectType.IsAbstract && !objectType.IsInterface) c.DefaultCreator = () => UnitySerialization.New(objectType);
+                return c;
+            }
         }
 
         // An engine object inside data: read from a resource path string; written as the engine writes it.

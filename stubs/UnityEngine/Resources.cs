@@ -87,7 +87,12 @@ namespace UnityEngine
             string file = Path.Combine(Root, path), name = Path.GetFileName(path);
             string json = File.Exists(file + ".json") ? File.ReadAllText(file + ".json") : null;
             if (type == typeof(TextAsset)) return LoadText(file, name);
-            if (typeof(ScriptableObject).IsAssignableFrom(type)) return json == null || type.IsAbstract ? null : LoadScriptable(json, type, name);
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // An abstract asset type is resolved by the file name, as the asset's own type.
+                Type asset = type.IsAbstract ? FindType(name, type) : type;
+                return json == null || asset == null ? null : LoadScriptable(json, asset, name);
+            }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = Prefab(path, json, type);

@@ -28,6 +28,7 @@ namespace UnityEngine
             get => par == null ? lr : par.rotation * lr;
             set => localRotation = par == null ? value : Quaternion.Inverse(par.rotation) * value;
         }
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.rotation = rotation; this.position = position; }
         internal Vector3 lossyScale => par == null ? ls : Mul(par.lossyScale, ls);
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;

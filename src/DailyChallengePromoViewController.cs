@@ -1,0 +1,6 @@
+// The daily challenge promo popup the main menu pushes when PromoScreenShower picks that promo. src only pushes it.
+using TSGUI;
+
+public class DailyChallengePromoViewController : TSViewController
+{
+}

@@ -1,0 +1,6 @@
+// The screen shown at the end of a watched daily challenge run. src only pushes it (GameHUDViewController.ShowGameResults).
+using TSGUI;
+
+public class RewatchDailyChallengeViewController : TSViewController
+{
+}

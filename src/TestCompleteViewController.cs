@@ -1,0 +1,6 @@
+// The screen shown after test-driving a user-created level. src only pushes it (GameHUDViewController.ShowTestComplete).
+using TSGUI;
+
+public class TestCompleteViewController : TSViewController
+{
+}

@@ -124,6 +124,7 @@ public class GameController : Singleton<GameController>
             // Player data is loaded only after the datasheet, since the load callbacks rely on its
             // settings.
             DataManager.Instance.LoadLocalPlayerData(OnLocalPlayerDataLoaded);
+            UpdateDataSheetIfOutOfDate();
         });
 
         FreeRideNotificationHandler.CancelScheduledNotifications();

@@ -100,14 +100,14 @@ public class PlayerSuperPrizeModel{
 
 		PlayerSuperPrizeModel result = new PlayerSuperPrizeModel();
 
-		// The larger saved time wins. The timestamp is not copied, so the result keeps its default
-		// of zero.
+		// The larger saved time wins, with the later timestamp, so the next AddTime still counts on.
 		if((float)primary.savedSPTime >= (float)secondary.savedSPTime)
 		{
 			result.savedSPTime = primary.savedSPTime;
 		}else{
 			result.savedSPTime = secondary.savedSPTime; 
 		}
+		result.lastSavedSPTimestamp = Math.Max((long)primary.lastSavedSPTimestamp, (long)secondary.lastSavedSPTimestamp);
 
 
 		return result;

@@ -9,7 +9,7 @@ public class Tutorial : Singleton<Tutorial>
 
     public static int Step;
 
-    public static bool IsActive { get; private set; }
+    public static bool IsActive { get { return Exists && Instance.active; } }
 
     // A player who has not played the tutorial gets it; while it is pending GameController does not save.
     public static bool ShouldPlay
@@ -21,6 +21,7 @@ public class Tutorial : Singleton<Tutorial>
     public bool WillGetDeleted { get { return completed && TSSceneManager.HasSceneLoaded(Constants.C_SCENE_TUTORIAL); } }
 
     private bool completed;
+    private bool active;
     private string shownStep;
 
     private static int LastStep
@@ -38,7 +39,7 @@ public class Tutorial : Singleton<Tutorial>
         {
             return;
         }
-        IsActive = true;
+        active = true;
         Step = step;
         shownStep = stepName;
         SetOverlay(stepName, true);
@@ -60,9 +61,9 @@ public class Tutorial : Singleton<Tutorial>
             shownStep = null;
         }
 
-        if (IsActive && Step >= LastStep)
+        if (active && Step >= LastStep)
         {
-            IsActive = false;
+            active = false;
             completed = true;
             GameController.PlayerData.didPlayTutorial = true;
             Singleton<GameController>.Instance.SavePlayerData();

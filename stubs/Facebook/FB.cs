@@ -50,8 +50,12 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            Debug.Log("FB: log-in cancelled (no Facebook service)");
-            callback?.Invoke(new Result(null, true));
+            // Answered on the next frame, as the SDK answers after its dialog closes.
+            EngineLoop.Post(() =>
+            {
+                Debug.Log("FB: log-in cancelled (no Facebook service)");
+                callback?.Invoke(new Result(null, true));
+            });
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)

@@ -246,14 +246,14 @@ namespace UnityEngine
         }
 
         // Scene wiring that the missing scenes would have done: serialized fields left null get blank values.
-        // A placeholder component is wired too, up to 3 levels below the component the game added.
+        // A placeholder component is wired too, up to 3 levels below the component the game added; below that
+        // only its plain data is (Unity never leaves a serialized string, array, list or plain class null).
         [ThreadStatic] static int fillDepth;
         internal static void Fill(Component c)
         {
-            if (c.wireDepth >= 3) return;
             int outer = fillDepth;
             fillDepth = c.wireDepth + 1;
-            try { FillFields(c, c.gameObject, 0); }
+            try { FillFields(c, c.wireDepth >= 3 ? null : c.gameObject, 0); }
             finally { fillDepth = outer; }
         }
         static void FillFields(object target, GameObject owner, int depth)
@@ -271,7 +271,7 @@ namespace UnityEngine
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
             if (t.IsValueType) return null;
-            if (typeof(Object).IsAssignableFrom(t)) return PlaceholderObject(t, name, owner);
+            if (typeof(Object).IsAssignableFrom(t)) return owner == null ? null : PlaceholderObject(t, name, owner);
             if (depth >= 3) return null;
             object plain = UnitySerialization.New(t);
             if (plain != null) FillFields(plain, owner, depth + 1);

@@ -1,10 +1,11 @@
 // The start: does the engine's part of a run and no more. It points Application.persistentDataPath at a
-// folder of its own, puts into each scene the root behaviours that the game's code names for it (the
-// scenes themselves are engine assets and are not written), loads the first scene, runs the frame loop
-// and delivers typed lines as a player's taps:
+// folder of its own, starts the game server stand-in and points the game at it (GAME_SERVER_URL, unless
+// set already), lays the expansion file that the store would have installed, puts into each scene its
+// root behaviours (Scenes.cs), loads the first scene, runs the frame loop and delivers typed lines as a
+// player's taps:
 //   tap <Component>.<Method> [argument]   calls that handler on the live component
 //   frames <n>                            runs n frames
-//   show                                  prints the active scenes, the top view controller and every active Text
+//   show                                  prints the active scenes, the top view controllers and every active Text
 //   quit                                  ends
 using System;
 using System.Collections;
@@ -12,38 +13,44 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using TSGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class Program
 {
-	// The root behaviours of each scene, by the names the game's code gives them.
-	static readonly Dictionary<string, string[]> SceneRoots = new Dictionary<string, string[]>
-	{
-		{ "Boot", new[] { "ObbDownloader" } },
-		{ "LaunchScene", new[] { "GameController" } },
-	};
-
 	static int failures;
 
 	public static int Main(string[] args)
 	{
+		string folder = null;
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "game-start-" + Environment.ProcessId);
+			folder = Path.Combine(Path.GetTempPath(), "game-start-" + Environment.ProcessId);
 			Directory.CreateDirectory(folder);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
 		}
-		foreach (var scene in SceneRoots)
+		GameServer server = null;
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
 		{
-			string[] roots = scene.Value;
-			SceneManager.SceneContent[scene.Key] = () => { foreach (string root in roots) AddRoot(root); };
+			server = GameServer.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		}
-		SceneManager.LoadScene("Boot");
-		EngineLoop.Step(1);
+		Scenes.InstallExpansionFile();
 
+		Scenes.Register();
+		SceneManager.LoadScene(Scenes.First);
+		Frames(1);
+		int code = Play();
+		server?.Stop();
+		if (folder != null) try { Directory.Delete(folder, true); } catch (IOException) { }
+		return code;
+	}
+
+	static int Play()
+	{
 		string line;
-		while ((line = Console.In.ReadLine()) != null)
+		while (!Application.QuitCalled && (line = Console.In.ReadLine()) != null)
 		{
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
@@ -52,7 +59,7 @@ public static class Program
 			switch (words[0])
 			{
 				case "tap": Tap(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
-				case "frames": EngineLoop.Step(words.Length > 1 ? int.Parse(words[1]) : 1); break;
+				case "frames": Frames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
 				case "show": Show(); break;
 				case "quit": return failures == 0 ? 0 : 1;
 				default: Fail("unknown command: " + words[0]); break;
@@ -61,21 +68,23 @@ public static class Program
 		return failures == 0 ? 0 : 1;
 	}
 
-	static void AddRoot(string typeName)
+	// Frames come at the engine's pace (EngineLoop.FrameTime of wall-clock time each), so the game's background
+	// work (file reads, the server's answers) takes the frames it would take on a device.
+	static void Frames(int count)
 	{
-		Type type = Type.GetType(typeName + ", Game");
-		if (type == null)
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 1; i <= count && !Application.QuitCalled; i++)
 		{
-			Console.WriteLine("[start] " + typeName + " is not in the build yet");
-			return;
+			EngineLoop.Step(1);
+			int ahead = (int)(i * EngineLoop.FrameTime * 1000 - clock.ElapsedMilliseconds);
+			if (ahead > 0) System.Threading.Thread.Sleep(ahead);
 		}
-		new GameObject(typeName).AddComponent(type);
 	}
 
 	static void Tap(string target, string argument)
 	{
 		int dot = target.LastIndexOf('.');
-		Type type = dot > 0 ? Type.GetType(target.Substring(0, dot) + ", Game") : null;
+		Type type = dot > 0 ? typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == target.Substring(0, dot)) : null;
 		MonoBehaviour component = type == null ? null : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
 			.FirstOrDefault(c => type.IsInstanceOfType(c) && c.isActiveAndEnabled);
 		if (component == null)
@@ -83,17 +92,22 @@ public static class Program
 			Fail("no live component for " + target);
 			return;
 		}
-		string methodName = target.Substring(dot + 1);
 		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
+			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == (argument == null ? 0 : 1));
 		if (method == null)
 		{
 			Fail("no handler " + target + (argument == null ? "()" : "(argument)"));
 			return;
 		}
-		object[] values = argument == null ? new object[0] : new[] { Parse(argument, method.GetParameters()[0].ParameterType) };
-		object result = method.Invoke(component, values);
-		if (result is IEnumerator routine) component.StartCoroutine(routine);
+		try
+		{
+			object[] values = argument == null ? new object[0] : new[] { Parse(argument, method.GetParameters()[0].ParameterType) };
+			if (method.Invoke(component, values) is IEnumerator routine) component.StartCoroutine(routine);
+		}
+		catch (Exception e)
+		{
+			Fail((e.InnerException ?? e).ToString());
+		}
 	}
 
 	static object Parse(string text, Type type)
@@ -107,20 +121,12 @@ public static class Program
 		var scenes = new List<string>();
 		for (int i = 0; i < SceneManager.sceneCount; i++) scenes.Add(SceneManager.GetSceneAt(i).name);
 		Console.WriteLine("scenes: " + string.Join(", ", scenes) + " (active: " + SceneManager.GetActiveScene().name + ")");
-		Type navigation = Type.GetType("TSGUI.TSNavigationController, Game");
-		if (navigation != null)
-		{
-			foreach (MonoBehaviour controller in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(navigation.IsInstanceOfType))
-			{
-				object top = navigation.GetProperty("TopViewController")?.GetValue(controller);
-				if (top != null) Console.WriteLine("top view: " + top.GetType().Name);
-			}
-		}
+		foreach (TSNavigationController navigation in UnityEngine.Object.FindObjectsOfType<TSNavigationController>())
+			if (navigation.TopViewController != null && navigation.TopViewController.GetType() != typeof(TSViewController)) Console.WriteLine("top view: " + navigation.TopViewController.GetType().Name);
+		foreach (PopupViewController popup in UnityEngine.Object.FindObjectsOfType<PopupViewController>())
+			Console.WriteLine("popup: " + popup.name);
 		foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
-		{
-			if (text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
-				Console.WriteLine("text " + text.name + ": " + text.text);
-		}
+			if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("text " + text.name + ": " + text.text);
 	}
 
 	static void Fail(string message)

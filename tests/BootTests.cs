@@ -1,0 +1,163 @@
+// The boot path and the menu's plumbing as the start runs them: the scenes of example/Scenes.cs, from ObbDownloader
+// through LaunchScene into the main menu, scene switches through the loading screen, the settings and the popups.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using TSGUI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BootTests : GameTest
+{
+	readonly GameServer server = GameServer.Start();
+
+	public BootTests()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		Scenes.Register();
+	}
+
+	public override void Dispose()
+	{
+		base.Dispose();
+		server.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+	}
+
+	// Frames with a little wall-clock time each, so the game's background work (file reads) can finish.
+	static bool Run(Func<bool> done, int maxFrames = 3000)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+		{
+			EngineLoop.Step();
+			Thread.Sleep(1);
+		}
+		return done();
+	}
+
+	static T Top<T>() where T : TSViewController
+	{
+		return UnityEngine.Object.FindObjectsOfType<TSNavigationController>().Select(n => n.TopViewController).OfType<T>().FirstOrDefault();
+	}
+
+	static T Live<T>() where T : MonoBehaviour => UnityEngine.Object.FindObjectOfType<T>();
+
+	static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+	// A new player's first start: the expansion file is there, the menu opens on the tutorial's screen.
+	static void BootToTutorial()
+	{
+		Scenes.InstallExpansionFile();
+		SceneManager.LoadScene(Scenes.First);
+		Assert.True(Run(() => Top<TutorialViewController>() != null && !Loaded(Constants.C_SCENE_LAUNCHSCENE)));
+	}
+
+	// The player skips the tutorial (yes in its popup); the menu opens anew on the main menu.
+	static void SkipTutorial()
+	{
+		Live<TutorialViewController>().OnSkipTutorialButtonClick();
+		Live<PopupViewController>().OnYes();
+		Assert.True(Run(() => Top<MainMenuViewController>() != null && !Loaded(LoadSceneLoader.LoadingSceneName)));
+		Live<PopupViewController>()?.OnNo();
+	}
+
+	[Fact]
+	public void BootGateOpensLaunchSceneOnlyWithTheExpansionFile()
+	{
+		// Without the file the downloader polls for it for 30 s (quarter-second frames here), then quits.
+		EngineLoop.FrameTime = 0.25f;
+		SceneManager.LoadScene(Scenes.First);
+		Assert.True(Run(() => Application.QuitCalled, 200));
+		Assert.False(Loaded(Constants.C_SCENE_LAUNCHSCENE));
+
+		EngineLoop.Reset();
+		Scenes.Register();
+		Scenes.InstallExpansionFile();
+		SceneManager.LoadScene(Scenes.First);
+		Assert.True(Run(() => Loaded(Constants.C_SCENE_LAUNCHSCENE)));
+		Assert.NotNull(Live<GameController>());
+		Assert.NotNull(Live<ObbDownloader>());
+		Assert.False(Application.QuitCalled);
+	}
+
+	[Fact]
+	public void SceneSwitchGoesThroughTheLoadingScreenToTheRace()
+	{
+		BootToTutorial();
+		Singleton<GameController>.Instance.LoadGameScene(true, true);
+		Assert.True(Run(() => Loaded(LoadSceneLoader.LoadingSceneName)));
+		Assert.True(LoadSceneLoader.IsLoadingFromOtherScene);
+
+		Assert.True(Run(() => Top<PowerupViewController>() != null && !Loaded(LoadSceneLoader.LoadingSceneName)));
+		Assert.Equal(Constants.C_SCENE_GAMETEST, SceneManager.GetActiveScene().name);
+		Assert.False(Loaded(Constants.C_SCENE_MAINMENU));
+		Assert.False(Loaded(Constants.C_SCENE_LEVELSELECTION));
+		Assert.True(Loaded("PopupScene"));
+		// The world's background: a new player's world (0) is picked at random and kept.
+		Assert.True(Loaded("GameBackground_World_" + GameController.PlayerData.SelectedWorldIndex));
+		Assert.False(LoadSceneLoader.IsLoadingFromOtherScene);
+		Assert.Equal(60, Application.targetFrameRate);
+	}
+
+	[Fact]
+	public void MainMenuOpensAfterTheTutorialAndItsButtonsOpenTheirScreens()
+	{
+		BootToTutorial();
+		Assert.False(GameController.PlayerData.didPlayTutorial);
+		SkipTutorial();
+		Assert.True(GameController.PlayerData.didPlayTutorial);
+		Assert.Contains("\"didPlayTutorial\":true", File.ReadAllText(Path.Combine(DataPath, "playerdata.txt")));
+
+		var menu = Top<MainMenuViewController>();
+		menu.OnShopButtonClick();
+		Assert.True(Run(() => Top<StoreViewController>() != null, 5));
+		Top<StoreViewController>().Back();
+		Assert.True(Run(() => Top<MainMenuViewController>() != null, 5));
+
+		menu.OnPlayButtonClick();
+		Assert.NotNull(Top<LevelSelectionViewController>());
+		Top<LevelSelectionViewController>().OnLevelButtonClick(1);
+		Assert.NotNull(Top<SelectionViewController>());
+		Assert.Equal(LevelSelectionType.Normal, Top<SelectionViewController>().SelectedLevelType);
+		Assert.Equal(1, GameController.PlayerData.selectedLevelIndex);
+	}
+
+	[Fact]
+	public void SettingsApplyAndSaveTheChangedVolume()
+	{
+		BootToTutorial();
+		SkipTutorial();
+		Top<MainMenuViewController>().OnSettingsButtonClick();
+		var settings = Top<SettingsViewController>();
+		Assert.NotNull(settings);
+
+		settings.OnMusicVolumeSliderValueChanged(0.25f);
+		Assert.Equal(0.25f, AudioController.GetCategoryVolume("Music"));
+		settings.Back();
+		Assert.True(Run(() => Top<MainMenuViewController>() != null, 5));
+		string saved = Path.Combine(DataPath, "playerdata.txt");
+		Assert.True(Run(() => File.ReadAllText(saved).Contains("\"musicVolume\":0.25,")));
+	}
+
+	[Fact]
+	public void PopupShowsAndRunsTheCallbackOfTheChoice()
+	{
+		bool yes = false, no = false;
+		PopupUtil.Show(PopupUtil.POPUP_ERROR_GENERIC, () => yes = true, () => no = true);
+		Assert.True(no);
+
+		no = false;
+		SceneManager.LoadScene("PopupScene");
+		PopupUtil.Show(PopupUtil.POPUP_ERROR_GENERIC, () => yes = true, () => no = true);
+		var popup = Live<PopupViewController>();
+		Assert.Equal(PopupUtil.POPUP_ERROR_GENERIC, popup.name);
+		Assert.True(PopupUtil.IsShowingAnyPopup);
+		popup.OnYes();
+		Assert.True(yes);
+		Assert.False(no);
+		Assert.True(Run(() => Live<PopupViewController>() == null, 5));
+		Assert.False(PopupUtil.IsShowingAnyPopup);
+	}
+}

@@ -77,7 +77,7 @@ public class DataManager : Singleton<DataManager>
         IOUtil.LoadTextAsync(PLAYER_DATA_FILE, string.Empty, text =>
         {
             PlayerData loaded = ParsePlayerData(text) ?? NewPlayer();
-            if (loaded != null) { SetPlayerData(loaded); }
+            if (loaded != null) { SetPlayerData(loaded); PlayerAudioSettingApplier.UpdateAudioVolume(); }
             if (callback != null) { callback(loaded != null); }
         });
     }

@@ -139,6 +139,13 @@ public class BootTests : GameTest
 		Assert.True(Run(() => Top<MainMenuViewController>() != null, 5));
 		string saved = Path.Combine(DataPath, "playerdata.txt");
 		Assert.True(Run(() => File.ReadAllText(saved).Contains("\"musicVolume\":0.25,")));
+
+		// The next start applies the saved volume again.
+		AudioController.SetCategoryVolume("Music", 1f);
+		EngineLoop.Reset();
+		Scenes.Register();
+		SceneManager.LoadScene(Scenes.First);
+		Assert.True(Run(() => GameController.PlayerData != null && AudioController.GetCategoryVolume("Music") == 0.25f));
 	}
 
 	[Fact]

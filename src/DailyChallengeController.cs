@@ -240,7 +240,14 @@ public class DailyChallengeController : Singleton<DailyChallengeController>
         if (pendingEndlessIndexOrder != null && SingleSceneSingleton<TrackManager>.Exists)
         {
             int trackCount = league.GetTrackSize();
-            SingleSceneSingleton<TrackManager>.Instance.InsertEndlessIndexOrder(Array.ConvertAll(pendingEndlessIndexOrder, i => i % trackCount));
+            // The chain opens on the first track and a track never follows itself (the chain moves the slot behind the
+            // rider, not the one being ridden).
+            var order = new List<int> { 0 };
+            foreach (int id in pendingEndlessIndexOrder)
+            {
+                if (order[order.Count - 1] != id % trackCount) { order.Add(id % trackCount); }
+            }
+            SingleSceneSingleton<TrackManager>.Instance.InsertEndlessIndexOrder(order.ToArray());
             pendingEndlessIndexOrder = null;
         }
         LevelManager race = SingleSceneSingleton<LevelManager>.Instance;

@@ -1,5 +1,6 @@
 // The daily challenge screen over the race HUD: before the race its start screen, whose start button closes it
-// and hands over to the HUD's callback (which starts the race); after the race its results screen.
+// and hands over to the HUD's callback (which starts the race); after the race its results screen. Both show the
+// player against the matched opponent (or the league's target) in a ChallengeScoreView.
 using System;
 using TSGUI;
 using UnityEngine;
@@ -8,6 +9,7 @@ public class IngameDailyChallengeViewController : TSViewController
 {
     [SerializeField] private GameObject objectStartScreen;
     [SerializeField] private GameObject objectResultsScreen;
+    [SerializeField] private ChallengeScoreView challengeScoreView;
 
     public Action OnClickedStartButtonCallback;
 
@@ -18,6 +20,15 @@ public class IngameDailyChallengeViewController : TSViewController
         this.isResultsScreen = isResultsScreen;
         objectStartScreen.SetActive(!isResultsScreen);
         objectResultsScreen.SetActive(isResultsScreen);
+    }
+
+    public override void ViewWillAppear(bool animated)
+    {
+        base.ViewWillAppear(animated);
+        DailyChallengeController challenge = Singleton<DailyChallengeController>.Instance;
+        LevelManager race = SingleSceneSingleton<LevelManager>.Instance;
+        long score = !isResultsScreen || race == null ? 0 : Singleton<GameController>.Instance.GameMode == GameMode.DailyChallenge ? (long)race.FurthestDistance : race.CurrentTrialScore;
+        challengeScoreView.UpdatePlayerInfoBoxes(challenge.Player, challenge.Opponent, (int)score);
     }
 
     // The start screen's start button; the callback runs once.

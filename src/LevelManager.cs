@@ -101,6 +101,8 @@ public class LevelManager : SingleSceneSingleton<LevelManager>
 
     private IEnumerator OpenEditorRoutine()
     {
+        // The track's objects go into the active scene, which is this one once the loading screen has switched to it.
+        while (UnityEngine.SceneManagement.SceneManager.GetActiveScene() != gameObject.scene) yield return null;
         yield return BuildTrack();
         GoToLevelEditor();
     }
@@ -310,7 +312,8 @@ public class LevelManager : SingleSceneSingleton<LevelManager>
 
     private void LateUpdate()
     {
-        if (mainCamera != null && !GameController.IsPaused)
+        // The camera follows the rider from its rig; detached (the screenshot mode) it stays where it is put.
+        if (mainCamera != null && mainCamera.transform.parent != null && !GameController.IsPaused)
         {
             mainCamera.transform.position = PhysicalPlayer.transform.position + cameraOffset;
         }

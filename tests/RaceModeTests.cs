@@ -1,0 +1,210 @@
+// The race's other modes and parts (J16, J32-J35) on the fixture of RaceTests.cs: the daily challenge against the game
+// server stand-in, the level editor, the screenshot camera, track props and the ride's animation helpers.
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class RaceModeTests : RaceTest
+{
+	static DailyChallengeController Challenge => Singleton<DailyChallengeController>.Instance;
+	GameServer server;
+
+	void StartServer()
+	{
+		server = GameServer.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+	}
+
+	public override void Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		server?.Stop();
+		base.Dispose();
+	}
+
+	// Frames run until done; real time passes too, for the server's answers.
+	static void Until(Func<bool> done) => Assert.True(EngineLoop.RunUntil(() => { if (done()) return true; Thread.Sleep(2); return false; }, 2000));
+
+	// Another player's run of the day, as their game sends it to the server.
+	void Submit(string user, float score) =>
+		new HttpClient().PostAsync(server.Url + "dailychallenge/submitscore", new StringContent(
+			"{\"leaderboardIdentifier\":\"Bronze\",\"score\":" + score + ",\"UserId\":\"" + user + "\",\"PlayerName\":\"" + user + "\"}")).Result.EnsureSuccessStatusCode();
+
+	// What the main menu's daily challenge button does: the day's race, the league's board, then matchmaking.
+	static void Matchmake()
+	{
+		bool found = false;
+		Challenge.HasValidGameversionForTrackpieces((valid, error) => Challenge.InitializeDailyChallengeMode(() => Challenge.StartMatchmakingSearch(() => found = true, null), null));
+		Until(() => found);
+	}
+
+	// The league's board as the game fetches it, asked again until the run sent last has reached the server.
+	static void Refresh(int rows)
+	{
+		for (int tries = 0; tries < 20 && Challenge.Leaderboard.Count < rows; tries++)
+		{
+			bool fetched = false;
+			Challenge.InitializeDailyChallengeMode(() => fetched = true, null);
+			Until(() => fetched);
+		}
+	}
+
+	[Fact]
+	public void J16_DailyChallengeRacesTheMatchedOpponentAndTheScoreRanks()
+	{
+		StartServer();
+		Submit("Rival", 400f);
+		Matchmake();
+		Assert.Equal("Rival", Challenge.Opponent.PlayerName);
+		Challenge.InsertEndlessTrackForSelectedDailyChallengeRace();
+		StartButton(LevelSelectionType.DailyChallenge).OnStartDailyChallengeWithGoldButtonClicked();
+		Assert.Equal(GameMode.DailyChallenge, Game.GameMode);
+		Assert.True(EngineLoop.RunUntil(() => Top<IngameDailyChallengeViewController>() != null, 900));
+		var screen = Top<IngameDailyChallengeViewController>();
+		Assert.Equal("400", Child<Text>(screen, "scoreTextOpponent").text);
+
+		screen.OnStartButtonClick();
+		Assert.True(EngineLoop.RunUntil(() => Race.GameState == GameState.Playing, 600));
+		Assert.True(RideUntil(() => Race.GameState == GameState.Finished, 4000));
+		Assert.InRange(Race.GameTime, 60f, 60.1f);
+		int distance = (int)Race.FurthestDistance;
+		Assert.InRange(distance, 1000, 1200);
+		Assert.Equal(screen, Top<IngameDailyChallengeViewController>());
+		Assert.Equal(distance.ToString(), Child<Text>(screen, "scoreTextPlayer").text);
+
+		Refresh(2);
+		Assert.Equal(new[] { Player.DeviceId, "Rival" }, Challenge.Leaderboard.Select(r => r.UserId));
+		Assert.Equal(distance, (int)Challenge.Leaderboard[0].Score);
+		Assert.Equal(DailyChallengeState.CompletedRace, Challenge.DailyChallengeState);
+	}
+
+	[Fact]
+	public void TheLeagueFollowsThePlayersLevelAndMatchmakingTakesTheNearestScoreInReach()
+	{
+		Assert.Equal(new[] { DailyChallengeLeague.Bronze, DailyChallengeLeague.Bronze, DailyChallengeLeague.Silver, DailyChallengeLeague.Gold, DailyChallengeLeague.Gold },
+			new[] { 1, 2, 3, 5, 10 }.Select(DailyChallengeModel.GetHighestUnlockedLeague));
+		StartServer();
+		Submit("Near", 300f);
+		Submit("Closest", 650f);
+		Submit("Far", 1200f);
+		Matchmake();
+		Assert.Equal("Closest", Challenge.Opponent.PlayerName); // nearest the Bronze target of 500; Far is out of reach
+
+		Challenge.SubmitLeaderboardScore(1000);
+		Refresh(4);
+		Matchmake();
+		Assert.Equal("Far", Challenge.Opponent.PlayerName); // now nearest the player's own 1000
+		Assert.Equal(new[] { "Far", Player.DeviceId, "Closest", "Near" }, Challenge.Leaderboard.Select(r => r.UserId));
+		Assert.Equal(new[] { 1, 2, 3, 4 }, Challenge.Leaderboard.Select(r => (int)r.Rank));
+
+		server.UtcNow = () => DateTime.UtcNow.AddDays(1);
+		Matchmake();
+		Assert.Equal(2, (int)Challenge.LastRank.Rank);
+		Assert.Null(Challenge.Opponent);
+	}
+
+	[Fact]
+	public void J32_TheWorldPickerOpensTheEditorWhereATrackSavedAsLocalNLoadsAgain()
+	{
+		var start = StartButton(LevelSelectionType.LevelEditorCreate);
+		var worlds = Child<SelectWorldViewController>(start, "selectWorldViewController");
+		worlds.SetValues(SelectWorldType.Level_Editor);
+		start.OnStartLevelButtonNormalClicked();
+		Assert.Equal(worlds, selection.NavigationController.TopViewController);
+		Assert.False(worlds.transform.Find("backButton").gameObject.activeSelf);
+
+		worlds.OnWorldClicked(2);
+		Assert.Equal(GameMode.UserCreated, Game.GameMode);
+		Assert.True(EngineLoop.RunUntil(() => Top<LevelEditorViewController>() != null && !TSSceneManager.HasSceneLoaded("LoadingScreen"), 600));
+		var tracks = SingleSceneSingleton<TrackManager>.Instance;
+		tracks.SpawnPieceAt(URResources.Load<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/Straight"), new Vector3(20f, 0f, 0f));
+		tracks.Save();
+		Assert.Contains("local_1", Track.GetAllLocalTrackNames());
+
+		Player.selectedLocalTrackName = "local_1";
+		Game.LoadUserCreatedScene(false, true);
+		Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "GameUserCreated" && Race != null && Race.GameState == GameState.Playing, 900));
+		Assert.Equal(new[] { "Finish", "Start", "Straight" }, UnityEngine.Object.FindObjectsOfType<Piece>().Select(p => p.name).OrderBy(n => n));
+		Assert.Equal(2, JsonUtility.FromJson<Track>(Track.LoadJson("local_1", TrackFileLocation.LocalFolder)).WorldIndex);
+	}
+
+	[Fact]
+	public void J33_ScreenshotModeDetachesTheCameraMovesItByDragAndPutsItBack()
+	{
+		StartRace();
+		RideUntil(() => false, 60);
+		hud.OnButtonMoveRight(false);
+		var view = new GameObject("Screenshot");
+		view.SetActive(false);
+		var shot = view.AddComponent<ScreenshotViewController>();
+		UnityEngine.Object.DestroyImmediate(shot.GameHUD.gameObject);
+		shot.GameHUD = hud;
+		nav.PushViewController(shot, false);
+		Transform camera = Race.MainCamera.transform;
+		Assert.Null(camera.parent);
+		Assert.False(hud.gameObject.activeSelf);
+
+		Vector3 at = camera.position;
+		shot.Input.OnBeginDrag(new PointerEventData(null) { position = new Vector2(600, 300) });
+		shot.Input.OnDrag(new PointerEventData(null) { position = new Vector2(60, 300) });
+		EngineLoop.Step(5);
+		Assert.Equal(at.x + 10f, camera.position.x, 3);
+
+		shot.OnBackButtonClick();
+		EngineLoop.Step(1);
+		Assert.Equal(Race.transform, camera.parent);
+		Assert.True(hud.gameObject.activeSelf);
+		Assert.Equal(Rider.x, camera.position.x, 3);
+	}
+
+	[Fact]
+	public void J34_APropOnTheTrackFiresWhenTheRiderPassesAndResetsOnRetry()
+	{
+		StartRace();
+		Piece straight = UnityEngine.Object.FindObjectsOfType<Piece>().First(p => p.name == "Straight");
+		var prop = new GameObject("Fireworks");
+		prop.transform.SetParent(straight.transform, false);
+		prop.transform.position = new Vector3(20f, 0f, 0f);
+		prop.AddComponent<BoxCollider>();
+		var effect = prop.AddComponent<TriggerableParticleSystem>();
+		prop.AddComponent<Trigger>().Targets.Add(effect);
+		Wire(prop.AddComponent<ResettableTrigger>(), "trigger", (Triggerable)effect);
+		Assert.False(effect.ParticleSystem.isPlaying);
+
+		Assert.True(RideUntil(() => effect.ParticleSystem.isPlaying, 300));
+		Assert.InRange(Rider.x, 19f, 22f);
+		Crash();
+		Top<GameOverNoLivesViewController>().OnRetryButtonClick();
+		Assert.False(effect.ParticleSystem.isPlaying);
+	}
+
+	[Fact]
+	public void J35_WheelsTurnWithTheDistanceRiddenAndTheSpringFollowsTheSeat()
+	{
+		StartRace();
+		new GameObject("UpdatableManager").AddComponent<UpdatableManager>();
+		Transform body = Race.PhysicalPlayer.transform;
+		var wheels = new GameObject("Wheels");
+		wheels.transform.SetParent(body, false);
+		var animation = wheels.AddComponent<Animation>();
+		animation.clip = new AnimationClip { name = "Pedal" };
+		Wire(Wire(Wire(wheels.AddComponent<BicycleAnimationController>(), "animationComponent", animation), "physicalPlayer", Race.PhysicalPlayer), "unitDistance", 2f);
+		var seat = new GameObject("Seat").transform;
+		seat.SetParent(body, false);
+		var rider = new GameObject("RiderBody").AddComponent<SpringDynamics>();
+		Wire(Wire(Wire(rider, "target", seat), "linearLimit", 0.5f), "linearSpring", 10f);
+		EngineLoop.Step(1);
+
+		float x = Rider.x;
+		RideUntil(() => false, 90);
+		Assert.InRange(animation["Pedal"].normalizedTime, (Rider.x - x) / 2f - 0.3f, (Rider.x - x) / 2f + 0.3f);
+		Assert.True(rider.transform.position.x < seat.position.x);
+		Assert.InRange(Vector3.Distance(rider.transform.position, seat.position), 0.01f, 0.5f);
+	}
+}

@@ -3,7 +3,7 @@
 // set already), lays the expansion file that the store would have installed, puts into each scene its
 // root behaviours (Scenes.cs), loads the first scene, runs the frame loop and delivers typed lines as a
 // player's taps:
-//   tap <Component>.<Method> [argument]   calls that handler on the live component
+//   tap <Component>[#n].<Method> [argument]   calls that handler on the live component (the n-th one, from 0, of several)
 //   frames <n>                            runs n frames
 //   show                                  prints the active scenes, the top view controllers and every active Text
 //   quit                                  ends
@@ -84,9 +84,10 @@ public static class Program
 	static void Tap(string target, string argument)
 	{
 		int dot = target.LastIndexOf('.');
-		Type type = dot > 0 ? typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == target.Substring(0, dot)) : null;
+		string[] name = target.Substring(0, Math.Max(dot, 0)).Split('#');
+		Type type = dot > 0 ? typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == name[0]) : null;
 		MonoBehaviour component = type == null ? null : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
-			.FirstOrDefault(c => type.IsInstanceOfType(c) && c.isActiveAndEnabled);
+			.Where(c => type.IsInstanceOfType(c) && c.isActiveAndEnabled).ElementAtOrDefault(name.Length > 1 && int.TryParse(name[1], out int n) ? n : 0);
 		if (component == null)
 		{
 			Fail("no live component for " + target);

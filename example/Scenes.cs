@@ -44,7 +44,11 @@ public static class Scenes
 			b.Add<PromoScreenShower>();
 			b.Add<ViewControllerReferencer>();
 			// The screens the menu pushes start switched off.
-			b.Add<SelectionViewController>(false);
+			SelectionViewController selection = b.Add<SelectionViewController>(false);
+			// The list's pack panel, wired as the scene would (its parts lie deeper than the engine's placeholders reach).
+			var packPanel = new GameObject("packPurchasePanel");
+			packPanel.transform.SetParent(selection.tableView.transform, false);
+			b.Set(selection.tableView, "packPurchasePanel", packPanel.AddComponent<PackPurchasePanel>());
 			b.Add<LevelSelectionViewController>(false);
 			b.Panels(b.Add<DailyQuestViewController>(false), "questPanels", 3);
 			b.Add<TutorialViewController>(false);
@@ -54,7 +58,9 @@ public static class Scenes
 			b.Add<DailyChallengePromoViewController>(false);
 			StoreViewController store = b.Add<StoreViewController>(false);
 			b.Get<UnityEngine.UI.Image>(store, "imagePurchasingOverlay").gameObject.SetActive(false);
+			b.Set(b.Add<CrossPromoAdvertisement>(), "gameType_Android", CrossGameType.USA);
 			MainMenuViewController menu = b.Add<MainMenuViewController>();
+			b.Set(menu, "levelCreatorCreateViewController", b.Add<SelectWorldViewController>(false));
 			b.Set(menu, "settingsViewController", b.Add<SettingsViewController>(false));
 			b.Set(b.Add<TSNavigationController>(), "rootViewController", menu);
 		});
@@ -69,19 +75,38 @@ public static class Scenes
 		foreach (string world in new[] { Constants.C_SCENE_LEVELSELECTION_WORLD_1, Constants.C_SCENE_LEVELSELECTION_WORLD_2, Constants.C_SCENE_LEVELSELECTION_WORLD_3 })
 			scenes[world] = () => Build(b => b.Add<SceneContainerObject>());
 		scenes[LoadSceneLoader.LoadingSceneName] = () => Build(b => b.Add<LoadSceneLoader>());
-		scenes[Constants.C_SCENE_GAMETEST] = () => Build(b =>
-		{
-			b.Add<SceneInitializer>();
-			b.Set(b.Add<IngameBackgroundLoader>(), "LoadSceneMode", LoadSceneMode.Additive);
-			b.Add<EffectsgroupLoader>();
-			b.Add<TimeStepChangerScript>();
-			b.Add<RewardManager>();
-			b.Add<AudioListenerUtil>();
-			b.Add<TrackManager>();
-			b.Add<LevelManager>();
-			b.Panels(b.Add<DailyQuestViewController>(false), "questPanels", 3);
-			b.Set(b.Add<TSNavigationController>(), "rootViewController", b.Add<GameHUDViewController>());
-		});
+		foreach (string race in new[] { Constants.C_SCENE_GAMETEST, Constants.C_SCENE_GAMEENDLESS, Constants.C_SCENE_GAMEUSERCREATED, Constants.C_SCENE_EDITOR })
+			scenes[race] = () => Build(b =>
+			{
+				b.Add<SceneInitializer>();
+				b.Set(b.Add<IngameBackgroundLoader>(), "LoadSceneMode", LoadSceneMode.Additive);
+				b.Add<EffectsgroupLoader>();
+				b.Add<TimeStepChangerScript>();
+				b.Add<RewardManager>();
+				b.Add<AudioListenerUtil>();
+				b.Add<BackgroundCamera>();
+				b.Add<TrackManager>();
+				b.Add<LevelManager>();
+				if (race == Constants.C_SCENE_EDITOR)
+				{
+					b.Add<LevelEditorBounds>();
+					b.Add<LevelEditorCamera>();
+					b.Add<Manipulator>();
+				}
+				b.Panels(b.Add<DailyQuestViewController>(false), "questPanels", 3);
+				// The post-race offer's three gifts, one per tier.
+				System.Collections.IList gifts = b.Panels(b.Add<ResultsSpecialOfferViewController>(false), "giftPanels", 3);
+				for (int i = 0; i < gifts.Count; i++) ((GiftPanel)gifts[i]).GiftTierType = (SpecialOfferTier)(i + 1);
+				GameHUDViewController hud = b.Add<GameHUDViewController>();
+				b.Set(b.Add<TSNavigationController>(), "rootViewController", hud);
+				// The powerup screen's tiles, one per powerup.
+				foreach (PowerupType powerup in new[] { PowerupType.Shield, PowerupType.CoinDoubler, PowerupType.SuperHero })
+				{
+					var tile = new GameObject(powerup + " tile");
+					tile.transform.SetParent(b.Get<PowerupViewController>(hud, "powerupViewController").transform, false);
+					b.Set(tile.AddComponent<PowerupContainer>(), "powerupType", powerup);
+				}
+			});
 	}
 
 	// The device's expansion file, which the store installs with the app; ObbDownloader waits for it.
@@ -128,7 +153,7 @@ public static class Scenes
 		}
 
 		// A list of [Serializable] panels, each of whose object fields holds a blank object under the owner.
-		public void Panels(Component owner, string name, int count)
+		public System.Collections.IList Panels(Component owner, string name, int count)
 		{
 			FieldInfo list = Field(owner.GetType(), name);
 			Type type = list.FieldType.GetGenericArguments()[0];
@@ -144,6 +169,7 @@ public static class Scenes
 				}
 				((System.Collections.IList)list.GetValue(owner)).Add(panel);
 			}
+			return (System.Collections.IList)list.GetValue(owner);
 		}
 
 		public T Get<T>(Component target, string name) => (T)Field(target.GetType(), name).GetValue(target);

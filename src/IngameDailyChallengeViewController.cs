@@ -1,6 +1,7 @@
 // The daily challenge screen over the race HUD: before the race its start screen, whose start button closes it
-// and hands over to the HUD's callback (which starts the race); after the race its results screen. Both show the
-// player against the matched opponent (or the league's target) in a ChallengeScoreView.
+// and hands over to the HUD's callback (which starts the race); after the race its results screen, whose continue
+// button returns to the menu. Both show the player against the matched opponent (or the league's target) in a
+// ChallengeScoreView.
 using System;
 using TSGUI;
 using UnityEngine;
@@ -44,6 +45,15 @@ public class IngameDailyChallengeViewController : TSViewController
         if (callback != null)
         {
             callback();
+        }
+    }
+
+    // The results screen's continue button: back to the main menu, which opens on the daily challenge.
+    public void OnContinueButtonClick()
+    {
+        if (!IsInTransition && isResultsScreen)
+        {
+            Singleton<GameController>.Instance.NavigateToMainMenuFromGame();
         }
     }
 }

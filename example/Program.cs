@@ -3,10 +3,10 @@
 // set already), lays the expansion file that the store would have installed, puts into each scene its
 // root behaviours (Scenes.cs), loads the first scene, runs the frame loop and delivers typed lines as a
 // player's taps:
-//   tap <Component>[#n].<Method> [argument]   calls that handler on the live component (the n-th one, from 0, of several)
-//   frames <n>                            runs n frames
-//   show                                  prints the active scenes, the top view controllers and every active Text
-//   quit                                  ends
+//   tap <Component>[#n].<Method> [argument]   calls that handler on the live component (#n: the n-th, from 0)
+//   frames <n>                                runs n frames
+//   show                                      prints the active scenes, the top view controllers and every active Text
+//   quit                                      ends
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -99,11 +99,12 @@ public static class Scenes
 				for (int i = 0; i < gifts.Count; i++) ((GiftPanel)gifts[i]).GiftTierType = (SpecialOfferTier)(i + 1);
 				GameHUDViewController hud = b.Add<GameHUDViewController>();
 				b.Set(b.Add<TSNavigationController>(), "rootViewController", hud);
-				// The powerup screen's tiles, one per powerup.
+				// The powerup screen's tiles, one per powerup the race applies at its start.
+				Transform tiles = b.Get<PowerupViewController>(hud, "powerupViewController").transform;
 				foreach (PowerupType powerup in new[] { PowerupType.Shield, PowerupType.CoinDoubler, PowerupType.SuperHero })
 				{
 					var tile = new GameObject(powerup + " tile");
-					tile.transform.SetParent(b.Get<PowerupViewController>(hud, "powerupViewController").transform, false);
+					tile.transform.SetParent(tiles, false);
 					b.Set(tile.AddComponent<PowerupContainer>(), "powerupType", powerup);
 				}
 			});

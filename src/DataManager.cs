@@ -19,6 +19,14 @@ public class DataManager : Singleton<DataManager>
 
     private string onlineDataSheetIdentifier = string.Empty;
 
+    // The loaded data lives as long as the manager that loaded it.
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        DataSheet = null;
+        PlayerData = null;
+    }
+
     #region Data sheet
     // The downloaded sheet in persistentDataPath is used when it is newer than the shipped one.
     public void LoadLocalDataSheet(Action<bool> callback)

@@ -51,9 +51,8 @@ public abstract class RaceTest : GameTest
 				nav = new GameObject("HUDNavigation").AddComponent<TSNavigationController>();
 				nav.rootViewController = hud;
 			};
-		PlayerData before = Player; // a previous test's, until this boot has loaded its own
 		SceneManager.LoadScene("LaunchScene");
-		Assert.True(EngineLoop.RunUntil(() => Player != null && Player != before && GameController.QuestManager != null, 600));
+		Assert.True(EngineLoop.RunUntil(() => Player != null && GameController.QuestManager != null, 600));
 		Player.didPlayTutorial = true;
 		Player.SelectedWorldIndex = 1;
 		Player.selectedLevelIndex = 1;

@@ -21,9 +21,8 @@ public class RewardsAndQuestsTests : GameTest
 	// (saving is refused before; that first save pays the tutorial achievement).
 	static void Boot()
 	{
-		PlayerData before = GameController.PlayerData;
 		new GameObject("GameController").AddComponent<GameController>();
-		Assert.True(EngineLoop.RunUntil(() => GameController.PlayerData != null && GameController.PlayerData != before, 300));
+		Assert.True(EngineLoop.RunUntil(() => GameController.PlayerData != null, 300));
 		new GameObject("RewardManager").AddComponent<RewardManager>();
 		new GameObject("PopupController").AddComponent<PopupController>();
 		Player.didPlayTutorial = true;

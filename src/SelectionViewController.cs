@@ -1476,7 +1476,7 @@ public sealed class SelectionViewController : TSViewController
 						PlayerData.HasUsedForcedTryoutToday = true;
 					}
 
-					OnStartTryoutRecommendedRide();
+					OnStartTryoutRecommendedRide(rideIdentifier);
 				},
 				delegate()
 				{
@@ -1490,14 +1490,11 @@ public sealed class SelectionViewController : TSViewController
 		}
 	}
 
-	private void OnStartTryoutRecommendedRide()
+	private void OnStartTryoutRecommendedRide(string rideIdentifier)
 	{
-		// Reads the recommended ride from the selected level again rather than the identifier
-		// passed to ShowTryOutRecommendedRide.
-		string currentlySelectedRideIdentifier = DataSheet.Levels.GetRecommendedRideById((int)PlayerData.selectedLevelIndex);
-		Debug.LogFormat("SeletionViewController::OnStartTryoutRecommendedRide: Starting race with recommendedRide: {0}", currentlySelectedRideIdentifier);
+		Debug.LogFormat("SeletionViewController::OnStartTryoutRecommendedRide: Starting race with recommendedRide: {0}", rideIdentifier);
 
-		StartTryoutWithRecommendedRide(currentlySelectedRideIdentifier);
+		StartTryoutWithRecommendedRide(rideIdentifier);
 	}
 
 	private void StartTryoutWithRecommendedRide(string rideIdentifier)

@@ -137,6 +137,20 @@ public class RaceTests : RaceTest
 	}
 
 	[Fact]
+	public void J11_AcceptingTheForcedOfferTriesOutTheOfferedRideNotTheLevelsRecommendedOne()
+	{
+		Player.NumberOfTimesStartedNormalRace = 4;
+		Assert.NotEqual("RI_Quad", GameController.DataSheet.Levels.GetRecommendedRideById(1));
+		StartButton(LevelSelectionType.Normal).OnStartLevelButtonNormalClicked();
+		EngineLoop.Step(2);
+
+		Child<TryOutRecommandedRideOrCharacterPopup>(selection, "tryOutRecommandedRideOrCharacterPopup").OnPress_Accept();
+		Assert.True(Player.HasUsedForcedTryoutToday);
+		Assert.Equal("RI_Quad", Player.TryOuts.CurrentTryingOutIdentifier);
+		Assert.Equal("RI_Quad", Player.RideSkinSelections.mainSelectedSkin.identifier);
+	}
+
+	[Fact]
 	public void J12_NormalRaceRunsFromStartThroughTheCheckpointToTheFinishAndIsRecorded()
 	{
 		long gold = Player.Currencies.currencyData.goldAmount;

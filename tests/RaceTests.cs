@@ -184,6 +184,7 @@ public class RaceTests : RaceTest
 		hud.OnButtonRotateRight(false);
 		EngineLoop.Step(1);
 		Assert.Equal(1, Race.scoreManager.FrontFlips);
+		Assert.Equal("FRONT FLIP", Child<Text>(hud, "textObstacleBonus").text);
 		EngineLoop.Step(150);
 		Assert.Equal(10, Race.scoreManager.Gold);
 		Assert.Equal("10", Child<Text>(hud, "textGoldAmount").text);

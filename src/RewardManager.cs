@@ -98,8 +98,7 @@ public class RewardManager : SingleSceneSingleton<RewardManager>
     {
         GrantWithoutSaving(source, reward, location, itemId);
         SpilWalletUtil.SendWalletEvent(source.ToString());
-        PlayerCurrencyModel currencies = PlayerData.Currencies;
-        Singleton<GameController>.Instance.SavePlayerData(true, success => currencies.RaiseUpdateCurrencyEventManually());
+        Singleton<GameController>.Instance.SavePlayerData(true, success => PlayerData.Currencies.RaiseUpdateCurrencyEventManually());
     }
 
     private void GrantWithoutSaving(RewardSource source, DataReward reward, string location, string itemId)

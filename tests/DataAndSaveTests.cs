@@ -152,6 +152,26 @@ public class DataAndSaveTests : GameTest
 	}
 
 	[Fact]
+	public void ARewardGrantedWhileLoggedInAnnouncesTheAmountsTheSyncLeft() // J4
+	{
+		StartServer();
+		PlayerData player = PastTutorial(Boot());
+		player.SetLoginToken(Ask<SocialNetworkFacebook.LoginResponse>("login", HttpRequestMethod.POST, new LoginRequest { access_token = "fb-1" }).LoginToken);
+		var otherDevice = new PlayerData();
+		otherDevice.Currencies.currencyData.goldAmount = 1000;
+		Assert.True(Ask<BoolResponse>("playerdata/", HttpRequestMethod.POST, new PlayerDataUpdateRequest { json = JsonUtility.ToJson(otherDevice) }).data);
+
+		var announced = new List<int>();
+		PlayerCurrencyModel.OnUserCurrencyUpdateHandler listener = (gold, diamonds) => announced.Add(gold);
+		PlayerCurrencyModel.onUserCurrencyDataUpdated += listener;
+		new GameObject("RewardManager").AddComponent<RewardManager>().Reward(RewardSource.SuperPrize, new DataReward { goldAmount = 50 }, "test");
+		Until(() => announced.Count == 2);
+		PlayerCurrencyModel.onUserCurrencyDataUpdated -= listener;
+		Assert.Equal(new[] { 1050, 1050 }, announced);
+		Assert.Equal(1050, (int)GameController.PlayerData.Currencies.currencyData.goldAmount);
+	}
+
+	[Fact]
 	public void TuningTablesLoadAndANewerOnlineSheetReplacesTheShippedOne() // J5
 	{
 		Boot();

@@ -36,7 +36,17 @@ public static class Scenes
 			foreach (string scene in new[] { "PopupScene", Constants.C_SCENE_CHARACTERRIDEINMENU, Constants.C_SCENE_LEVELSELECTION,
 				Constants.C_SCENE_LEVELSELECTION_WORLD_1, Constants.C_SCENE_LEVELSELECTION_WORLD_2, Constants.C_SCENE_LEVELSELECTION_WORLD_3 })
 				b.Loader(scene);
-			b.Add<RewardManager>();
+			// The daily bonus screen's seven day tiles, each with its day's text and its marks for received, today and to come.
+			var dailyBonusScreen = b.Get<MultipleRewardsViewController>(b.Add<RewardManager>(), "rewardsScreen");
+			var days = new DailyBonusGridCell[7];
+			for (int i = 0; i < days.Length; i++)
+			{
+				days[i] = b.Child(dailyBonusScreen.transform, "Day " + (i + 1)).AddComponent<DailyBonusGridCell>();
+				foreach (string marks in new[] { "receivedInPastObjects", "receivedTodayObjects", "notReceivedObjects" })
+					b.Set(days[i], marks, new[] { b.Child(days[i].transform, marks) });
+				b.Set(days[i], "textDayNumbers", new[] { b.Child(days[i].transform, "textDayNumber").AddComponent<UnityEngine.UI.Text>() });
+			}
+			b.Set(dailyBonusScreen, "dailyBonusGridCells", days);
 			b.Add<AudioListenerUtil>();
 			b.Add<PlayerStatsEnablerFromGUI>();
 			b.Add<PlayerStatsViewController>();
@@ -171,6 +181,14 @@ public static class Scenes
 				((System.Collections.IList)list.GetValue(owner)).Add(panel);
 			}
 			return (System.Collections.IList)list.GetValue(owner);
+		}
+
+		// A blank object under the parent, as the scene's hierarchy holds it.
+		public GameObject Child(Transform parent, string name)
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(parent, false);
+			return child;
 		}
 
 		public T Get<T>(Component target, string name) => (T)Field(target.GetType(), name).GetValue(target);

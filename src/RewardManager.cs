@@ -201,6 +201,7 @@ public class RewardManager : SingleSceneSingleton<RewardManager>
                 screen.prepare = () =>
                 {
                     rewardsScreen.SetRewards(rewards, offerDouble);
+                    rewardsScreen.ShowDailyBonusGrid(source == RewardSource.DailyBonus);
                     doubleShownRewards = offerDouble ? () => DoubleRewards(reward, location, itemId) : (Action)null;
                 };
                 break;

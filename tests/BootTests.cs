@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using TSGUI;
 using UnityEngine;
@@ -45,6 +46,12 @@ public class BootTests : GameTest
 	static T Live<T>() where T : MonoBehaviour => UnityEngine.Object.FindObjectOfType<T>();
 
 	static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+	static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+
+	// The daily bonus screen's tiles, each as the one of its marks that is on: 0 received before, 1 today, 2 to come.
+	static int[] DailyBonusDays() => Field<DailyBonusGridCell[]>(Top<MultipleRewardsViewController>(), "dailyBonusGridCells").Select(cell => Array.FindIndex(
+		new[] { "receivedInPastObjects", "receivedTodayObjects", "notReceivedObjects" }, marks => Field<GameObject[]>(cell, marks)[0].activeSelf)).ToArray();
 
 	// A new player's first start: the expansion file is there, the menu opens on the tutorial's screen.
 	static void BootToTutorial()
@@ -122,6 +129,20 @@ public class BootTests : GameTest
 		Assert.NotNull(Top<SelectionViewController>());
 		Assert.Equal(LevelSelectionType.Normal, Top<SelectionViewController>().SelectedLevelType);
 		Assert.Equal(1, GameController.PlayerData.selectedLevelIndex);
+	}
+
+	[Fact]
+	public void DailyBonusScreenShowsTodayAndTheDaysBeforeAsReceived()
+	{
+		BootToTutorial();
+		Assert.Equal(new[] { 1, 2, 2, 2, 2, 2, 2 }, DailyBonusDays());
+
+		SkipTutorial();
+		GameController.PlayerData.DailyLogins.dailyLoginData.dailyLoginCount = 2;
+		GameController.PlayerData.CooldownTimes.SetCooldown("dailylogin", DateTime.Now.AddDays(-1));
+		Top<MainMenuViewController>().CheckDailyLogin();
+		Assert.True(Run(() => Top<MultipleRewardsViewController>() != null, 5));
+		Assert.Equal(new[] { 0, 0, 1, 2, 2, 2, 2 }, DailyBonusDays());
 	}
 
 	[Fact]

@@ -146,6 +146,16 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
+	public void FacebookConnectPreviewShowsTheConnectRewards()
+	{
+		BootToTutorial();
+		Live<TutorialViewController>().OnSkipTutorialButtonClick();
+		Live<PopupViewController>().OnYes();
+		Assert.True(Run(() => Live<FacebookConnectRewardsPopupController>() != null));
+		Assert.Equal(new[] { "500", "20" }, Live<FacebookConnectRewardsPopupController>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => t != ""));
+	}
+
+	[Fact]
 	public void SettingsApplyAndSaveTheChangedVolume()
 	{
 		BootToTutorial();

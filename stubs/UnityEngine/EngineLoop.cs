@@ -245,7 +245,8 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray()) if (b.awoken && !b.destroyed) Call(b, b.Msgs.OnApplicationQuit);
         }
 
-        // Scene wiring that the missing scenes would have done: serialized fields left null get blank values.
+        // Scene wiring that the missing scenes would have done: serialized fields left null get blank values (also
+        // in the plain elements of a serialized list or array).
         // A placeholder component is wired too, up to 3 levels below the component the game added; below that
         // only its plain data is (Unity never leaves a serialized string, array, list or plain class null).
         [ThreadStatic] static int fillDepth;
@@ -260,9 +261,21 @@ namespace UnityEngine
         {
             foreach (var f in UnitySerialization.Fields(target.GetType()))
             {
-                if (!(f.GetValue(target) is null)) continue;
+                var value = f.GetValue(target);
+                if (value is IList list && depth < 3) FillElements(list, owner, depth + 1);
+                if (!(value is null)) continue;
                 var v = Placeholder(f.FieldType, f.Name, owner, depth);
                 if (v != null) f.SetValue(target, v);
+            }
+        }
+        static void FillElements(IList list, GameObject owner, int depth)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                var e = list[i];
+                if (e == null || e is Object || e is string || e.GetType().IsPrimitive || e.GetType().IsEnum || UnitySerialization.IsEngineType(e.GetType())) continue;
+                FillFields(e, owner, depth);
+                list[i] = e;
             }
         }
         static object Placeholder(Type t, string name, GameObject owner, int depth)

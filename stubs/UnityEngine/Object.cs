@@ -147,7 +147,7 @@ namespace UnityEngine
                     return arr;
             }
             Type t = v.GetType();
-            if (t.IsValueType) return v;
+            if (t.IsValueType && (t.IsPrimitive || t.IsEnum || UnitySerialization.IsEngineType(t))) return v;
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(t);

@@ -1,6 +1,7 @@
 // The online daily challenge: the league the player races in, the day's race from the game server (its endless tracks
 // and their order), matchmaking against another player's run of the day (its ghost), the leaderboard and score
-// submission, and, once a new challenge has begun, the final rank of the one the player last raced.
+// submission, the race's pay (winner or loser), and, once a new challenge has begun, the final rank of the one the player
+// last raced.
 // Routes (POST, under the game server's base URL): dailychallenge/endlessfilenames, scores, submitscore, ghost, lastrank.
 // The leaderboard of a league is named after the league ("Gold"); the server keeps one per day.
 using System;
@@ -264,9 +265,15 @@ public class DailyChallengeController : Singleton<DailyChallengeController>
     }
 
     // Sends the score, with the race's recording as its ghost, to the league's board of the day; the server keeps each
-    // player's best. The day and league are kept to ask for the final rank once the day is over.
+    // player's best. The day and league are kept to ask for the final rank once the day is over. A score above the
+    // opponent's (with none, the league's target) pays the league's winner reward and experience, any other the
+    // loser's experience.
     public void SubmitLeaderboardScore(long score)
     {
+        bool won = score > (Opponent != null ? Opponent.Score : DailyChallengeModel.GetTargetValue(league));
+        DataReward reward = won ? DailyChallengeModel.GetRewardWinner(league) : new DataReward();
+        reward.xpAmount += won ? DailyChallengeModel.GetExperienceWinner(league) : DailyChallengeModel.GetExperienceLoser(league);
+        GameController.Rewards.Reward(RewardSource.DailyChallenge, reward, "Daily Challenge");
         var request = new RunSubmitRequest { leaderboardIdentifier = league.ToString(), score = score, UserId = Player.UserId, PlayerName = Player.PlayerName };
         RecordingContainerBinary recording = SingleSceneSingleton<LevelManager>.Exists ? SingleSceneSingleton<LevelManager>.Instance.Recording : null;
         if (recording != null)

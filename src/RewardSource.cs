@@ -13,5 +13,6 @@ public enum RewardSource
 	SuperPrize,
 	SpecialOffer,
 	FacebookConnect,
-	RewardDoubler
+	RewardDoubler,
+	DailyChallenge
 }

@@ -13,6 +13,8 @@ using Xunit;
 public class RaceModeTests : RaceTest
 {
 	static DailyChallengeController Challenge => Singleton<DailyChallengeController>.Instance;
+	static int Gold => Player.Currencies.currencyData.goldAmount;
+	static int Xp => Player.Experience.experienceData.experience;
 	GameServer server;
 
 	void StartServer()
@@ -71,17 +73,35 @@ public class RaceModeTests : RaceTest
 
 		screen.OnStartButtonClick();
 		Assert.True(EngineLoop.RunUntil(() => Race.GameState == GameState.Playing, 600));
+		int gold = Gold, xp = Xp;
 		Assert.True(RideUntil(() => Race.GameState == GameState.Finished, 4000));
 		Assert.InRange(Race.GameTime, 60f, 60.1f);
 		int distance = (int)Race.FurthestDistance;
 		Assert.InRange(distance, 1000, 1200);
 		Assert.Equal(screen, Top<IngameDailyChallengeViewController>());
 		Assert.Equal(distance.ToString(), Child<Text>(screen, "scoreTextPlayer").text);
+		Until(() => Challenge.DailyChallengeState == DailyChallengeState.CompletedRace);
+		Assert.Equal((gold + 500, xp + 50), (Gold, Xp)); // Bronze's winner reward and experience
 
 		Refresh(2);
 		Assert.Equal(new[] { Player.DeviceId, "Rival" }, Challenge.Leaderboard.Select(r => r.UserId));
 		Assert.Equal(distance, (int)Challenge.Leaderboard[0].Score);
 		Assert.Equal(DailyChallengeState.CompletedRace, Challenge.DailyChallengeState);
+	}
+
+	[Fact]
+	public void ADailyRaceShortOfTheLeaguesTargetPaysTheLoserExperienceOnly()
+	{
+		StartServer();
+		Matchmake();
+		Assert.Null(Challenge.Opponent);
+		Challenge.InsertEndlessTrackForSelectedDailyChallengeRace();
+		StartButton(LevelSelectionType.DailyChallenge).OnStartDailyChallengeWithGoldButtonClicked();
+		Assert.True(EngineLoop.RunUntil(() => Top<IngameDailyChallengeViewController>() != null, 900));
+		Top<IngameDailyChallengeViewController>().OnStartButtonClick();
+		int gold = Gold, xp = Xp;
+		Assert.True(EngineLoop.RunUntil(() => Challenge.DailyChallengeState == DailyChallengeState.CompletedRace, 4500)); // the rider stays at the start
+		Assert.Equal((gold, xp + 10), (Gold, Xp));
 	}
 
 	[Fact]

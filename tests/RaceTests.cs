@@ -57,10 +57,14 @@ public abstract class RaceTest : GameTest
 		Player.SelectedWorldIndex = 1;
 		Player.selectedLevelIndex = 1;
 		Player.Achievements.SetAchievementProgress(AchievementIdentifier.Tutorialcomplete, 100); // paid out when it ended
-		// The menu's GUI scene holds the selection screen on the menu's navigation.
+		// The menu's GUI scene holds the selection screen on the menu's navigation, and the menu's reward manager.
 		SceneManager.SceneContent["GUI"] = () =>
 		{
+			new GameObject("RewardManager").AddComponent<RewardManager>();
 			selection = new GameObject("Selection").AddComponent<SelectionViewController>();
+			// The table's selection screen is this one, as the scene wires it; its placeholder (and that one's stats bar) goes.
+			UnityEngine.Object.DestroyImmediate(Child<SelectionViewController>(selection.tableView, "selectionViewController").gameObject);
+			Wire(selection.tableView, "selectionViewController", selection);
 			new GameObject("MenuNavigation").AddComponent<TSNavigationController>().rootViewController = selection;
 		};
 		SceneManager.LoadScene("GUI", LoadSceneMode.Additive);

@@ -1,7 +1,7 @@
 // The online daily challenge: the league the player races in, the day's race from the game server (its endless tracks
 // and their order), matchmaking against another player's run of the day (its ghost), the leaderboard and score
 // submission, the race's pay (winner or loser), and, once a new challenge has begun, the final rank of the one the player
-// last raced.
+// last raced and its prize.
 // Routes (POST, under the game server's base URL): dailychallenge/endlessfilenames, scores, submitscore, ghost, lastrank.
 // The leaderboard of a league is named after the league ("Gold"); the server keeps one per day.
 using System;
@@ -39,6 +39,7 @@ public class DailyChallengeController : Singleton<DailyChallengeController>
     public RecordingContainerBinary OpponentGhost { get; private set; }
     public List<DailyChallengeScoreRankResponse> Leaderboard { get; private set; } = new List<DailyChallengeScoreRankResponse>();
     public DailyChallengeLastRankData LastRank { get; private set; }
+    public DataReward LastRankPrize { get; private set; }
 
     // How long one challenge runs; challenges start at UTC midnight and follow each other.
     public TimeSpan ChallengeTimeSpan
@@ -139,6 +140,10 @@ public class DailyChallengeController : Singleton<DailyChallengeController>
                 yield break;
             }
             LastRank = rank.lastRankDataList.Count > 0 ? rank.lastRankDataList[0] : null;
+            // The prize of the final rank in the ended challenge's league (none when no row covers the rank), paid
+            // once: the challenge is forgotten below.
+            LastRankPrize = LastRank != null ? GameController.DataSheet.DailyChallengeRewards.GetRewardByRankAndLeague(LastRank.Rank, LastRank.LeaderboardIdentifier.ParseIdentifierEnum<DailyChallengeLeague>()) : null;
+            if (LastRankPrize != null) { GameController.Rewards.Reward(RewardSource.DailyChallenge, LastRankPrize, "Daily Challenge"); }
             PlayerPrefs.DeleteKey(PREFS_LAST_DAY);
             PlayerPrefs.DeleteKey(PREFS_LAST_LEAGUE);
         }

@@ -1,6 +1,18 @@
-// The daily challenge rewards popup the loading screen shows while a new challenge is checked for. src only pushes it (LoadSceneLoader).
+// The daily challenge rewards popup the loading screen shows while a new challenge is checked for (LoadSceneLoader
+// pushes it): the player's final rank in the challenge that ended and the prize it paid, once the server has answered.
 using TSGUI;
+using UnityEngine;
+using UnityEngine.UI;
 
 public class DailyChallengeRewardsPopupViewController : TSViewController
 {
+    [SerializeField] private Text textRank;
+    [SerializeField] private Text textReward;
+
+    private void Update()
+    {
+        DailyChallengeController challenge = Singleton<DailyChallengeController>.Instance;
+        textRank.text = challenge.LastRank != null ? challenge.LastRank.Rank.ToString() : string.Empty;
+        textReward.text = challenge.LastRankPrize != null ? string.Join(", ", challenge.LastRankPrize.CreateRewardCollection().ConvertAll(r => r.rewardValue + " " + r.rewardType)) : string.Empty;
+    }
 }

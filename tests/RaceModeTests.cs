@@ -105,6 +105,26 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
+	public void TheEndedChallengesFinalRankPaysItsPrizeOnceAndTheRewardsPopupShowsIt()
+	{
+		StartServer();
+		Submit("Rival", 2000f);
+		Matchmake();
+		Challenge.SubmitLeaderboardScore(1000);
+		Refresh(2);
+		server.UtcNow = () => DateTime.UtcNow.AddDays(1);
+		int gold = Gold, xp = Xp;
+		Matchmake();
+		Matchmake();
+		Assert.Equal((gold + 200, xp + 20), (Gold, Xp)); // Bronze, ranks 2 to 10
+		var popup = new GameObject("DailyChallengeRewards").AddComponent<DailyChallengeRewardsPopupViewController>();
+		selection.NavigationController.PushViewController(popup, false); // as the loading screen pushes it
+		EngineLoop.Step(1);
+		Assert.Equal("2", Child<Text>(popup, "textRank").text);
+		Assert.Equal("200 gold, 20 xp", Child<Text>(popup, "textReward").text);
+	}
+
+	[Fact]
 	public void TheLeagueFollowsThePlayersLevelAndMatchmakingTakesTheNearestScoreInReach()
 	{
 		Assert.Equal(new[] { DailyChallengeLeague.Bronze, DailyChallengeLeague.Bronze, DailyChallengeLeague.Silver, DailyChallengeLeague.Gold, DailyChallengeLeague.Gold },

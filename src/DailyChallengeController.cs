@@ -38,6 +38,7 @@ public class DailyChallengeController : Singleton<DailyChallengeController>
     public DailyChallengePlayer Opponent { get; private set; }
     public RecordingContainerBinary OpponentGhost { get; private set; }
     public List<DailyChallengeScoreRankResponse> Leaderboard { get; private set; } = new List<DailyChallengeScoreRankResponse>();
+    public DailyChallengeScoreRankResponse OwnScore { get; private set; }
     public DailyChallengeLastRankData LastRank { get; private set; }
     public DataReward LastRankPrize { get; private set; }
 
@@ -156,6 +157,7 @@ public class DailyChallengeController : Singleton<DailyChallengeController>
             if (scores != null)
             {
                 Leaderboard = scores.scores;
+                OwnScore = scores.ownScore;
                 Player.Score = scores.ownScore != null ? scores.ownScore.Score : 0f;
             }
             if (first)

@@ -1,6 +1,20 @@
-// The daily challenge screen of the main menu (leaderboard). src only pushes it (MainMenuViewController).
+// The daily challenge screen of the main menu (leaderboard), which MainMenuViewController pushes: the day's rows of the
+// player's league as DailyChallengeController last fetched them (rank, name, score, a line each) and the player's own
+// rank, which the server sends apart. It follows the fetches (the menu opens on it back from the daily race, before
+// the board with the race's run has come).
 using TSGUI;
+using UnityEngine;
+using UnityEngine.UI;
 
 public class DailyChallengeViewController : TSViewController
 {
+    [SerializeField] private Text textLeaderboard;
+    [SerializeField] private Text textOwnRank;
+
+    private void Update()
+    {
+        DailyChallengeController challenge = Singleton<DailyChallengeController>.Instance;
+        textLeaderboard.text = string.Join("\n", challenge.Leaderboard.ConvertAll(row => row.Rank + ". " + row.PlayerName + " " + Mathf.FloorToInt(row.Score)));
+        textOwnRank.text = challenge.OwnScore != null ? challenge.OwnScore.Rank.ToString() : string.Empty;
+    }
 }

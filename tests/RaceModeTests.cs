@@ -125,6 +125,21 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
+	public void TheLeaderboardScreenShowsTheDaysRowsAndThePlayersOwnRank()
+	{
+		StartServer();
+		Submit("Rival", 400f);
+		Matchmake();
+		Challenge.SubmitLeaderboardScore(300);
+		Refresh(2);
+		var board = new GameObject("DailyChallenge").AddComponent<DailyChallengeViewController>();
+		selection.NavigationController.PushViewController(board, false); // as the menu's leaderboard button pushes it
+		EngineLoop.Step(1);
+		Assert.Equal("1. Rival 400\n2. " + Challenge.Player.PlayerName + " 300", Child<Text>(board, "textLeaderboard").text);
+		Assert.Equal("2", Child<Text>(board, "textOwnRank").text);
+	}
+
+	[Fact]
 	public void TheLeagueFollowsThePlayersLevelAndMatchmakingTakesTheNearestScoreInReach()
 	{
 		Assert.Equal(new[] { DailyChallengeLeague.Bronze, DailyChallengeLeague.Bronze, DailyChallengeLeague.Silver, DailyChallengeLeague.Gold, DailyChallengeLeague.Gold },

@@ -120,8 +120,8 @@ public class DataAndSaveTests : GameTest
 		Assert.True(Time.time > gameTime);
 	}
 
-	[Fact]
-	public void SaveSurvivesARestartAndIsMergedWithTheServerCopy() // J4
+	// A logged-in player past the tutorial, whose server copy another device saved (1000 gold, 300 experience).
+	PlayerData LoggedInWithAnotherDevicesSave()
 	{
 		StartServer();
 		PlayerData player = PastTutorial(Boot());
@@ -130,6 +130,13 @@ public class DataAndSaveTests : GameTest
 		otherDevice.Currencies.currencyData.goldAmount = 1000;
 		otherDevice.Experience.experienceData.experience = 300;
 		Assert.True(Ask<BoolResponse>("playerdata/", HttpRequestMethod.POST, new PlayerDataUpdateRequest { json = JsonUtility.ToJson(otherDevice) }).data);
+		return player;
+	}
+
+	[Fact]
+	public void SaveSurvivesARestartAndIsMergedWithTheServerCopy() // J4
+	{
+		PlayerData player = LoggedInWithAnotherDevicesSave();
 
 		player.Currencies.AddGold(50, "race", "Results", saveAutomatically: false);
 		player.CooldownTimes.SetCooldownUtcNow("limited_offer_pack_1");
@@ -154,12 +161,7 @@ public class DataAndSaveTests : GameTest
 	[Fact]
 	public void ARewardGrantedWhileLoggedInAnnouncesTheAmountsTheSyncLeft() // J4
 	{
-		StartServer();
-		PlayerData player = PastTutorial(Boot());
-		player.SetLoginToken(Ask<SocialNetworkFacebook.LoginResponse>("login", HttpRequestMethod.POST, new LoginRequest { access_token = "fb-1" }).LoginToken);
-		var otherDevice = new PlayerData();
-		otherDevice.Currencies.currencyData.goldAmount = 1000;
-		Assert.True(Ask<BoolResponse>("playerdata/", HttpRequestMethod.POST, new PlayerDataUpdateRequest { json = JsonUtility.ToJson(otherDevice) }).data);
+		LoggedInWithAnotherDevicesSave();
 
 		var announced = new List<int>();
 		PlayerCurrencyModel.OnUserCurrencyUpdateHandler listener = (gold, diamonds) => announced.Add(gold);

@@ -13,6 +13,6 @@ public class DailyChallengeRewardsPopupViewController : TSViewController
     {
         DailyChallengeController challenge = Singleton<DailyChallengeController>.Instance;
         textRank.text = challenge.LastRank != null ? challenge.LastRank.Rank.ToString() : string.Empty;
-        textReward.text = challenge.LastRankPrize != null ? string.Join(", ", challenge.LastRankPrize.CreateRewardCollection().ConvertAll(r => r.rewardValue + " " + r.rewardType)) : string.Empty;
+        textReward.text = challenge.LastRankPrize != null ? challenge.LastRankPrize.ToString() : string.Empty;
     }
 }

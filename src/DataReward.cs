@@ -137,4 +137,10 @@ public class DataReward
 		reward = rewards.Count == 1 ? rewards[0] : null;
 		return reward != null;
 	}
+
+	// The amounts and prizes as the log and the plain reward texts show them, e.g. "200 gold, 20 xp".
+	public override string ToString()
+	{
+		return string.Join(", ", CreateRewardCollection().ConvertAll(r => r.rewardValue + " " + r.rewardType));
+	}
 }

@@ -89,8 +89,7 @@ public class RewardManager : SingleSceneSingleton<RewardManager>
     public void Reward(RewardSource source, DataReward reward, string location, string itemId = "", Action onDone = null, int doubledTimes = 0, bool canDouble = true)
     {
         Grant(source, reward, location, itemId);
-        Debug.LogFormat("RewardManager: {0} reward at {1}: {2}", source, location,
-            string.Join(", ", reward.CreateRewardCollection().ConvertAll(r => r.rewardValue + " " + r.rewardType)));
+        Debug.LogFormat("RewardManager: {0} reward at {1}: {2}", source, location, reward);
         ShowRewardScreen(source, reward, location, itemId, onDone, doubledTimes, canDouble);
     }
 

@@ -2,6 +2,7 @@
 // player's league as DailyChallengeController last fetched them (rank, name, score, a line each) and the player's own
 // rank, which the server sends apart. It follows the fetches (the menu opens on it back from the daily race, before
 // the board with the race's run has come).
+using System.Collections.Generic;
 using TSGUI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,9 +12,14 @@ public class DailyChallengeViewController : TSViewController
     [SerializeField] private Text textLeaderboard;
     [SerializeField] private Text textOwnRank;
 
+    // The rows last shown; each fetch brings a new list (and the own row with it).
+    private List<DailyChallengeScoreRankResponse> shownLeaderboard;
+
     private void Update()
     {
         DailyChallengeController challenge = Singleton<DailyChallengeController>.Instance;
+        if (challenge.Leaderboard == shownLeaderboard) return;
+        shownLeaderboard = challenge.Leaderboard;
         textLeaderboard.text = string.Join("\n", challenge.Leaderboard.ConvertAll(row => row.Rank + ". " + row.PlayerName + " " + Mathf.FloorToInt(row.Score)));
         textOwnRank.text = challenge.OwnScore != null ? challenge.OwnScore.Rank.ToString() : string.Empty;
     }

@@ -79,7 +79,7 @@ public class GameServer
             {
                 // A client that went away (or a stop) must not take the process down.
                 try { Answer(context); }
-                catch (Exception ex) when (ex is IOException || ex is HttpListenerException || ex is ObjectDisposedException) { }
+                catch (Exception ex) when (ex is IOException || ex is HttpListenerException || ex is ObjectDisposedException || ex is InvalidOperationException) { }
             });
         }
     }

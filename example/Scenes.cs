@@ -37,7 +37,7 @@ public static class Scenes
 				Constants.C_SCENE_LEVELSELECTION_WORLD_1, Constants.C_SCENE_LEVELSELECTION_WORLD_2, Constants.C_SCENE_LEVELSELECTION_WORLD_3 })
 				b.Loader(scene);
 			// The daily bonus screen's seven day tiles, each with its day's text and its marks for received, today and to come.
-			var dailyBonusScreen = b.Get<MultipleRewardsViewController>(b.Add<RewardManager>(), "rewardsScreen");
+			var dailyBonusScreen = b.Get<MultipleRewardsViewController>(b.RewardScreens(b.Add<RewardManager>()), "rewardsScreen");
 			var days = new DailyBonusGridCell[7];
 			for (int i = 0; i < days.Length; i++)
 			{
@@ -92,7 +92,7 @@ public static class Scenes
 				b.Set(b.Add<IngameBackgroundLoader>(), "LoadSceneMode", LoadSceneMode.Additive);
 				b.Add<EffectsgroupLoader>();
 				b.Add<TimeStepChangerScript>();
-				b.Add<RewardManager>();
+				b.RewardScreens(b.Add<RewardManager>());
 				b.Add<AudioListenerUtil>();
 				b.Add<BackgroundCamera>();
 				b.Add<TrackManager>();
@@ -108,6 +108,10 @@ public static class Scenes
 				System.Collections.IList gifts = b.Panels(b.Add<ResultsSpecialOfferViewController>(false), "giftPanels", 3);
 				for (int i = 0; i < gifts.Count; i++) ((GiftPanel)gifts[i]).GiftTierType = (SpecialOfferTier)(i + 1);
 				GameHUDViewController hud = b.Add<GameHUDViewController>();
+				// The one super prize screen, which the HUD and the game-over screen push; its chest holds superprize_reward's gold and shield.
+				var superPrize = b.Get<SuperPrizeViewController>(hud, "superPrizeView");
+				b.Panels(b.ChestRewards(superPrize), "chestRewards", 2);
+				b.Set(b.Get<GameOverNoLivesViewController>(hud, "gameOverViewController"), "superPrizeView", superPrize);
 				b.Set(b.Add<TSNavigationController>(), "rootViewController", hud);
 				// The powerup screen's tiles, one per powerup the race applies at its start.
 				Transform tiles = b.Get<PowerupViewController>(hud, "powerupViewController").transform;
@@ -182,6 +186,17 @@ public static class Scenes
 			}
 			return (System.Collections.IList)list.GetValue(owner);
 		}
+
+		// The reward screens' containers, each with a panel per reward of the largest reward list the data sheet gives it:
+		// the rewards screen's is day 7's daily bonus (gold, diamonds, xp and the next ride), a grand prize chest's two.
+		public RewardManager RewardScreens(RewardManager rewards)
+		{
+			Panels(Get<ChestRewardsContainer>(Get<MultipleRewardsViewController>(rewards, "rewardsScreen"), "rewardsContainer"), "chestRewards", 4);
+			Panels(ChestRewards(Get<SimpleChestRewardViewController>(rewards, "chestRewardScreen")), "chestRewards", 2);
+			return rewards;
+		}
+
+		public ChestRewardsContainer ChestRewards(Component chestScreen) => Get<ChestRewardsContainer>(Get<ChestRewardView>(chestScreen, "chestRewardView"), "rewardsContainer");
 
 		// A blank object under the parent, as the scene's hierarchy holds it.
 		public GameObject Child(Transform parent, string name)

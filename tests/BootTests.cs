@@ -53,6 +53,10 @@ public class BootTests : GameTest
 	static int[] DailyBonusDays() => Field<DailyBonusGridCell[]>(Top<MultipleRewardsViewController>(), "dailyBonusGridCells").Select(cell => Array.FindIndex(
 		new[] { "receivedInPastObjects", "receivedTodayObjects", "notReceivedObjects" }, marks => Field<GameObject[]>(cell, marks)[0].activeSelf)).ToArray();
 
+	// The amounts on the reward screen's panels.
+	static string[] RewardValues() => Top<MultipleRewardsViewController>().GetComponentsInChildren<UnityEngine.UI.Text>()
+		.Where(text => text.name == "textRewardValue" && text.text != "").Select(text => text.text).ToArray();
+
 	// A new player's first start: the expansion file is there, the menu opens on the tutorial's screen.
 	static void BootToTutorial()
 	{
@@ -136,6 +140,7 @@ public class BootTests : GameTest
 	{
 		BootToTutorial();
 		Assert.Equal(new[] { 1, 2, 2, 2, 2, 2, 2 }, DailyBonusDays());
+		Assert.Equal(new[] { "100", "10" }, RewardValues()); // day 1: gold, xp
 
 		SkipTutorial();
 		GameController.PlayerData.DailyLogins.dailyLoginData.dailyLoginCount = 2;
@@ -143,6 +148,7 @@ public class BootTests : GameTest
 		Top<MainMenuViewController>().CheckDailyLogin();
 		Assert.True(Run(() => Top<MultipleRewardsViewController>() != null, 5));
 		Assert.Equal(new[] { 0, 0, 1, 2, 2, 2, 2 }, DailyBonusDays());
+		Assert.Equal(new[] { "300", "5", "30" }, RewardValues()); // day 3: gold, diamonds, xp
 	}
 
 	[Fact]

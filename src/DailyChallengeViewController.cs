@@ -1,7 +1,7 @@
 // The daily challenge screen of the main menu (leaderboard), which MainMenuViewController pushes: the day's rows of the
 // player's league as DailyChallengeController last fetched them (rank, name, score, a line each) and the player's own
-// rank, which the server sends apart. It follows the fetches (the menu opens on it back from the daily race, before
-// the board with the race's run has come).
+// rank, which the server sends apart. As it appears it has the controller fetch the board (back from the daily race the
+// menu opens on it, and the board fetched before the race lacks the race's run), then follows the fetches.
 using System.Collections.Generic;
 using TSGUI;
 using UnityEngine;
@@ -14,6 +14,12 @@ public class DailyChallengeViewController : TSViewController
 
     // The rows last shown; each fetch brings a new list (and the own row with it).
     private List<DailyChallengeScoreRankResponse> shownLeaderboard;
+
+    public override void ViewWillAppear(bool animated)
+    {
+        base.ViewWillAppear(animated);
+        Singleton<DailyChallengeController>.Instance.InitializeDailyChallengeMode(null, null);
+    }
 
     private void Update()
     {

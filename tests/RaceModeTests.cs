@@ -131,10 +131,13 @@ public class RaceModeTests : RaceTest
 		Submit("Rival", 400f);
 		Matchmake();
 		Challenge.SubmitLeaderboardScore(300);
-		Refresh(2);
+		// The run reaches the server (as another player's game would see it) on the way back to the menu.
+		Until(() => new HttpClient().PostAsync(server.Url + "dailychallenge/scores", new StringContent("{\"leaderboardIdentifier\":\"Bronze\",\"endRange\":10}"))
+			.Result.Content.ReadAsStringAsync().Result.Contains(Player.DeviceId));
 		var board = new GameObject("DailyChallenge").AddComponent<DailyChallengeViewController>();
-		selection.NavigationController.PushViewController(board, false); // as the menu's leaderboard button pushes it
-		EngineLoop.Step(1);
+		selection.NavigationController.PushViewController(board, false); // as the menu opens on it back from the daily race
+		// Within seconds, long before the controller's 30 s refresh.
+		Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return Child<Text>(board, "textOwnRank").text != ""; }, 600));
 		Assert.Equal("1. Rival 400\n2. " + Challenge.Player.PlayerName + " 300", Child<Text>(board, "textLeaderboard").text);
 		Assert.Equal("2", Child<Text>(board, "textOwnRank").text);
 	}

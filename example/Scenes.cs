@@ -37,7 +37,7 @@ public static class Scenes
 				Constants.C_SCENE_LEVELSELECTION_WORLD_1, Constants.C_SCENE_LEVELSELECTION_WORLD_2, Constants.C_SCENE_LEVELSELECTION_WORLD_3 })
 				b.Loader(scene);
 			// The daily bonus screen's seven day tiles, each with its day's text and its marks for received, today and to come.
-			var dailyBonusScreen = b.Get<MultipleRewardsViewController>(b.RewardScreens(b.Add<RewardManager>()), "rewardsScreen");
+			MultipleRewardsViewController dailyBonusScreen = b.RewardScreens(b.Add<RewardManager>());
 			var days = new DailyBonusGridCell[7];
 			for (int i = 0; i < days.Length; i++)
 			{
@@ -189,11 +189,13 @@ public static class Scenes
 
 		// The reward screens' containers, each with a panel per reward of the largest reward list the data sheet gives it:
 		// the rewards screen's is day 7's daily bonus (gold, diamonds, xp and the next ride), a grand prize chest's two.
-		public RewardManager RewardScreens(RewardManager rewards)
+		// Returns the rewards screen.
+		public MultipleRewardsViewController RewardScreens(RewardManager rewards)
 		{
-			Panels(Get<ChestRewardsContainer>(Get<MultipleRewardsViewController>(rewards, "rewardsScreen"), "rewardsContainer"), "chestRewards", 4);
+			var rewardsScreen = Get<MultipleRewardsViewController>(rewards, "rewardsScreen");
+			Panels(Get<ChestRewardsContainer>(rewardsScreen, "rewardsContainer"), "chestRewards", 4);
 			Panels(ChestRewards(Get<SimpleChestRewardViewController>(rewards, "chestRewardScreen")), "chestRewards", 2);
-			return rewards;
+			return rewardsScreen;
 		}
 
 		public ChestRewardsContainer ChestRewards(Component chestScreen) => Get<ChestRewardsContainer>(Get<ChestRewardView>(chestScreen, "chestRewardView"), "rewardsContainer");

@@ -170,8 +170,13 @@ public class RaceTests : RaceTest
 		Assert.Equal(3, Player.LevelScores.GetTotalLevelStars());
 		Assert.Equal(gold + 50 + 75 + 100, Player.Currencies.currencyData.goldAmount);
 		Assert.Equal(experience + 10 + 15 + 25, (int)Player.Experience.experienceData.experience);
-		var saved = JsonUtility.FromJson<PlayerData>(IOUtil.LoadText("playerdata"));
-		Assert.Equal(Race.GameTime, saved.LevelScores.GetLevelFastestTimeById(1));
+		// The save is written on a worker thread: wait for the file to hold the race's time.
+		bool Saved()
+		{
+			try { return JsonUtility.FromJson<PlayerData>(IOUtil.LoadText("playerdata")).LevelScores.GetLevelFastestTimeById(1) == Race.GameTime; }
+			catch (Exception) { return false; } // read while being written
+		}
+		Assert.True(EngineLoop.RunUntil(Saved, 120));
 	}
 
 	[Fact]

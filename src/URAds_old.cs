@@ -244,6 +244,10 @@ public sealed class URAds_old : Singleton<URAds_old> {
             if (callback != null) {
                 callback(available);    // just skip straight to the callback and return.
             }
+            // Listeners hear of a video already available as they hear of a loaded one.
+            if (adType == global::adType.RewardVideo) {
+                TriggerOnVideoAdAvailable();
+            }
 
             return;
         }
@@ -416,6 +420,13 @@ public sealed class URAds_old : Singleton<URAds_old> {
             return;
         }
 
+        // A reward video still in progress keeps its caller's callback, and a second show of one
+        // answers false.
+        if (adType == global::adType.RewardVideo && rewardVideoInitiated) {
+            if (callback != null) callback(false);
+            return;
+        }
+
         // Clears pending show callbacks first so a stale one from an earlier show can never fire
         // for this request.
         showVideoCallback = null;
@@ -447,6 +458,9 @@ public sealed class URAds_old : Singleton<URAds_old> {
                         if (GameController.debugMessagesActive) {
                             Debug.LogError("Could not show Rewarded Promo - no PromoScreenShower instance found");
                         }
+                        if (callback != null) {
+                            callback(false);
+                        }
                     }
                 }
                 else {
@@ -455,7 +469,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
                     }
                 }
 
-                // With promos on, a missing PromoScreenShower leaves the reward callback uncalled.
+                // With promos on, a missing PromoScreenShower answers the reward callback false.
                 return;
             }
 
@@ -467,7 +481,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
         }
 
         // if available -> SHOW AD
-        if (IsAdAvailable(adType, true, optionalProvider) && showNonPersonalizedAds == false) {
+        if (IsAdAvailable(adType, true, optionalProvider)) {
 
             switch (adType) {
                 case global::adType.RewardVideo:
@@ -511,7 +525,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
         }
         else {
 
-            // if we are showing a videos - don't allow any callbacks with FALSE.
+            // A reward video falls back to the cross promo; an interstitial answers true.
             if (adType == global::adType.RewardVideo && rewardVideoInitiated == false) {
 
                 if (CrossPromoVideosEnabled()) {
@@ -532,7 +546,13 @@ public sealed class URAds_old : Singleton<URAds_old> {
                         if (GameController.debugMessagesActive) {
                             Debug.LogError("Could not show Rewarded Promo - no PromoScreenShower instance found");
                         }
+                        if (callback != null) {
+                            callback(false);
+                        }
                     }
+                }
+                else if (callback != null) {
+                    callback(false);
                 }
 
             }
@@ -551,16 +571,16 @@ public sealed class URAds_old : Singleton<URAds_old> {
 
     internal void SetGameState(bool enabled) {
 
-        // Tells other code the pause came from an ad, so the game can move to the right state when
-        // the ad ends.
-        GamePausedByAds = !enabled;
-
+        // GamePausedByAds tells other code the pause came from an ad, so the game can move to the
+        // right state when the ad ends.
         if (enabled) {
 
-            GameController.ResumeGame();
-            // Restores the scale cached when play was paused; if Start has not run yet this would
-            // write the initial -1.
-            Time.timeScale = adCachedTimeScale;
+            // Resumes only a pause the ad made, restoring the scale cached when it paused play.
+            if (GamePausedByAds) {
+                GameController.ResumeGame();
+                Time.timeScale = adCachedTimeScale;
+            }
+            GamePausedByAds = false;
             AudioListener.volume = 1;
         }
         else {
@@ -570,6 +590,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
 
                 adCachedTimeScale = Time.timeScale;
                 GameController.PauseGame();
+                GamePausedByAds = true;
             }
             AudioListener.volume = 0;
         }

@@ -516,56 +516,51 @@ public class URQuestManager : TSQuestManager<URQuest, DataQuest, URQuestManagerS
         List<DataQuest> availableQuests = new List<DataQuest>(DataSheet.QuestModel.data.Count);
         availableQuests.AddRange(DataSheet.QuestModel.data);
 
-        // With no active quests the filters are skipped and any record can be drawn, ignoring
-        // rank, cooldown and condition.
-        if (quests.Count != 0)
+        for (int i = 0;i < availableQuests.Count;i++)
         {
-            for (int i = 0;i < availableQuests.Count;i++)
+            DataQuest quest = availableQuests[i];
+
+            if (HasActiveQuest(quest.identifier))
             {
-                DataQuest quest = availableQuests[i];
+                availableQuests.RemoveAt(i--);
+                continue;
+            }
 
-                if (HasActiveQuest(quest.identifier))
-                {
-                    availableQuests.RemoveAt(i--);
-                    continue;
-                }
+            if (!HasRequiredLevel(quest.requiredRank))
+            {
+                availableQuests.RemoveAt(i--);
+                continue;
+            }
 
-                if (!HasRequiredLevel(quest.requiredRank))
-                {
-                    availableQuests.RemoveAt(i--);
-                    continue;
-                }
+            if (QuestIsOnCooldown(quest.identifier))
+            {
+                availableQuests.RemoveAt(i--);
+                continue;
+            }
 
-                if (QuestIsOnCooldown(quest.identifier))
-                {
-                    availableQuests.RemoveAt(i--);
-                    continue;
-                }
+            // If we have active questions of this type which are already at the amount we're allowed, try again
+            if (!HasValidAmountOfTypesActive(quest.type))
+            {
+                availableQuests.RemoveAt(i--);
+                continue;
+            }
 
-                // If we have active questions of this type which are already at the amount we're allowed, try again
-                if (!HasValidAmountOfTypesActive(quest.type))
-                {
-                    availableQuests.RemoveAt(i--);
-                    continue;
-                }
+            if (!HasValidDurationsActive(quest.duration))
+            {
+                availableQuests.RemoveAt(i--);
+                continue;
+            }
 
-                if (!HasValidDurationsActive(quest.duration))
-                {
-                    availableQuests.RemoveAt(i--);
-                    continue;
-                }
+            if (!IsQuestEligible(quest))
+            {
+                availableQuests.RemoveAt(i--);
+                continue;
+            }
 
-                if (!IsQuestEligible(quest))
-                {
-                    availableQuests.RemoveAt(i--);
-                    continue;
-                }
-
-                if (!QuestConditionIsDoable(quest.conditionIdentifier))
-                {
-                    availableQuests.RemoveAt(i--);
-                    continue;
-                }
+            if (!QuestConditionIsDoable(quest.conditionIdentifier))
+            {
+                availableQuests.RemoveAt(i--);
+                continue;
             }
         }
 
@@ -746,9 +741,11 @@ public class URQuestManager : TSQuestManager<URQuest, DataQuest, URQuestManagerS
             return PlayerData.RideUnlocks.HasUnlocked(conditionIdentifier);
         }
 
-        // WORLD_1 is not listed and falls to the default, so quests tied to it are never drawn.
         switch (conditionIdentifier)
         {
+            case "WORLD_1":
+                // The first world is open from the start.
+                return true;
             case "WORLD_2":
                 return PlayerData.WorldmapUnlocks.HasUnlockedWorld(2);
             case "WORLD_3":

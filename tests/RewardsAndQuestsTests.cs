@@ -252,6 +252,14 @@ public class RewardsAndQuestsTests : GameTest
 		manager.SetNewDayValuesAndRenewQuests();
 		Assert.Equal(("dq_stunts", 0), (manager.GetAllQuests()[2].Identifier, manager.GetAllQuests()[2].SlotIndex));
 		Assert.True(manager.CanReplaceQuest());
+
+		// A new day that clears the quests draws them all anew, still only those the player's rank allows.
+		UnityEngine.Random.InitState(1);
+		for (int day = 0; day < 10; day++)
+		{
+			manager.SetNewDayValuesAndRenewQuests(true);
+			Assert.All(manager.GetAllQuests(), q => Assert.True(GameController.DataSheet.QuestModel.GetQuestById(q.Identifier).requiredRank <= Player.Experience.PlayerLevel, q.Identifier));
+		}
 	}
 
 	[Fact]

@@ -22,8 +22,8 @@ public class BaseRequest
 
     public virtual string GetUrlParameterString(HttpRequestMethod requestMethod)
     {
-        // Values are inserted as they are, not URL-escaped.
-        return string.Format("?LoginToken={0}", LoginToken);
+        // Values are URL-escaped, so reserved characters such as '&', '+' or a space arrive as sent.
+        return string.Format("?LoginToken={0}", Uri.EscapeDataString(LoginToken ?? string.Empty));
     }
 }
 
@@ -35,7 +35,7 @@ public class StringRequest : BaseRequest
     public override string GetUrlParameterString(HttpRequestMethod requestMethod)
     {
         // A null data yields an empty value, as in "?LoginToken=abc&data=".
-        return string.Format("?LoginToken={0}&data={1}", LoginToken, data);
+        return string.Format("?LoginToken={0}&data={1}", Uri.EscapeDataString(LoginToken ?? string.Empty), Uri.EscapeDataString(data ?? string.Empty));
     }
 }
 
@@ -46,7 +46,7 @@ public class IntRequest : BaseRequest
     public override string GetUrlParameterString(HttpRequestMethod requestMethod)
     {
         // For example, data 7 yields "?LoginToken=abc&data=7".
-        return string.Format("?LoginToken={0}&data={1}", LoginToken, data.ToString());
+        return string.Format("?LoginToken={0}&data={1}", Uri.EscapeDataString(LoginToken ?? string.Empty), data.ToString());
     }
 }
     

@@ -150,10 +150,13 @@ public static class NotificationsHandler
         string title = TSLocalization.GetTranslation("daily_challenge_title");
         for (var i = 0; i < seconds.Length; i++)
         {
-            // Cancels only as many ids as there are entries, so a shorter list leaves higher ids
-            // from an earlier, longer schedule still pending.
             LocalNotifications.CancelScheduledNotification(C_CHALLENGE_ENDING_NOTIFICATION_ID + i);
             LocalNotifications.ScheduleNotification(C_CHALLENGE_ENDING_NOTIFICATION_ID + i, title, txt, seconds[i]);
+        }
+        // A shorter list than an earlier schedule's also cancels the higher ids that one used.
+        for (var i = seconds.Length; i < DataSheet.Settings.GetInt("amount_of_challenges_to_schedule"); i++)
+        {
+            LocalNotifications.CancelScheduledNotification(C_CHALLENGE_ENDING_NOTIFICATION_ID + i);
         }
     }
 }

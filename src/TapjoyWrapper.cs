@@ -83,6 +83,7 @@ public sealed class TapjoyWrapper : Singleton<TapjoyWrapper> {
         Tapjoy.OnConnectFailure += HandleConnectFailure;
         Tapjoy.OnGetCurrencyBalanceResponse += HandleGetCurrencyBalanceResponse;
         Tapjoy.OnSpendCurrencyResponse += HandleSpendCurrencyResponse;
+        Tapjoy.OnSpendCurrencyResponseFailure += HandleSpendCurrencyResponseFailure;
         TJPlacement.OnContentReady += HandlePlacementContentReady;
         TJPlacement.OnContentDismiss += HandlePlacementContentDismissed;
     }
@@ -93,6 +94,7 @@ public sealed class TapjoyWrapper : Singleton<TapjoyWrapper> {
         Tapjoy.OnConnectFailure -= HandleConnectFailure;
         Tapjoy.OnGetCurrencyBalanceResponse -= HandleGetCurrencyBalanceResponse;
         Tapjoy.OnSpendCurrencyResponse -= HandleSpendCurrencyResponse;
+        Tapjoy.OnSpendCurrencyResponseFailure -= HandleSpendCurrencyResponseFailure;
         TJPlacement.OnContentReady -= HandlePlacementContentReady;
         TJPlacement.OnContentDismiss -= HandlePlacementContentDismissed;
     }
@@ -181,6 +183,11 @@ public sealed class TapjoyWrapper : Singleton<TapjoyWrapper> {
         if (newBalance != 0) {
             ConvertTapjoyToUphillRushCurrency(newBalance);
         }
+    }
+
+    // A failed spend leaves the currency in Tapjoy's wallet for a later balance response to spend.
+    private void HandleSpendCurrencyResponseFailure(string error) {
+        isSpending = false;
     }
     #endregion
     

@@ -13,6 +13,7 @@ namespace TapjoyUnity
         public static event Action OnConnectFailure;
         public static event Action<string, int> OnGetCurrencyBalanceResponse;
         public static event Action<string, int> OnSpendCurrencyResponse;
+        public static event Action<string> OnSpendCurrencyResponseFailure;
 
         public static bool IsConnected { get; private set; }
 

@@ -516,51 +516,54 @@ public class URQuestManager : TSQuestManager<URQuest, DataQuest, URQuestManagerS
         List<DataQuest> availableQuests = new List<DataQuest>(DataSheet.QuestModel.data.Count);
         availableQuests.AddRange(DataSheet.QuestModel.data);
 
-        for (int i = 0;i < availableQuests.Count;i++)
+        // Every draw, the first one with no active quest too, filters the records.
         {
-            DataQuest quest = availableQuests[i];
-
-            if (HasActiveQuest(quest.identifier))
+            for (int i = 0;i < availableQuests.Count;i++)
             {
-                availableQuests.RemoveAt(i--);
-                continue;
-            }
+                DataQuest quest = availableQuests[i];
 
-            if (!HasRequiredLevel(quest.requiredRank))
-            {
-                availableQuests.RemoveAt(i--);
-                continue;
-            }
+                if (HasActiveQuest(quest.identifier))
+                {
+                    availableQuests.RemoveAt(i--);
+                    continue;
+                }
 
-            if (QuestIsOnCooldown(quest.identifier))
-            {
-                availableQuests.RemoveAt(i--);
-                continue;
-            }
+                if (!HasRequiredLevel(quest.requiredRank))
+                {
+                    availableQuests.RemoveAt(i--);
+                    continue;
+                }
 
-            // If we have active questions of this type which are already at the amount we're allowed, try again
-            if (!HasValidAmountOfTypesActive(quest.type))
-            {
-                availableQuests.RemoveAt(i--);
-                continue;
-            }
+                if (QuestIsOnCooldown(quest.identifier))
+                {
+                    availableQuests.RemoveAt(i--);
+                    continue;
+                }
 
-            if (!HasValidDurationsActive(quest.duration))
-            {
-                availableQuests.RemoveAt(i--);
-                continue;
-            }
+                // If we have active questions of this type which are already at the amount we're allowed, try again
+                if (!HasValidAmountOfTypesActive(quest.type))
+                {
+                    availableQuests.RemoveAt(i--);
+                    continue;
+                }
 
-            if (!IsQuestEligible(quest))
-            {
-                availableQuests.RemoveAt(i--);
-                continue;
-            }
+                if (!HasValidDurationsActive(quest.duration))
+                {
+                    availableQuests.RemoveAt(i--);
+                    continue;
+                }
 
-            if (!QuestConditionIsDoable(quest.conditionIdentifier))
-            {
-                availableQuests.RemoveAt(i--);
-                continue;
+                if (!IsQuestEligible(quest))
+                {
+                    availableQuests.RemoveAt(i--);
+                    continue;
+                }
+
+                if (!QuestConditionIsDoable(quest.conditionIdentifier))
+                {
+                    availableQuests.RemoveAt(i--);
+                    continue;
+                }
             }
         }
 

@@ -432,11 +432,13 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         {
             EndlessIndexOrder = new int[endlessPoolSize];
             int tracksLength = Mathf.Min(tracks.Count, endlessPoolSize);
-            int startIndex = tracksLength - endlessRepeatQueueSize;
-            Queue<int> repeatQueue = new Queue<int>(endlessRepeatQueueSize);
+            // The queue holds fewer tracks than there are, so a draw can always be taken.
+            int repeatQueueSize = Mathf.Min(endlessRepeatQueueSize, tracks.Count - 1);
+            int startIndex = tracksLength - repeatQueueSize;
+            Queue<int> repeatQueue = new Queue<int>(repeatQueueSize);
 
             // The pool opens with every track once, in load order. Only the last
-            // endlessRepeatQueueSize of them seed the queue that blocks early repeats.
+            // repeatQueueSize of them seed the queue that blocks early repeats.
             for (int i = 0; i < tracksLength; i++)
             {
                 EndlessIndexOrder[i] = i;
@@ -450,8 +452,8 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
             // ResetRandomSeed is called once the pool is built.
             UnityEngine.Random.InitState(Guid.NewGuid().GetHashCode());
             // Tracks are drawn at random for the rest of the pool, but a draw still held in
-            // repeatQueue is rejected, so no track recurs within endlessRepeatQueueSize
-            // consecutive entries. With 5 tracks and a queue of 3, the opening entries are 0..4,
+            // repeatQueue is rejected, so no track recurs within repeatQueueSize consecutive
+            // entries. With 5 tracks and a queue of 3, the opening entries are 0..4,
             // the queue then holds 2, 3 and 4, and the next entry can only be 0 or 1.
             while (counter < endlessPoolSize)
             {
@@ -459,8 +461,12 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
                 if (repeatQueue.Contains(next))
                     continue;
 
-                repeatQueue.Dequeue();
-                repeatQueue.Enqueue(next);
+                // A single track has an empty queue and follows itself.
+                if (repeatQueue.Count > 0)
+                {
+                    repeatQueue.Dequeue();
+                    repeatQueue.Enqueue(next);
+                }
                 EndlessIndexOrder[counter] = next;
                 counter++;
             }
@@ -568,10 +574,12 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
 
             // The backdrop only moves while half is within [0, 1) for a container. It interpolates
             // between that container's two cumulative heights, so at half 0.5 of a track running
-            // from 10 to 30 the offset is 20.
+            // from 10 to 30 the offset is 20. Past the order's end the heights wrap with the
+            // order, each full pass adding the order's total height.
             if (half >= 0 && half < 1f)
             {
-                float offset = Mathf.Lerp(endlessOffsets[trackContainer.Index], endlessOffsets[trackContainer.Index + 1], half);
+                int length = endlessOffsets.Length - 1, index = trackContainer.Index % length;
+                float offset = trackContainer.Index / length * endlessOffsets[length] + Mathf.Lerp(endlessOffsets[index], endlessOffsets[index + 1], half);
                 SingleSceneSingleton<BackgroundCamera>.Instance.Offset = Vector3.up * offset;
             }
         }
@@ -650,7 +658,8 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
     private string GetNewLocalTrackName()
     {
         List<string> currentLocalTrackNames = Track.GetAllLocalTrackNames();
-        currentLocalTrackNames.Sort();
+        // Shorter names first, so "local_10" sorts after "local_9".
+        currentLocalTrackNames.Sort((a, b) => a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.CompareOrdinal(a, b));
 
         if (currentLocalTrackNames.Count == 0)
         {

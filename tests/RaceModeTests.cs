@@ -90,6 +90,21 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
+	public void ADailyRaceOfTheLeaguesThreeTracksWithoutAnOrderDrawsOneAndStarts()
+	{
+		StartServer();
+		Matchmake();
+		Challenge.SelectedRace.EndlessTrackFilenames = Challenge.SelectedRace.EndlessTrackFilenames.Take(3).ToArray();
+		Challenge.SelectedRace.RandomId = new int[0];
+		Challenge.InsertEndlessTrackForSelectedDailyChallengeRace();
+		StartButton(LevelSelectionType.DailyChallenge).OnStartDailyChallengeWithGoldButtonClicked();
+		// On a worker, so a draw that never ends fails the test instead of hanging it.
+		var loading = System.Threading.Tasks.Task.Run(() => EngineLoop.RunUntil(() => Top<IngameDailyChallengeViewController>() != null, 900));
+		Assert.True(loading.Wait(TimeSpan.FromSeconds(60)) && loading.Result);
+		Assert.Equal(new[] { 0, 1, 2, 0, 1, 2, 0 }, TrackManager.EndlessIndexOrder.Take(7));
+	}
+
+	[Fact]
 	public void ADailyRaceShortOfTheLeaguesTargetPaysTheLoserExperienceOnly()
 	{
 		StartServer();
@@ -182,14 +197,16 @@ public class RaceModeTests : RaceTest
 		Assert.True(EngineLoop.RunUntil(() => Top<LevelEditorViewController>() != null && !TSSceneManager.HasSceneLoaded("LoadingScreen"), 600));
 		var tracks = SingleSceneSingleton<TrackManager>.Instance;
 		tracks.SpawnPieceAt(URResources.Load<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/Straight"), new Vector3(20f, 0f, 0f));
+		for (int i = 1; i <= 10; i++) new Track { WorldIndex = 3 }.SaveAs("local_" + i); // ten tracks built before
 		tracks.Save();
-		Assert.Contains("local_1", Track.GetAllLocalTrackNames());
+		Assert.Contains("local_11", Track.GetAllLocalTrackNames());
+		Assert.Equal(3, JsonUtility.FromJson<Track>(Track.LoadJson("local_10", TrackFileLocation.LocalFolder)).WorldIndex);
 
-		Player.selectedLocalTrackName = "local_1";
+		Player.selectedLocalTrackName = "local_11";
 		Game.LoadUserCreatedScene(false, true);
 		Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "GameUserCreated" && Race != null && Race.GameState == GameState.Playing, 900));
 		Assert.Equal(new[] { "Finish", "Start", "Straight" }, UnityEngine.Object.FindObjectsOfType<Piece>().Select(p => p.name).OrderBy(n => n));
-		Assert.Equal(2, JsonUtility.FromJson<Track>(Track.LoadJson("local_1", TrackFileLocation.LocalFolder)).WorldIndex);
+		Assert.Equal(2, JsonUtility.FromJson<Track>(Track.LoadJson("local_11", TrackFileLocation.LocalFolder)).WorldIndex);
 	}
 
 	[Fact]

@@ -116,21 +116,22 @@ public class TrackPiece : Piece {
 			neighbor.Neighbors[1 - i] = null;
 			neighbor.Rebuild();
 			Data.Neighbors[i] = string.Empty;
+			Neighbors[i] = null;
 		}
 		Rebuild();
 	}
 
 	public override void Snap () {
-		// Sorting the shared list by distance, then taking the first piece whose end slot is free
-		// or already this one, gives the nearest candidate.
+		// Sorting the shared list by distance, then taking the first other piece whose end slot is
+		// free or already this one, gives the nearest candidate.
 		Pieces.Sort( ( TrackPiece p1, TrackPiece p2 ) => {
 			Vector3 p1StartVector = GetSnapVector( p1, true );
-			return (int)( p1StartVector.sqrMagnitude - GetSnapVector( p2, true ).sqrMagnitude );
+			return p1StartVector.sqrMagnitude.CompareTo( GetSnapVector( p2, true ).sqrMagnitude );
 		} );
 
 		TrackPiece p1Start = null;
 		for ( int i = 0 ; i < Pieces.Count ; i++ ) {
-			if ( Pieces[i].Neighbors[1] == null || Pieces[i].Neighbors[1] == this ) {
+			if ( Pieces[i] != this && ( Pieces[i].Neighbors[1] == null || Pieces[i].Neighbors[1] == this ) ) {
 				p1Start = Pieces[i];
 				break;
 			}
@@ -138,11 +139,11 @@ public class TrackPiece : Piece {
 
 		Pieces.Sort( ( TrackPiece p1, TrackPiece p2 ) => {
 			Vector3 p2EndVector = GetSnapVector( p1, false );
-			return (int)( p2EndVector.sqrMagnitude - GetSnapVector( p2, false ).sqrMagnitude );
+			return p2EndVector.sqrMagnitude.CompareTo( GetSnapVector( p2, false ).sqrMagnitude );
 		} );
 		TrackPiece p2End = null;
 		for ( int i = 0 ; i < Pieces.Count ; i++ ) {
-			if ( Pieces[i].Neighbors[0] == null || Pieces[i].Neighbors[0] == this ) {
+			if ( Pieces[i] != this && ( Pieces[i].Neighbors[0] == null || Pieces[i].Neighbors[0] == this ) ) {
 				p2End = Pieces[i];
 				break;
 			}
@@ -174,7 +175,7 @@ public class TrackPiece : Piece {
 				SetNeighbor( null , false );
 			} else {
 				SetNeighbor( null , true );
-
+				SetNeighbor( null , false );
 			}
 		} else if ( p2DistanceVector != Vector3.zero && p2DistanceVector.sqrMagnitude < SnapDistance * SnapDistance ) {
 			SnapToPiece( p2End , false );
@@ -182,6 +183,9 @@ public class TrackPiece : Piece {
 			SetNeighbor( null , true );
 		} else {
 			SetNeighbor( null , false );
+			// The start is let go too unless its candidate is within reach.
+			if ( p1DistanceVector.sqrMagnitude >= SnapDistance * SnapDistance )
+				SetNeighbor( null , true );
 		}
 	}
 
@@ -315,6 +319,9 @@ public class TrackPiece : Piece {
 		// Submeshes stay separate so each matches the materials entry added with it; empty
 		// material slots were skipped in both lists.
 		filterMesh.CombineMeshes( subMeshInstances.ToArray() , false , false );
+		// The per-material meshes were copied in, so they go.
+		for ( i = 0 ; i < subMeshInstances.Count ; i++ )
+			DestroyImmediate( subMeshInstances[i].mesh );
 
 		Vector3[] vertices = filterMesh.vertices;
 		Vector3[] normals = filterMesh.normals;

@@ -210,6 +210,48 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
+	public void J32_APieceSnapsToTheNearestOtherPieceAndLetsGoOfBothEndsWhenMovedAwayOrDisconnected()
+	{
+		var start = StartButton(LevelSelectionType.LevelEditorCreate);
+		var worlds = Child<SelectWorldViewController>(start, "selectWorldViewController");
+		worlds.SetValues(SelectWorldType.Level_Editor);
+		start.OnStartLevelButtonNormalClicked();
+		worlds.OnWorldClicked(2);
+		Assert.True(EngineLoop.RunUntil(() => Top<LevelEditorViewController>() != null && !TSSceneManager.HasSceneLoaded("LoadingScreen"), 600));
+		var tracks = SingleSceneSingleton<TrackManager>.Instance;
+		TrackPiece Spawn(float x, float length)
+		{
+			tracks.SpawnPieceAt(URResources.Load<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/Straight"), Vector3.zero);
+			var piece = (TrackPiece)Piece.Selected;
+			piece.transform.localScale = new Vector3(length / 20f, 1f, 1f);
+			piece.transform.position = new Vector3(x, 50f, 0f);
+			return piece;
+		}
+		TrackPiece first = TrackPiece.Pieces.Find(p => p.name == "Start"); // from 0 to 10
+		var straight = Spawn(10.5f, 20f);
+		straight.Snap();
+		var next = Spawn(30.5f, 20f);
+		next.Snap();
+		Assert.Equal((first, next, straight), (straight.Neighbors[0], straight.Neighbors[1], next.Neighbors[0]));
+		Assert.Equal(10f, straight.transform.position.x);
+
+		straight.transform.position = new Vector3(17f, 46f, 0f); // 8 from the start, 5 from the finish: out of reach
+		straight.Snap();
+		Assert.Equal(new TrackPiece[] { null, null, null, null }, new[] { straight.Neighbors[0], straight.Neighbors[1], first.Neighbors[1], next.Neighbors[0] });
+
+		straight.transform.position = new Vector3(10.5f, 50f, 0f);
+		straight.Snap();
+		Assert.Equal((first, next), (straight.Neighbors[0], straight.Neighbors[1]));
+		straight.Disconnect();
+		Assert.Equal(new TrackPiece[] { null, null, null, null }, new[] { straight.Neighbors[0], straight.Neighbors[1], first.Neighbors[1], next.Neighbors[0] });
+
+		var shortPiece = Spawn(-2.5f, 1f); // 1 long, its end 1.5 before the start
+		shortPiece.Snap();
+		Assert.Equal(first, shortPiece.Neighbors[1]);
+		Assert.Equal(-1f, shortPiece.transform.position.x, 3);
+	}
+
+	[Fact]
 	public void J33_ScreenshotModeDetachesTheCameraMovesItByDragAndPutsItBack()
 	{
 		StartRace();

@@ -26,12 +26,13 @@ public class TextureAnimator : UpdatableMonoBehaviour {
     public override void OnUpdate(float deltaTime)
     {
         // Only the first instance updating each frame advances the counter; LateUpdate clears the
-        // flag for the next frame.
+        // flag for the next frame. The counter wraps at that instance's tile count, so each
+        // instance wraps it again at its own.
         if (!updatedThisFrame) {
             updatedThisFrame = true;
             frame = (frame + deltaTime * fps) % tileOffsets.Length;
         }
-        materialToAnimate.mainTextureOffset = tileOffsets[Mathf.FloorToInt(frame)];
+        materialToAnimate.mainTextureOffset = tileOffsets[Mathf.FloorToInt(frame) % tileOffsets.Length];
 
     }
 

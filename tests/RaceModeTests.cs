@@ -302,6 +302,22 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
+	public void J34_TextureAnimatorsOfDifferentTileCountsEachShowOneOfTheirTiles()
+	{
+		new GameObject("UpdatableManager").AddComponent<UpdatableManager>();
+		var (water, lava) = (new Material(), new Material());
+		var longer = Wire(Wire(new GameObject("Water").AddComponent<TextureAnimator>(), "materialToAnimate", water), "fps", 60f); // updated first
+		var shorter = Wire(Wire(new GameObject("Lava").AddComponent<TextureAnimator>(), "materialToAnimate", lava), "fps", 60f);
+		Wire(longer, "tileOffsets", new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0), new Vector2(3, 0) });
+		Wire(shorter, "tileOffsets", new[] { new Vector2(0, 1), new Vector2(1, 1) });
+		for (int i = 0; i < 8; i++)
+		{
+			EngineLoop.Step(1);
+			Assert.Equal(new Vector2(water.mainTextureOffset.x % 2, 1), lava.mainTextureOffset);
+		}
+	}
+
+	[Fact]
 	public void J35_WheelsTurnWithTheDistanceRiddenAndTheSpringFollowsTheSeat()
 	{
 		StartRace();

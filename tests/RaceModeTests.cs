@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Threading;
+using ExtensionMethods;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -339,5 +340,20 @@ public class RaceModeTests : RaceTest
 		Assert.InRange(animation["Pedal"].normalizedTime, (Rider.x - x) / 2f - 0.3f, (Rider.x - x) / 2f + 0.3f);
 		Assert.True(rider.transform.position.x < seat.position.x);
 		Assert.InRange(Vector3.Distance(rider.transform.position, seat.position), 0.01f, 0.5f);
+	}
+
+	[Fact]
+	public void J35_AQuaternionNormalizesInPlaceAndAHitOnAConvexColliderGetsTheHitNormalsFrame()
+	{
+		var rotation = new Quaternion(0f, 0f, 0f, 2f);
+		rotation.Normalize();
+		Assert.Equal(1f, rotation.w);
+
+		var collider = new GameObject("Rock").AddComponent<MeshCollider>();
+		collider.sharedMesh = new Mesh { vertices = new Vector3[3], triangles = new[] { 0, 1, 2 } };
+		var hit = new RaycastHit { collider = collider, triangleIndex = -1, normal = new Vector3(0f, 0f, -1f), point = Vector3.one }; // a convex collider names no triangle
+		Matrix4x4 frame = hit.Frame();
+		Assert.Equal(new Vector4(0f, 0f, -1f, 0f), frame.GetColumn(1));
+		Assert.Equal(new Vector4(1f, 1f, 1f, 1f), frame.GetColumn(3));
 	}
 }

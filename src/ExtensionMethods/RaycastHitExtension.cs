@@ -67,7 +67,8 @@ namespace ExtensionMethods
 		        mirrored = s.x < 0;
 	        }
 	
-	        if (c!= null && c.sharedMesh != null)
+	        // A convex collider reports no triangle (index -1), so it takes the fallback frame.
+	        if (c!= null && c.sharedMesh != null && polyIndex >= 0)
 	        {
     	        Mesh currentMesh = c.sharedMesh;
                 CachedMeshData currentCachedMeshData;

@@ -276,10 +276,10 @@ public class GameController : Singleton<GameController>
             DateTime tomorrow = DateTime.UtcNow.AddDays(1);
 
             // The reward reminder is only scheduled when now plus the configured hours still falls
-            // before tomorrow's day of year. For example, with 6 hours at 10:00 UTC it fires at
-            // 16:00 the same day and is scheduled; at 20:00 UTC it would land at 02:00 on the next
-            // day and is skipped.
-            bool notificationCrossesOverToNextDay = now.AddHours(hoursUntilDailyQuestClaimYourRewardNotificationTriggers).DayOfYear < (tomorrow.DayOfYear);
+            // before tomorrow's date, also on December 31. For example, with 6 hours at 10:00 UTC it
+            // fires at 16:00 the same day and is scheduled; at 20:00 UTC it would land at 02:00 on
+            // the next day and is skipped.
+            bool notificationCrossesOverToNextDay = now.AddHours(hoursUntilDailyQuestClaimYourRewardNotificationTriggers).Date < tomorrow.Date;
             if (notificationCrossesOverToNextDay && RemoteSettingsUtil.ShouldScheduleQuestRewardNotification)
             {
                 NotificationsHandler.ScheduleDailyQuestClaimYourRewardNotification(hoursUntilDailyQuestClaimYourRewardNotificationTriggers);
@@ -662,6 +662,8 @@ public class GameController : Singleton<GameController>
         }
         else
         {
+            // A hide still waiting for the containers would undo this show.
+            if (willHideWorldmapCoroutine != null) { StopCoroutine(willHideWorldmapCoroutine); willHideWorldmapCoroutine = null; }
             if (worldContainer1 != null)
             {
                 worldContainer1.SetActive(true);
@@ -755,6 +757,8 @@ public class GameController : Singleton<GameController>
         }
         else
         {
+            // A show still waiting for the containers would undo this hide.
+            if (willShowWorldmapCoroutine != null) { StopCoroutine(willShowWorldmapCoroutine); willShowWorldmapCoroutine = null; }
             if (world1Container != null)
             {
                 world1Container.SetActive(false);

@@ -136,6 +136,22 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
+	public void TheWorldMapShownAfterAHideThatWaitedForItsScenesStaysShown()
+	{
+		BootToTutorial();
+		var game = Singleton<GameController>.Instance;
+		SceneManager.UnloadSceneAsync(Constants.C_SCENE_LEVELSELECTION_WORLD_2);
+		Assert.True(Run(() => SceneContainerObject.GetReference(Constants.C_SCENE_LEVELSELECTION_WORLD_2) == null, 10));
+		game.HideWorldmapView(); // waits for world 2's scene
+		SceneManager.LoadScene(Constants.C_SCENE_LEVELSELECTION_WORLD_2, LoadSceneMode.Additive);
+		Assert.True(Run(() => SceneContainerObject.GetReference(Constants.C_SCENE_LEVELSELECTION_WORLD_2) != null, 5));
+		game.ShowWorldmapView();
+		Run(() => false, 60);
+		Assert.True(game.IsShowingWorldMap);
+		Assert.True(SceneContainerObject.GetReference(Constants.C_SCENE_LEVELSELECTION).activeSelf);
+	}
+
+	[Fact]
 	public void DailyBonusScreenShowsTodayAndTheDaysBeforeAsReceived()
 	{
 		BootToTutorial();

@@ -131,10 +131,11 @@ public class ParticleToTargetEmitter : MonoBehaviour
 
     /// <summary>
     /// SetTarget must be called first, because target.position is read as soon as the routine
-    /// starts.
+    /// starts. Each Play starts a fresh run of totalEmitCount particles.
     /// </summary>
     public Coroutine Play()
     {
+        Initialize();
         return StartCoroutine(MoveParticlesToRoutine());
     }
 

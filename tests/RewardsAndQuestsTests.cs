@@ -318,6 +318,23 @@ public class RewardsAndQuestsTests : GameTest
 	}
 
 	[Fact]
+	public void RewardParticlesReachTheirTargetOnEveryPlay()
+	{
+		var emitter = new GameObject("CoinParticles").AddComponent<ParticleToTargetEmitter>();
+		typeof(ParticleToTargetEmitter).GetField("curve", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(emitter, new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1)));
+		var wallet = new GameObject("GoldLabel").transform;
+		wallet.position = new Vector3(5f, 3f, 0f);
+		int arrived = 0;
+		for (int play = 1; play <= 2; play++)
+		{
+			emitter.SetTarget(wallet, () => arrived++); // each Play with a new SetTarget, as the callback is used once
+			emitter.Play();
+			Assert.True(EngineLoop.RunUntil(() => arrived == play, 120));
+			Assert.True(EngineLoop.RunUntil(() => Field<ParticleSystem>(emitter, "pSystem").GetParticles(new ParticleSystem.Particle[1]) == 0, 400)); // the run is over
+		}
+	}
+
+	[Fact]
 	public void ARewardIsDoubledOnceByAWatchedAdButAnAdPaidRewardIsNotOffered()
 	{
 		Boot();

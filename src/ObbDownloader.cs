@@ -72,6 +72,7 @@ public class ObbDownloader : MonoBehaviour
         else
         {
             Debug.Log("External storage is not available!");
+            PopupUtil.Show("installIsCorruptAndroid", null, null, OnClickedOkIsCorrupt, true);
         }
     }
 

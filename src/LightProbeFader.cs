@@ -93,7 +93,8 @@ public class LightProbeFader : MonoBehaviour
     float WeightFunction(float value)
     {
         // Inverse fourth power, so nearer bands dominate sharply: a distance of 0.5 weighs 16, a
-        // distance of 1 weighs 1. The sign of the distance does not matter.
-        return 1 / Mathf.Pow(value, 4);
+        // distance of 1 weighs 1. The sign of the distance does not matter. A band at the camera
+        // weighs as one 0.1 m away, so the weight stays finite.
+        return 1 / Mathf.Pow(Mathf.Max(Mathf.Abs(value), 0.0001f), 4);
     }
 }

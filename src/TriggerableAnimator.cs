@@ -12,12 +12,12 @@ public class TriggerableAnimator : Triggerable
 
 	/// <summary>
 	/// Runs in the editor when the component is added or reset; falls back to the parent's children
-	/// when none are found below.
+	/// when none are found below and there is a parent.
 	/// </summary>
 	private void Reset()
 	{
 		animator = GetComponentInChildren<Animator>();
-		if( animator == null )
+		if( animator == null && transform.parent != null )
 		{
 			animator = transform.parent.GetComponentInChildren<Animator>();
 		}

@@ -5,6 +5,8 @@ public class UpdatableManager : SingleSceneSingleton<UpdatableManager>
 {
     private List<UpdatableMonoBehaviour> behaviour = new List<UpdatableMonoBehaviour>();
     private int motionCount = 0;
+    // The index Update is at, stepped back when an entry at or before it is removed.
+    private int updateIndex = 0;
 
     protected override void Awake()
     {
@@ -27,18 +29,22 @@ public class UpdatableManager : SingleSceneSingleton<UpdatableManager>
 
     public void Remove(UpdatableMonoBehaviour obj)
     {
-        if (behaviour.Remove(obj))
+        int index = behaviour.IndexOf(obj);
+        if (index >= 0)
         {
+            behaviour.RemoveAt(index);
             motionCount--;
+            if (index <= updateIndex)
+                updateIndex--;
         }
     }
 
     private void Update()
     {
         float deltaTime = Time.deltaTime;
-        for (int i = 0; i < motionCount; ++i)
+        for (updateIndex = 0; updateIndex < motionCount; ++updateIndex)
         {
-            UpdatableMonoBehaviour update = behaviour[i];
+            UpdatableMonoBehaviour update = behaviour[updateIndex];
 
             // Destroyed Unity objects compare equal to null, so entries destroyed without Remove
             // are skipped.

@@ -58,9 +58,9 @@ public class PackContentDisplayContainer : MonoBehaviour
     {
         playingAnimations--;
 
-        // After the out animation the object is deactivated, and it is activated again before
-        // playing in.
-        if (isHidden)
+        // After the last out group has finished the object is deactivated, and it is activated
+        // again before playing in.
+        if (isHidden && playingAnimations == 0)
         {
             gameObject.SetActive(false);
         }

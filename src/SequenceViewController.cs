@@ -17,8 +17,13 @@ public class SequenceViewController : TSViewController {
 		navigationController = navController;
 	}
 
+	/// <summary>
+	/// No deadline until the view has appeared, so its in transition does not move on already.
+	/// </summary>
 	public override void ViewWillAppear(bool animated) {
 		base.ViewWillAppear(animated);
+		isCompleted = false;
+		unscaledTimeToDisappear = float.MaxValue;
 	}
 
 	/// <summary>
@@ -30,11 +35,10 @@ public class SequenceViewController : TSViewController {
 	}
 
 	/// <summary>
-	/// The check is not latched, so it fires again on every later frame while this object stays
-	/// active.
+	/// Latched by isCompleted, so it fires once per showing even while this object stays active.
 	/// </summary>
 	private void Update() {
-		if (Time.unscaledTime > unscaledTimeToDisappear) {
+		if (!isCompleted && Time.unscaledTime > unscaledTimeToDisappear) {
 			isCompleted = true;
 			if (navigationController != null) {
 				navigationController.PopAndPushViewController(nextViewController, true);

@@ -1,10 +1,12 @@
 // The race's other modes and parts (J16, J32-J35) on the fixture of RaceTests.cs: the daily challenge against the game
 // server stand-in, the level editor, the screenshot camera, track props and the ride's animation helpers.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using ExtensionMethods;
+using TSGUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -181,6 +183,26 @@ public class RaceModeTests : RaceTest
 		Matchmake();
 		Assert.Equal(2, (int)Challenge.LastRank.Rank);
 		Assert.Null(Challenge.Opponent);
+	}
+
+	[Fact]
+	public void J16_TheScoreChallengesFinishSequenceStaysItsTimeThenShowsTheResults()
+	{
+		var results = new GameObject("Results").AddComponent<TSViewController>();
+		var sequence = Wire(new GameObject("Sequence").AddComponent<SequenceViewController>(), "totalDuration", 1f);
+		var transition = new GameObject("In").AddComponent<TSEffectsGroup>();
+		transition.transform.SetParent(sequence.transform);
+		Wire(transition, "effects", new List<TSEffectsGroup.Effect> { new TSEffectsGroup.Effect() });
+		Wire<TSViewController>(sequence, "transitionInEffects", new List<TSEffectsGroup> { transition });
+		var finish = new GameObject("Finish").AddComponent<TSNavigationController>();
+		finish.allowTransitionQueueing = true;
+		sequence.Setup(results, finish);
+		finish.PushViewController(sequence, true);
+		EngineLoop.Step(5);
+		Assert.False(sequence.IsCompleted);
+		Assert.False(EngineLoop.RunUntil(() => finish.TopViewController == results, 60)); // not before its 1 s, after the 0.25 s transition
+		Assert.True(EngineLoop.RunUntil(() => finish.TopViewController == results, 30));
+		Assert.True(sequence.IsCompleted);
 	}
 
 	[Fact]

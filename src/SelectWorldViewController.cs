@@ -114,6 +114,8 @@ public class SelectWorldViewController : TSViewController
         // A world index of 0 uses the world 1 background scene.
         if (oldWorld == 0)
             oldWorld = 1;
+        if (newWorld == 0)
+            newWorld = 1;
 
         string oldScene = "GameBackground_World_" + oldWorld;
         string newScene = "GameBackground_World_" + newWorld;

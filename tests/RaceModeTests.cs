@@ -218,6 +218,14 @@ public class RaceModeTests : RaceTest
 		worlds.OnWorldClicked(2);
 		Assert.Equal(GameMode.UserCreated, Game.GameMode);
 		Assert.True(EngineLoop.RunUntil(() => Top<LevelEditorViewController>() != null && !TSSceneManager.HasSceneLoaded("LoadingScreen"), 600));
+		// The editor's own world picker: world 0 is world 1's background there.
+		var picker = new GameObject("SelectWorld").AddComponent<SelectWorldViewController>();
+		picker.SetValues(SelectWorldType.Level_Editor);
+		picker.OnWorldClicked(0);
+		Assert.True(EngineLoop.RunUntil(() => !picker.transform.Find("switchPanel").gameObject.activeSelf, 300));
+		Assert.True(TSSceneManager.HasSceneLoaded("GameBackground_World_1"));
+		Assert.False(TSSceneManager.HasSceneLoaded("GameBackground_World_0"));
+		picker.OnWorldClicked(2);
 		var tracks = SingleSceneSingleton<TrackManager>.Instance;
 		tracks.SpawnPieceAt(URResources.Load<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/Straight"), new Vector3(20f, 0f, 0f));
 		for (int i = 1; i <= 10; i++) new Track { WorldIndex = 3 }.SaveAs("local_" + i); // ten tracks built before

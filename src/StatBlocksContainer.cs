@@ -98,7 +98,7 @@ public class StatBlocksContainer : MonoBehaviour
             //Upgrade Button settings
             bool hasMaxStats = currentUpgradeLevel >= 20;
             // An upgrade level of 20 or more counts as maxed. This also hides the gold price
-            // container, overriding the cost check above.
+            // container, on top of the cost check above.
             UpdateButtons(hasMaxStats, adIsAvailable);
         }
 
@@ -118,7 +118,10 @@ public class StatBlocksContainer : MonoBehaviour
         objectUpgradeMax.SetActive(hasMaxStats);
         objectUpgradeNotMax.SetActive(!adIsAvailable && !hasMaxStats);
         objectUpgradeFree.SetActive(adIsAvailable && !hasMaxStats);
-        objectGoldPrizeContainer.SetActive(!hasMaxStats);
+        if(objectGoldPrizeContainer != null)
+        {
+            objectGoldPrizeContainer.SetActive(objectGoldPrizeContainer.activeSelf && !hasMaxStats);
+        }
     }
 
     private IEnumerator StartBlockFillRoutine(int targetStatValue, int recommendedStatValue)

@@ -95,7 +95,7 @@ public sealed class TapjoyRewardViewController : TSGUI.TSViewController
 
     public override void ViewDidDisappear(bool animated)
     {
-        base.ViewWillDisappear(animated);
+        base.ViewDidDisappear(animated);
 
         PackHighlightEffect.SetHighlightEffect(true);
     }
@@ -173,7 +173,10 @@ public sealed class TapjoyRewardViewController : TSGUI.TSViewController
         panel.imageReward.sprite = newIconSprite;
 
         // Set the icon size
-        panel.imageReward.rectTransform.sizeDelta = new Vector2(newIconSprite.rect.width, newIconSprite.rect.height);
+        if (newIconSprite != null)
+        {
+            panel.imageReward.rectTransform.sizeDelta = new Vector2(newIconSprite.rect.width, newIconSprite.rect.height);
+        }
 
         panel.textRewardValue.text = reward.rewardValue;
 

@@ -52,6 +52,10 @@ public class CanvasGroupUtil : MonoBehaviour {
             // disable the gameobject if the target alpha is 0f, so it makes it easier to use.
             canvasGroup.alpha = targetAlpha;
             isSwitchingAlphaState = false;
+            // Also when the first frame of a Show came only after the whole fade time.
+            if (targetAlpha > 0.8) {
+                canvasGroup.blocksRaycasts = true;
+            }
 
             // Only a completed Hide deactivates the object.
             if (targetAlpha == 0f) {

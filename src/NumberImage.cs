@@ -18,6 +18,7 @@ public class NumberImage : Image
         }
 
         sprite = spriteNumber.sprite;
+        cachedSpriteNumber = spriteNumber;
         float spriteWidth = spriteNumber.sprite.rect.width;
         if (lastSetWidth == spriteWidth)
         {
@@ -26,8 +27,6 @@ public class NumberImage : Image
 
         rectTransform.sizeDelta = new Vector2(spriteNumber.sprite.rect.width, rectTransform.sizeDelta.y);
         lastSetWidth = spriteWidth;
-
-        cachedSpriteNumber = spriteNumber;
     }
 
     /// <summary>

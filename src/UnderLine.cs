@@ -78,6 +78,12 @@ public class UnderLine : MonoBehaviour
 		{
 			parentCanvas = gameObject.GetComponentInParent<Canvas> ();
 		}
+
+		// The line's references are not serialized, so the child made in the editor is found again.
+		if (this.lineGameObject == null)
+		{
+			lineGameObject = GetUnderlineObject();
+		}
 	}
 	
 	/// <summary>

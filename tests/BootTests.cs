@@ -1,5 +1,6 @@
 // The boot path and the menu's plumbing as the start runs them: the scenes of example/Scenes.cs, from ObbDownloader
-// through LaunchScene into the main menu, scene switches through the loading screen, the settings and the popups.
+// through LaunchScene into the main menu, scene switches through the loading screen, the settings, the popups
+// and the UI widgets.
 using System;
 using System.IO;
 using System.Linq;
@@ -199,6 +200,44 @@ public class BootTests : GameTest
 		Scenes.Register();
 		SceneManager.LoadScene(Scenes.First);
 		Assert.True(Run(() => GameController.PlayerData != null && AudioController.GetCategoryVolume("Music") == 0.25f));
+	}
+
+	[Fact]
+	public void WidgetsFollowWhatIsSetAtRunTime()
+	{
+		// An underline made in the editor follows a label's new text: 4 letters of a 14 pt font, 7 each.
+		var label = new GameObject("Label");
+		label.SetActive(false);
+		label.transform.SetParent(new GameObject("Canvas").AddComponent<Canvas>().transform, false);
+		var text = label.AddComponent<UnityEngine.UI.Text>();
+		var line = new GameObject("Underline").AddComponent<UnityEngine.UI.Image>();
+		line.transform.SetParent(label.transform, false);
+		var underline = label.AddComponent<UnderLine>();
+		underline.Underline = true;
+		typeof(UnderLine).GetField("textComponent", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(underline, text);
+		typeof(UnderLine).GetField("parentCanvas", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(underline, label.GetComponentInParent<Canvas>());
+		label.SetActive(true);
+		text.text = "Play";
+		EngineLoop.Step(1);
+		Assert.Equal(28f, line.rectTransform.sizeDelta.x);
+
+		// A digit's spacing follows its new sprite's layout width, also when the sprite is as wide as the last.
+		var digit = new GameObject("Digit").AddComponent<NumberImage>();
+		digit.SetSpriteNumber(new ImageNumberTimer.SpriteNumber { sprite = new Sprite { rect = new Rect(0, 0, 40, 60) }, layoutWidth = 30, number = 1 });
+		digit.SetSpriteNumber(new ImageNumberTimer.SpriteNumber { sprite = new Sprite { rect = new Rect(0, 0, 40, 60) }, layoutWidth = 36, number = 7 });
+		Assert.Equal(36f, digit.GetLayoutWidth());
+
+		// A panel shown again takes taps, also when its first frame comes after the whole 0.1 s fade.
+		var panel = new GameObject("Panel");
+		var group = panel.AddComponent<CanvasGroup>();
+		var fade = panel.AddComponent<CanvasGroupUtil>();
+		fade.Hide();
+		Assert.True(Run(() => !panel.activeSelf, 30));
+		EngineLoop.FrameTime = 0.25f;
+		fade.Show();
+		EngineLoop.Step(1);
+		Assert.Equal(1f, group.alpha);
+		Assert.True(group.blocksRaycasts);
 	}
 
 	[Fact]

@@ -137,6 +137,7 @@ public sealed class SettingsViewController : TSViewController
       if (isFBLoggedIn && string.IsNullOrEmpty(PlayerData.LoginToken))
       {
         SocialNetwork.LogoutOfNetwork(TSSocialNetwork.Facebook);
+        isFBLoggedIn = false;
       }
       objectConnectToFacebook.SetActive(!isFBLoggedIn);
       objectInviteFriends.SetActive(isFBLoggedIn);

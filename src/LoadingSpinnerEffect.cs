@@ -15,6 +15,7 @@ public class LoadingSpinnerEffect : MonoBehaviour
 
     private void OnEnable()
     {
+        delayForCircleTwo = 0.5f;
         if (animationRoutine != null)
         {
             StopCoroutine(animationRoutine);

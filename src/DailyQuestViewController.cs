@@ -85,16 +85,16 @@ public class DailyQuestViewController : TSGUI.TSViewController {
 
     /// <summary>
     /// Start effects run in sequence (quest bars first, then tickets), while new quest "available"
-    /// effects start at once and set isPlayingNewQuestsAnimation, which the sequenced effects wait
-    /// on before animating.
+    /// effects start before them, at once, and set isPlayingNewQuestsAnimation, which the sequenced
+    /// effects wait on before animating.
     /// </summary>
     public override void ViewDidAppear(bool animated) {
         base.ViewDidAppear(animated);
         SetSpriteValues();
         RefreshItems();
         UREvents.SetCurrentScreen("Daily Quest Overview");
-        StartCoroutine(PlayStartEffects());
         UpdateQuestpanelEffects();
+        StartCoroutine(PlayStartEffects());
         if (grandPrizeEffect != null && QuestManager.HasEnoughTickets()) {
             this.StartCoroutine(ChestWiggleEffect());
         }

@@ -8,6 +8,11 @@ public class DailyChallengePrizeShowController : MonoBehaviour
 
     private ParsedDataSheet DataSheet { get { return GameController.DataSheet; } }
 
+    /// <summary>
+    /// Counts the updates, so a sprite load that answers after a newer update is dropped.
+    /// </summary>
+    private int updateCount;
+
     private void Start()
     {
         // Subscribed in Start and removed in OnDestroy, so level changes update the images even
@@ -46,6 +51,7 @@ public class DailyChallengePrizeShowController : MonoBehaviour
         // unrecognised identifier.
         this.rideImage.gameObject.SetActive(false);
         this.characterImage.gameObject.SetActive(false);
+        int update = ++this.updateCount;
 
         if (dailyChallengeReward == null)
         {
@@ -64,7 +70,7 @@ public class DailyChallengePrizeShowController : MonoBehaviour
             {
                 // The load completes later; Unity's null check also skips an Image destroyed
                 // meanwhile.
-                if (this.characterImage != null)
+                if (this.characterImage != null && update == this.updateCount)
                 {
                     ShadingType shader = this.DataSheet.Characters.GetOverrideMaterialForIdentfier(otherPrizeString);
                     this.characterImage.material = shader.GetMaterial();
@@ -79,7 +85,7 @@ public class DailyChallengePrizeShowController : MonoBehaviour
             string spriteForRide = this.DataSheet.Rides.GetSmallImagePath(otherPrizeString);
             Singleton<ResourceLoader>.Instance.LoadSprite(spriteForRide, (Sprite sprite) =>
             {
-                if (this.rideImage != null)
+                if (this.rideImage != null && update == this.updateCount)
                 {
                     ShadingType shader = this.DataSheet.Rides.GetOverrideMaterialForIdentfier(otherPrizeString);
                     this.rideImage.material = shader.GetMaterial();

@@ -48,9 +48,10 @@ public class PlayerCharacterUnlockModel
     {
         if (PlayerData.CurrentVIPSubscriptionUnlocks(identifier))
         {
-            // VIP characters come from the cache and are not added to playerCharacterUnlocks, so
-            // they are not in the saved list.
-            return GetCachedUnlockObject(identifier);
+            // A VIP character the player already owns is its saved entry, with its upgrades. Others
+            // come from the cache and are not added to playerCharacterUnlocks, so they are not in
+            // the saved list.
+            return playerCharacterUnlocks.Find(u => u != null && u.identifier.Equals(identifier)) ?? GetCachedUnlockObject(identifier);
         }
 
         for (int i = 0; i < playerCharacterUnlocks.Count; i++)

@@ -15,7 +15,7 @@ public class PlayerRideUnlockModel
 
     public PlayerRideUnlock GetRideById(string identifier)
     {
-        if (PlayerData.CurrentVIPSubscriptionUnlocks(identifier)) { return GetCachedUnlockObject(identifier); }
+        if (PlayerData.CurrentVIPSubscriptionUnlocks(identifier)) { return Find(identifier) ?? GetCachedUnlockObject(identifier); }
 
         PlayerRideUnlock owned = Find(identifier);
         if (owned == null && PlayerData.Packs.DidBuyOtherPrizeInPack(identifier))

@@ -16,8 +16,8 @@ public class RewardDataRecord : DataSheetRecord<RewardDataRecordRaw, RewardDataI
   public string characters { get; private set; }
 
   /// <summary>
-  /// Picks the reward columns for the build's game type. A type not listed leaves all three values
-  /// at zero; rides and characters are never set here.
+  /// Picks the reward columns for the build's game type. A type not listed leaves the amounts at
+  /// zero and rides and characters null.
   /// </summary>
   public override void ParseDataRaw()
   {
@@ -27,16 +27,22 @@ public class RewardDataRecord : DataSheetRecord<RewardDataRecordRaw, RewardDataI
         diamonds = recordRaw.ogdiamonds;
         gold = recordRaw.oggold;
         experience = recordRaw.ogexperience;
+        rides = recordRaw.ogrides;
+        characters = recordRaw.ogcharacters;
         break;
       case GameType.ThrillRush:
         diamonds = recordRaw.trdiamonds;
         gold = recordRaw.trgold;
         experience = recordRaw.trexperience;
+        rides = recordRaw.trrides;
+        characters = recordRaw.trcharacters;
         break;
       case GameType.USA:
         diamonds = recordRaw.usadiamonds;
         gold = recordRaw.usagold;
         experience = recordRaw.usaexperience;
+        rides = recordRaw.usarides;
+        characters = recordRaw.usacharacters;
         break;
     }
   }

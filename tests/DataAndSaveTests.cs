@@ -241,6 +241,10 @@ public class DataAndSaveTests : GameTest
 		Assert.False(rewards.TryGetDataSheetRecord("Day 9 Reward", out record));
 		Assert.False(rewards.TryGetDataSheetRecord(RewardDataIdentifier.None, out record));
 		Assert.True(rewards.TryGetDataSheetRecord("Day 3 Reward", out record) && record.diamonds == 5);
+		// A reward row's rides and characters for the game type are prizes too.
+		record = new RewardDataRecord(new RewardDataRecordRaw { identifier = "Day 2 Reward", trgold = 200, trrides = "RI_Quad", trcharacters = "CH_Girl" });
+		record.ParseDataRaw();
+		Assert.Equal("RI_Quad,CH_Girl", new DataReward(record).otherPrizes);
 
 		// An empty or broken sheet is no sheet: a broken saved one leaves the shipped one in use; a broken save
 		// gives a new player with the sheet's first ride and starting gold.

@@ -102,7 +102,9 @@ public class DataSpecialOfferModel
                 return GetRandomCharacterOrRide(giftTierType);
         }
 
-        return new DataSpecialOffer(specialGiftData);
+        // Null, like the tiers above, when no gift row can be drawn: every row owned or without
+        // chance, or tier None.
+        return specialGiftData == null ? null : new DataSpecialOffer(specialGiftData);
     }   
 
     private DataSpecialOffer GetRandomCharacterOrRide(SpecialOfferTier tierType)

@@ -317,10 +317,16 @@ public class PlayerCharacterUnlockModel
         for (int i = 0; i < secondary.playerCharacterUnlocks.Count; i++)
         {
             PlayerCharacterUnlock secondaryUnlock = secondary.playerCharacterUnlocks[i];
+            // Null entries, as the lookup above skips them, are passed over.
+            if (secondaryUnlock == null)
+            {
+                continue;
+            }
+
             int match = 0;
             for (; match < mergedModel.playerCharacterUnlocks.Count; match++)
             {
-                if (mergedModel.playerCharacterUnlocks[match].identifier == secondaryUnlock.identifier)
+                if (mergedModel.playerCharacterUnlocks[match] != null && mergedModel.playerCharacterUnlocks[match].identifier == secondaryUnlock.identifier)
                 {
                     break;
                 }

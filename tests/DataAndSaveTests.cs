@@ -342,6 +342,11 @@ public class DataAndSaveTests : GameTest
 		Assert.Equal(40f, scores.GetLevelFastestTimeById(1));
 		Assert.Equal(100L, (long)scores.data[0].highScore);
 
+		// A null entry in either character list is passed over.
+		local.CharacterUnlocks.playerCharacterUnlocks.Add(null);
+		serverCopy.CharacterUnlocks.playerCharacterUnlocks.AddRange(new[] { null, new PlayerCharacterUnlock { identifier = "CH_Girl" } });
+		Assert.Equal("CH_Girl", (string)PlayerCharacterUnlockModel.Merge(local.CharacterUnlocks, serverCopy.CharacterUnlocks).playerCharacterUnlocks.Last().identifier);
+
 		// Super prize: the longer time is kept, and still counts on when play goes on right after the merge.
 		local.SuperPrize.savedSPTime = 30f;
 		local.SuperPrize.lastSavedSPTimestamp = DateTime.Now.Ticks;

@@ -89,9 +89,8 @@ public class PlayerSuperHeroPowerupSelectionModel{
 		PlayerSuperHeroPowerupSelectionData primaryData = primary.playerSuperHeroPowerupSelectionData;
 		PlayerSuperHeroPowerupSelectionData secondaryData = secondary.playerSuperHeroPowerupSelectionData;
 
-		// Selections from both saved copies are summed, so the merged count can exceed the
-		// free-trial limit.
-		result.playerSuperHeroPowerupSelectionData.timesSelectedSuperHeroPowerup = (int)primaryData.timesSelectedSuperHeroPowerup + (int)secondaryData.timesSelectedSuperHeroPowerup;
+		// Both copies count the same earlier selections, so the higher count is kept.
+		result.playerSuperHeroPowerupSelectionData.timesSelectedSuperHeroPowerup = Mathf.Max((int)primaryData.timesSelectedSuperHeroPowerup, (int)secondaryData.timesSelectedSuperHeroPowerup);
 
 		return result;
 	}

@@ -342,6 +342,10 @@ public class DataAndSaveTests : GameTest
 		Assert.Equal(40f, scores.GetLevelFastestTimeById(1));
 		Assert.Equal(100L, (long)scores.data[0].highScore);
 
+		local.PlayerSuperHeroPowerupSelection.playerSuperHeroPowerupSelectionData.timesSelectedSuperHeroPowerup = 2;
+		serverCopy.PlayerSuperHeroPowerupSelection.playerSuperHeroPowerupSelectionData.timesSelectedSuperHeroPowerup = 2;
+		Assert.Equal(2, PlayerSuperHeroPowerupSelectionModel.Merge(local.PlayerSuperHeroPowerupSelection, serverCopy.PlayerSuperHeroPowerupSelection).TimesSelectedSuperHeroPowerup);
+
 		// A null entry in either character list is passed over.
 		local.CharacterUnlocks.playerCharacterUnlocks.Add(null);
 		serverCopy.CharacterUnlocks.playerCharacterUnlocks.AddRange(new[] { null, new PlayerCharacterUnlock { identifier = "CH_Girl" } });

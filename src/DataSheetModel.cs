@@ -106,16 +106,15 @@ public abstract class DataSheetModel<T1, T2, T3> : BaseDataSheetModel where T1 :
 
 	public bool TryGetDataSheetRecord(T3 identifier, out T1 record)
 	{
-		// The enum's default value counts as "no reference" and gives false. Any other identifier
-		// with no record still throws from the indexer.
+		// The enum's default value counts as "no reference" and gives false, and so does any other
+		// identifier with no record.
 		if (IdentifierToInt(identifier) == IdentifierToInt(default(T3)))
 		{
 			record = null;
 			return false;
 		}
 
-		record = dataSheetRecords[IdentifierToInt(identifier)];
-		return true;
+		return dataSheetRecords.TryGetValue(IdentifierToInt(identifier), out record);
 	}
 	#endregion
 

@@ -237,6 +237,7 @@ public class DataAndSaveTests : GameTest
 		Assert.Equal(200, rewards.GetDataSheetRecord("day 2 reward").gold);
 		Assert.Throws<InvalidCastException>(() => rewards.GetDataSheetRecord("Day 9 Reward"));
 		Assert.Throws<KeyNotFoundException>(() => DataSheetManager.BalanceUpgradeModel.GetDataSheetRecord(BalanceUpgradeIdentifier.Level11));
+		Assert.False(DataSheetManager.BalanceUpgradeModel.TryGetDataSheetRecord(BalanceUpgradeIdentifier.Level11, out _));
 		RewardDataRecord record;
 		Assert.False(rewards.TryGetDataSheetRecord("Day 9 Reward", out record));
 		Assert.False(rewards.TryGetDataSheetRecord(RewardDataIdentifier.None, out record));

@@ -41,7 +41,8 @@ public static class EnumExtensions
             var enumValues = Enum.GetValues(type);
             for (int i = 0; i < enumValues.GetLength(0); i++)
             {
-                var enumValue = enumValues.GetValue(i) as Enum;
+                // The value is read from its own member: GetValues is sorted by value, not declared order.
+                var enumValue = ((System.Reflection.FieldInfo)typeMemberInfo[i]).GetValue(null) as Enum;
                 var attributes = typeMemberInfo[i].GetCustomAttributes(typeof(Identifier), false);
                 Identifier identifier = null;
                 if (attributes.Length > 0)

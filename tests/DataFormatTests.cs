@@ -10,6 +10,15 @@ public class DataFormatTests : GameTest
 		Assert.Empty(CSVToJson.CsvToJson("id,name"));
 	}
 
+	enum DeclaredOutOfOrder { [Identifier("two"), IdentifierExtensions.Identifier("two")] Two = 2, [Identifier("one"), IdentifierExtensions.Identifier("one")] One = 1 }
+
+	[Fact]
+	public void AnIdentifierParsesToTheMemberItIsDeclaredOn()
+	{
+		Assert.Equal(DeclaredOutOfOrder.One, "one".ParseIdentifierEnum<DeclaredOutOfOrder>());
+		Assert.Equal(DeclaredOutOfOrder.Two, IdentifierExtensions.EnumExtensions.ParseIdentifierEnum<DeclaredOutOfOrder>("two"));
+	}
+
 	[Fact]
 	public void VersionsCompareByNumericPartsTheyShare()
 	{

@@ -54,7 +54,8 @@ namespace IdentifierExtensions
 				Array values = Enum.GetValues(type);
 				for (int num = 0; num < values.GetLength(0); num++)
 				{
-					Enum enumValue = values.GetValue(num) as Enum;
+					// The value is read from its own member: GetValues is sorted by value, not declared order.
+					Enum enumValue = ((FieldInfo)members[num]).GetValue(null) as Enum;
 					object[] customAttributes = members[num].GetCustomAttributes(typeof(Identifier), inherit: false);
 					Identifier identifier = null;
 					if (customAttributes.Length > 0)

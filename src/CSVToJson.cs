@@ -6,13 +6,13 @@ using System.Text.RegularExpressions;
 public static class CSVToJson
 {
 	/// <summary>
-	/// The first line is the header. Every later line becomes one JSON object string. Input with
-	/// only a header gives an empty list.
+	/// The first line is the header. Every later non-empty line becomes one JSON object string.
+	/// Input with only a header gives an empty list.
 	/// </summary>
 	public static List<string> CsvToJson(string csv)
 	{
 		//Split lines
-		string[] lines = csv.Split('\n');
+		string[] lines = csv.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		//Check if there are any lines
 		if (lines.Length <= 0)
 		{

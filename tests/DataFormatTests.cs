@@ -8,6 +8,8 @@ public class DataFormatTests : GameTest
 		var rows = CSVToJson.CsvToJson("id,name\n1,\"Bike, red\"\n2,Quad");
 		Assert.Equal(new[] { "{\"id\":\"1\",\"name\":\"Bike, red\"}", "{\"id\":\"2\",\"name\":\"Quad\"}" }, rows);
 		Assert.Empty(CSVToJson.CsvToJson("id,name"));
+		Assert.Empty(CSVToJson.CsvToJson("id,name\n"));
+		Assert.Equal(new[] { "{\"id\":\"2\",\"name\":\"Quad\"}" }, CSVToJson.CsvToJson("id,name\n2,Quad\n"));
 	}
 
 	enum DeclaredOutOfOrder { [Identifier("two"), IdentifierExtensions.Identifier("two")] Two = 2, [Identifier("one"), IdentifierExtensions.Identifier("one")] One = 1 }

@@ -8,7 +8,8 @@ public static class EnumExtensions
         var type = value.GetType();
         var memberInfo = type.GetMember(value.ToString());
 
-        if (memberInfo != null)
+        // GetMember gives an empty array, not null, for a value that is no single named member.
+        if (memberInfo.Length > 0)
         {
             var attributes = memberInfo[0].GetCustomAttributes(typeof(T), false);
 

@@ -33,7 +33,8 @@ namespace IdentifierExtensions
 		{
 			Type type = value.GetType();
 			var info = type.GetMember(value.ToString());
-			if (info != null)
+			// GetMember gives an empty array, not null, for a value that is no single named member.
+			if (info.Length > 0)
 			{
 				object[] customAttributes = info[0].GetCustomAttributes(typeof(T), inherit: false);
 				if (customAttributes.GetLength(0) > 0)

@@ -6,8 +6,8 @@ namespace ExtensionMethods {
 	public static class StringExtension {
 
 		/// <summary>
-		/// Strips spaces and splits on commas. Entries that fail to parse are dropped, so "1, x,,3"
-		/// gives [1,3].
+		/// Strips spaces and splits on the delimiter. Entries that fail to parse are dropped, so
+		/// "1, x,,3" with "," gives [1,3].
 		/// </summary>
 		public static int[] ToIntArray (this string curString, string delimiter) {
 			if (string.IsNullOrEmpty(curString)) {
@@ -17,7 +17,7 @@ namespace ExtensionMethods {
 			List<int> returnArray = new List<int>();
 
 			curString = curString.Replace(" ", string.Empty);
-			string[] intArraySplit = curString.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+			string[] intArraySplit = curString.Split(new string[] { delimiter }, System.StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < intArraySplit.Length; i++) {
 				int intParsed = 0;
 				if (!int.TryParse(intArraySplit[i], out intParsed)) {

@@ -369,6 +369,7 @@ public static class LinqExtensions
                     continue;
 
                 result.Add(item);
+                break;
             }
         }
 

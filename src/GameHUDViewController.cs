@@ -293,14 +293,14 @@ public sealed class GameHUDViewController : TSViewController
 		// Without a LevelManager in the scene the HUD neither registers nor initialises.
 		if(!SingleSceneSingleton<LevelManager>.Exists) yield break;
 		SingleSceneSingleton<LevelManager>.Instance.gameHUDViewController = this;
-		UpdateVisuals();
 
-		// Powerup visuals read PlayerData, so they wait until it exists.
+		// The visuals and powerup visuals read PlayerData, so they wait until it exists.
 		while(PlayerData == null)
 		{
 			yield return null;
 		}
 
+		UpdateVisuals();
 		UpdatePowerupVisuals();
 	}
 

@@ -506,4 +506,15 @@ public class RewardsAndQuestsTests : GameTest
 		Assert.True(score.gameObject.activeSelf);
 		Assert.Equal("0 m", score.text);
 	}
+
+	[Fact]
+	public void J13_AHudStartedBeforeThePlayerHasLoadedSetsItselfUpOnceItHas()
+	{
+		new GameObject("LevelManager").AddComponent<LevelManager>();
+		var hud = new GameObject("HUD").AddComponent<GameHUDViewController>();
+		EngineLoop.Step(2);
+		Boot();
+		Assert.False(Field<GameObject>(hud, "airTimeScoreParent").activeSelf); // a normal race shows no air time score
+		Assert.True(Field<GameObject>(hud, "turboButtonGameObject").activeSelf);
+	}
 }

@@ -26,9 +26,9 @@ public class DailyChallengeLeagueSpriteChanger : MonoBehaviour
 
     IEnumerator Start()
     {
-        if (this.PlayerData == null)
+        while (this.PlayerData == null)
         {
-            // Gives PlayerData one frame to be assigned before the subscription and first refresh.
+            // Waits for PlayerData to be assigned before the subscription and first refresh.
             yield return null;
         }
 
@@ -40,8 +40,8 @@ public class DailyChallengeLeagueSpriteChanger : MonoBehaviour
 	void OnEnable() {
 		var currentLeague = Singleton<DailyChallengeController>.Instance.league;
 		// Refreshes on re-enable only when the controller's league differs from the one last
-		// shown.
-		if (lastSetLeague != currentLeague)
+		// shown. Before PlayerData is assigned, Start does the first refresh.
+		if (lastSetLeague != currentLeague && this.PlayerData != null)
 		{
 			this.UpdateSpriteBasedOnPlayerLevel(this.PlayerData.Experience.PlayerLevel);
 		}

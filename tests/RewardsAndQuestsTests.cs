@@ -508,6 +508,22 @@ public class RewardsAndQuestsTests : GameTest
 	}
 
 	[Fact]
+	public void J16_TheLeagueBadgeEnabledBeforeThePlayerHasLoadedShowsTheLeagueOnceItHas()
+	{
+		var go = new GameObject("LeagueBadge");
+		go.SetActive(false);
+		var badge = go.AddComponent<DailyChallengeLeagueSpriteChanger>();
+		var bronze = new DailyChallengeSpritePair { League = DailyChallengeLeague.Bronze, sprite = new Sprite() };
+		Field<List<DailyChallengeSpritePair>>(badge, "dailyChallengeLeagueSprites").Add(bronze);
+		go.SetActive(true);
+		EngineLoop.Step(2);
+		new GameObject("GameController").AddComponent<GameController>();
+		Assert.True(EngineLoop.RunUntil(() => GameController.PlayerData != null, 300));
+		EngineLoop.Step(1);
+		Assert.Same(bronze.sprite, Field<Image>(badge, "image").sprite);
+	}
+
+	[Fact]
 	public void J13_AHudStartedBeforeThePlayerHasLoadedSetsItselfUpOnceItHas()
 	{
 		new GameObject("LevelManager").AddComponent<LevelManager>();

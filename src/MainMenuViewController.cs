@@ -384,7 +384,7 @@ public sealed class MainMenuViewController : TSViewController
                 }
 
                 packContentsDisplay.isVisible.value = false;
-                selectionViewController.SetSelection(LevelSelectionType.Normal, SelectionType.Character);
+                selectionViewController.SetSelection(LevelSelectionType.Normal, SelectionType.Ride);
                 NavigationController.PushViewController(selectionViewController);
                 PlayerData.navigateToTokenTwo = NavigateToType.None;
 

@@ -153,6 +153,19 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
+	public void J11_BackFromARideTryOutTheMenuOpensTheRideSelection()
+	{
+		BootToTutorial();
+		SkipTutorial();
+		GameController.PlayerData.TryOuts.TryOutIdentifier("RI_Bike", "RI_Quad");
+		Singleton<GameController>.Instance.LoadMainMenuScene(false, true);
+		GameController.PlayerData.TryOuts.FinishCurrentTryOut();
+		Assert.True(Run(() => Loaded(LoadSceneLoader.LoadingSceneName)));
+		Assert.True(Run(() => Top<SelectionViewController>() != null && !Loaded(LoadSceneLoader.LoadingSceneName)));
+		Assert.Equal(SelectionType.Ride, Top<SelectionViewController>().SelectionType);
+	}
+
+	[Fact]
 	public void DailyBonusScreenShowsTodayAndTheDaysBeforeAsReceived()
 	{
 		BootToTutorial();

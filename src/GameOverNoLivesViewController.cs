@@ -379,6 +379,11 @@ public sealed class GameOverNoLivesViewController : TSViewController
 
     public void OnRetryToCheckpointUsingAd()
     {
+        if (!isShowing)
+        {
+            return;
+        }
+
         // Attempt to show ad first
         SpilAds.ShowRewardedAd(shownAd =>
         {
@@ -391,6 +396,11 @@ public sealed class GameOverNoLivesViewController : TSViewController
 
     public void OnRetryToCheckpointUsingDiamonds()
     {
+        if (!isShowing)
+        {
+            return;
+        }
+
         string sourceContext = "Retry Game From Last Checkpoint";
         string levelLength = "Game Over Out of Lives";
 

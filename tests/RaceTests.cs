@@ -212,6 +212,7 @@ public class RaceTests : RaceTest
 		Assert.Equal(GameOverReason.HitHead, Race.GameOverReason);
 
 		gameOver.OnRetryToCheckpointUsingDiamonds();
+		gameOver.OnRetryToCheckpointUsingDiamonds(); // a second tap while the view goes away
 		Assert.True(EngineLoop.RunUntil(() => Top<PowerupViewController>() != null, 600));
 		Top<PowerupViewController>().OnContinueButtonClick();
 		Assert.True(EngineLoop.RunUntil(() => Race.GameState == GameState.Playing, 600));

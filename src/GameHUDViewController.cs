@@ -589,7 +589,7 @@ public sealed class GameHUDViewController : TSViewController
 		}
 
 		// After a reset the cooldown fill is cleared to 0.
-		if(powerupCooldownRoutine != null) StopCoroutine(powerupCooldownRoutine);
+		if(powerupCooldownRoutine != null) SingleSceneSingleton<LevelManager>.Instance.StopCoroutine(powerupCooldownRoutine);
 		UpdatePowerupVisuals();
 
 		if(imagePowerupCooldown != null)

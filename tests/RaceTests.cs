@@ -233,6 +233,12 @@ public class RaceTests : RaceTest
 		Assert.Equal(1.5f, Race.PhysicalPlayer.SpeedMultiplier);
 		EngineLoop.Step(320);
 		Assert.Equal(1f, Race.PhysicalPlayer.SpeedMultiplier);
+
+		// A retry during the 15 s cooldown ends it.
+		Crash();
+		Top<GameOverNoLivesViewController>().OnRetryButtonClick();
+		Resume();
+		Assert.Equal(0f, Child<Image>(hud, "imagePowerupCooldown").fillAmount);
 	}
 
 	// Past the game over's retry and the powerup screen back to a running race.

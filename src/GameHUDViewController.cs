@@ -590,12 +590,13 @@ public sealed class GameHUDViewController : TSViewController
 
 		// After a reset the cooldown fill is cleared to 0.
 		if(powerupCooldownRoutine != null) SingleSceneSingleton<LevelManager>.Instance.StopCoroutine(powerupCooldownRoutine);
-		UpdatePowerupVisuals();
 
 		if(imagePowerupCooldown != null)
 		{
 			imagePowerupCooldown.fillAmount = 0;
 		}
+
+		UpdatePowerupVisuals();
 	}
 
 	public void UpdatePowerupVisuals()

@@ -1091,7 +1091,7 @@ public sealed class GameHUDViewController : TSViewController
 		// Unity cannot start a coroutine on an inactive object, so no fade-out is scheduled then.
 		// Callers stop the previous delay first, so the fade-out always follows the latest event
 		// by multiplierDuration.
-		if(gameObject.activeSelf)
+		if(gameObject.activeInHierarchy)
 			return StartCoroutine(PlayOutEffectDelayedRoutine(effectContainer));
 		else
 			return null;

@@ -318,7 +318,7 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 								else
 								{
 									// This also updates the size that OnDisable restores.
-									mainImage.rectTransform.sizeDelta = originalSizeDelta = new Vector2(sprite.texture.height, sprite.texture.width );
+									mainImage.rectTransform.sizeDelta = originalSizeDelta = new Vector2(sprite.texture.width, sprite.texture.height );
 								}
 							}
 						}

@@ -248,9 +248,9 @@ public sealed class GameOverNoLivesViewController : TSViewController
 
         if (retryAdButtonLeft != null)
         {
-            // Kept hidden here. It is shown again only from the IsAdAvailable setter, which acts
-            // only when availability changes value.
-            retryAdButtonLeft.gameObject.SetActive(false);
+            // Shown as the IsAdAvailable setter shows it, for an ad already reported available
+            // before the view appeared; the setter acts only when availability changes value.
+            retryAdButtonLeft.gameObject.SetActive(IsAdAvailable && !retryForFree && isDailyChallenge);
         }
 
         // The -1 start values force the first write unless the cost is -1. After that, text

@@ -35,7 +35,7 @@ public abstract class BoostView : MonoBehaviour
 
 		public void SetValues(float currentValue, float newValue)
 		{
-			float num = newValue - currentValue;
+			float addedValue = newValue - currentValue;
 			if (textCurrentValue != null)
 			{
 				textCurrentValue.text = currentValue.ToString();
@@ -43,9 +43,9 @@ public abstract class BoostView : MonoBehaviour
 			if (textAddedValue != null)
 			{
 				// An unchanged value leaves the added text empty.
-				if (num != 0f)
+				if (addedValue != 0f)
 				{
-					textAddedValue.text = "+" + num.ToString();
+					textAddedValue.text = "+" + addedValue.ToString();
 				}
 				else
 				{

@@ -34,14 +34,14 @@ public class Dance : MonoBehaviour
 	private void Update()
 	{
 		float time = (Time.time + offset) * Speed;
-		float num = 0f;
+		float weightSum = 0f;
 		if (Random)
 		{
 			for (int i = 0; i < weights.Length; i++)
 			{
-				float value = Mathf.Clamp01(Mathf.PerlinNoise(time, (float)i + 0.5f));
-				weights[i] = Mathf.Pow(value, Power);
-				num += weights[i];
+				float noise = Mathf.Clamp01(Mathf.PerlinNoise(time, (float)i + 0.5f));
+				weights[i] = Mathf.Pow(noise, Power);
+				weightSum += weights[i];
 			}
 		}
 		else
@@ -50,9 +50,9 @@ public class Dance : MonoBehaviour
 			{
 				// Phases are spread evenly over one cycle. With 4 slots, the offsets are 0, π/2, π
 				// and 3π/2.
-				float value2 = Mathf.Sin((time + (float)j / (float)weights.Length * 2f) * Mathf.PI);
-				weights[j] = Mathf.Pow((value2 + 1f) / 2f, Power);
-				num += weights[j];
+				float wave = Mathf.Sin((time + (float)j / (float)weights.Length * 2f) * Mathf.PI);
+				weights[j] = Mathf.Pow((wave + 1f) / 2f, Power);
+				weightSum += weights[j];
 			}
 		}
 		if (Normalized)
@@ -61,7 +61,7 @@ public class Dance : MonoBehaviour
 			{
 				// Each weight is a share of a total that includes slot 0, so the applied weights
 				// sum to less than 100.
-				float weight = weights[k] / num * 100f;
+				float weight = weights[k] / weightSum * 100f;
 				skinnedMeshRenderer.SetBlendShapeWeight(k - 1, weight);
 			}
 		}
@@ -69,8 +69,8 @@ public class Dance : MonoBehaviour
 		{
 			for (int l = 1; l < weights.Length; l++)
 			{
-				float weight2 = weights[l] * 100f;
-				skinnedMeshRenderer.SetBlendShapeWeight(l - 1, weight2);
+				float weight = weights[l] * 100f;
+				skinnedMeshRenderer.SetBlendShapeWeight(l - 1, weight);
 			}
 		}
 	}

@@ -69,14 +69,14 @@ public class GlowRingAnimation : MonoBehaviour
 			{
 				return;
 			}
-			// Zero hides the ring, which also keeps 1/num from dividing by zero.
-			meshRenderer.enabled = !(_Animation == 0f);
+			// Zero hides the ring, which also keeps 1/scale from dividing by zero.
+			meshRenderer.enabled = _Animation != 0f;
 			if (meshRenderer.enabled)
 			{
-				// This is an ease-out. At 0.5, num is 0.75, so the scale becomes (0.75, 1.33,
+				// This is an ease-out. At 0.5, scale is 0.75, so localScale becomes (0.75, 1.33,
 				// 0.75).
-				float num = 1f - Mathf.Pow(1f - _Animation, 2f);
-				base.transform.localScale = new Vector3(num, 1f / num, num);
+				float scale = 1f - Mathf.Pow(1f - _Animation, 2f);
+				base.transform.localScale = new Vector3(scale, 1f / scale, scale);
 			}
 		}
 	}
@@ -107,6 +107,6 @@ public class GlowRingAnimation : MonoBehaviour
 			Animation = Mathf.Lerp(start, end, normTime);
 			yield return null;
 		}
-		while (!(normTime == 1f));
+		while (normTime != 1f);
 	}
 }

@@ -8,26 +8,26 @@ public class PlatformSpecificObject : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		bool? flag = default(bool?);
+		bool? isActive = null;
 		if (this.defaultState == PlatformSpecificObject.ObjectState.Enabled)
 		{
-			flag = new bool?(true);
+			isActive = true;
 		}
 		else if (this.defaultState == PlatformSpecificObject.ObjectState.Disabled)
 		{
-			flag = new bool?(false);
+			isActive = false;
 		}
 		if (this.androidOverride == PlatformSpecificObject.ObjectState.Enabled)
 		{
-			flag = new bool?(true);
+			isActive = true;
 		}
 		else if (this.androidOverride == PlatformSpecificObject.ObjectState.Disabled)
 		{
-			flag = new bool?(false);
+			isActive = false;
 		}
-		if (flag != null)
+		if (isActive != null)
 		{
-			base.gameObject.SetActive(flag.Value);
+			base.gameObject.SetActive(isActive.Value);
 		}
 	}
 

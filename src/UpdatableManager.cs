@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UpdatableManager : SingleSceneSingleton<UpdatableManager>
 {
-    private List<UpdatableMonoBehaviour> behaviour = new List<UpdatableMonoBehaviour>();
-    private int motionCount = 0;
+    private List<UpdatableMonoBehaviour> behaviours = new List<UpdatableMonoBehaviour>();
+    private int behaviourCount = 0;
     // The index Update is at, stepped back when an entry at or before it is removed.
     private int updateIndex = 0;
 
@@ -19,21 +19,21 @@ public class UpdatableManager : SingleSceneSingleton<UpdatableManager>
         SetInstance(this);
     }
 
-    public void Add(UpdatableMonoBehaviour obj)
+    public void Add(UpdatableMonoBehaviour updatable)
     {
-        behaviour.Add(obj);
-        // motionCount tracks the list size, and Remove only decrements it when something was
+        behaviours.Add(updatable);
+        // behaviourCount tracks the list size, and Remove only decrements it when something was
         // removed.
-        motionCount++;
+        behaviourCount++;
     }
 
-    public void Remove(UpdatableMonoBehaviour obj)
+    public void Remove(UpdatableMonoBehaviour updatable)
     {
-        int index = behaviour.IndexOf(obj);
+        int index = behaviours.IndexOf(updatable);
         if (index >= 0)
         {
-            behaviour.RemoveAt(index);
-            motionCount--;
+            behaviours.RemoveAt(index);
+            behaviourCount--;
             if (index <= updateIndex)
                 updateIndex--;
         }
@@ -42,9 +42,9 @@ public class UpdatableManager : SingleSceneSingleton<UpdatableManager>
     private void Update()
     {
         float deltaTime = Time.deltaTime;
-        for (updateIndex = 0; updateIndex < motionCount; ++updateIndex)
+        for (updateIndex = 0; updateIndex < behaviourCount; ++updateIndex)
         {
-            UpdatableMonoBehaviour update = behaviour[updateIndex];
+            UpdatableMonoBehaviour update = behaviours[updateIndex];
 
             // Destroyed Unity objects compare equal to null, so entries destroyed without Remove
             // are skipped.

@@ -162,8 +162,8 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         trackContainers = new TrackContainer[tracks.Count];
         for (int i = 0; i < tracks.Count; i++)
         {
-            GameObject gameObject = new GameObject();
-            trackContainers[i] = gameObject.AddComponent<TrackContainer>();
+            GameObject containerObject = new GameObject();
+            trackContainers[i] = containerObject.AddComponent<TrackContainer>();
         }
 
         loadingTrackContainers = new List<TrackContainer>(tracks.Count);
@@ -208,9 +208,9 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
             currentTrack.trackData = trackData;
             if (currentTrack.trackData == null)
             {
-                StartCoroutine(Track.LoadASyncRoutine("TEMPLATE", TrackFileLocation.InternalFolder, (trackData2) =>
+                StartCoroutine(Track.LoadASyncRoutine("TEMPLATE", TrackFileLocation.InternalFolder, (templateTrackData) =>
                 {
-                    currentTrack.trackData = trackData2;
+                    currentTrack.trackData = templateTrackData;
                 }));
             }
         }));
@@ -328,11 +328,11 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
             if (blocks[i] == null)
                 continue;
 
-            GameObject gameObject = blocks[i].gameObject;
+            GameObject blockObject = blocks[i].gameObject;
 
-            if (gameObject.isStatic)
+            if (blockObject.isStatic)
             {
-                gameObjects.Add(gameObject.gameObject);
+                gameObjects.Add(blockObject);
             }
         }
 
@@ -650,7 +650,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
                 track.levelName = GetNewLocalTrackName();
             }
 
-            track.trackData.WorldIndex = (int)GameController.PlayerData.SelectedWorldIndex;
+            track.trackData.WorldIndex = GameController.PlayerData.SelectedWorldIndex;
             track.trackData.SaveAs(track.levelName);
         }
     }
@@ -840,12 +840,12 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
     {
         // SelectedWorldIndex counts from 1 while segmentSets counts from 0. A stored 0 is
         // rewritten to 1 in the player data itself.
-        if ((int)GameController.PlayerData.SelectedWorldIndex == 0)
+        if (GameController.PlayerData.SelectedWorldIndex == 0)
         {
             GameController.PlayerData.SelectedWorldIndex = 1;
         }
 
-        tpInstance.WorldIndex = (int)GameController.PlayerData.SelectedWorldIndex - 1;
+        tpInstance.WorldIndex = GameController.PlayerData.SelectedWorldIndex - 1;
 
         // An index past the list falls back to the first set. World 3 with two sets gives 2, which
         // becomes 0. With no sets at all, SegmentSet is left unchanged.
@@ -864,11 +864,11 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
 
     private Piece CreateEmptyPiece()
     {
-        GameObject gameObject = new GameObject();
-        gameObject.name = "UnknownPiece";
-        gameObject.AddComponent<Piece>();
+        GameObject pieceObject = new GameObject();
+        pieceObject.name = "UnknownPiece";
+        pieceObject.AddComponent<Piece>();
 
-        return gameObject.GetComponent<Piece>();
+        return pieceObject.GetComponent<Piece>();
     }
 
     private void CacheCheckPoints(TrackLoadData track, TrackContainer container)
@@ -988,7 +988,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         startPiece.name = "Start";
 
         // Setting segment set
-        TrackPiece tpInstance = (startPiece as TrackPiece);
+        TrackPiece tpInstance = startPiece;
         if (tpInstance)
         {
             SetTrackPieceInstanceSegmentSet(ref tpInstance);
@@ -1036,7 +1036,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         startPiece.name = "Start (Endless)";
 
         // Setting segment set
-        TrackPiece tpInstance = (startPiece as TrackPiece);
+        TrackPiece tpInstance = startPiece;
         if (tpInstance)
         {
             SetTrackPieceInstanceSegmentSet(ref tpInstance);

@@ -138,8 +138,8 @@ public class TrackPiece : Piece {
 		}
 
 		Pieces.Sort( ( TrackPiece p1, TrackPiece p2 ) => {
-			Vector3 p2EndVector = GetSnapVector( p1, false );
-			return p2EndVector.sqrMagnitude.CompareTo( GetSnapVector( p2, false ).sqrMagnitude );
+			Vector3 p1EndVector = GetSnapVector( p1, false );
+			return p1EndVector.sqrMagnitude.CompareTo( GetSnapVector( p2, false ).sqrMagnitude );
 		} );
 		TrackPiece p2End = null;
 		for ( int i = 0 ; i < Pieces.Count ; i++ ) {
@@ -210,7 +210,7 @@ public class TrackPiece : Piece {
 		}
 		// Curve length is rounded to whole segments, at least one: length 11 with segments of 2.5
 		// gives 4 segments and MeshLength 10.
-		SegmentCount = Mathf.Max( Mathf.RoundToInt( (float)Curve.Length / SegmentSet.SegmentLength ) , 1 );
+		SegmentCount = Mathf.Max( Mathf.RoundToInt( Curve.Length / SegmentSet.SegmentLength ) , 1 );
 		MeshLength = SegmentCount * SegmentSet.SegmentLength;
 	}
 
@@ -223,11 +223,11 @@ public class TrackPiece : Piece {
 		if ( x < 0 && Neighbors[0] != null ) {
 			if(!Neighbors[0].Curve) Debug.LogError("Trackpiece has no Curve");
 			Matrix4x4 fromMatrix = transform.worldToLocalMatrix * Neighbors[0].transform.localToWorldMatrix;
-			return fromMatrix * Neighbors[0].Curve.EvaluateUpFrameED((double)(x / (double)Neighbors[0].MeshLength + 1));
+			return fromMatrix * Neighbors[0].Curve.EvaluateUpFrameED(x / Neighbors[0].MeshLength + 1);
 		} else if ( x > MeshLength && Neighbors[1] != null ) {
 			if(!Neighbors[1].Curve) Debug.LogError("Trackpiece has no Curve");
 			Matrix4x4 toMatrix = transform.worldToLocalMatrix * Neighbors[1].transform.localToWorldMatrix;
-			return toMatrix * Neighbors[1].Curve.EvaluateUpFrameED((double)((x - MeshLength) / (double)Neighbors[1].MeshLength));
+			return toMatrix * Neighbors[1].Curve.EvaluateUpFrameED((x - MeshLength) / Neighbors[1].MeshLength);
 		}
 
 		return Curve.EvaluateUpFrameED( x / MeshLength );
@@ -334,12 +334,12 @@ public class TrackPiece : Piece {
 			// uv2.x of the source segment is the blend weight toward the next knot, so subtracting
 			// it recovers the segment's first knot index.
 			float normalizedX = ( vertices[i].x / SegmentSet.SegmentLength ) + 0.5f;
-			float length = uv2[i].x;
+			float knotBlend = uv2[i].x;
 
 			// Clamping to segmentEnd-1 keeps index+1 inside the knot array.
-			int index = Mathf.Clamp( Mathf.RoundToInt( normalizedX - length ) , 0 , segmentEnd - 1 );
+			int index = Mathf.Clamp( Mathf.RoundToInt( normalizedX - knotBlend ) , 0 , segmentEnd - 1 );
 			colors[i] = knots[index].Color;
-			uv2[i].x = Mathf.Lerp( knots[index].Speed , knots[index + 1].Speed , length );
+			uv2[i].x = Mathf.Lerp( knots[index].Speed , knots[index + 1].Speed , knotBlend );
 			// The along-track position now comes from the frame matrix, so only the cross-section
 			// y/z is kept before bending.
 			vertices[i].x = 0f;
@@ -418,17 +418,17 @@ public class TrackPiece : Piece {
 			if ( SegmentSet != null ) {
 				normalizedX = ( vertices[i].x / SegmentSet.SegmentLength ) + 0.5f;
 			}
-			float length = uv2[i].x;
+			float knotBlend = uv2[i].x;
 
-			int index = Mathf.Clamp( Mathf.RoundToInt( normalizedX - length ) , 0 , segmentEnd - 1 );
+			int index = Mathf.Clamp( Mathf.RoundToInt( normalizedX - knotBlend ) , 0 , segmentEnd - 1 );
 
 			// Collider channels are repurposed: uv.x holds the across-track position, uv.y the
 			// acceleration, and uv2 the original uv.
-			Vector2 temp = uv[i];
+			Vector2 originalUv = uv[i];
 
 			uv[i].x = -vertices[i].z;
-			uv[i].y = Mathf.Lerp( knots[index].Acceleration , knots[index + 1].Acceleration , length );
-			uv2[i] = temp;
+			uv[i].y = Mathf.Lerp( knots[index].Acceleration , knots[index + 1].Acceleration , knotBlend );
+			uv2[i] = originalUv;
 			if ( StickyOverride ) {
 				// Sticky pieces force uv2.x to 1 whatever the source mesh holds.
 				uv2[i].x = 1f;

@@ -62,7 +62,7 @@ public class DailyChallengePrizeShowController : MonoBehaviour
             return;
         }
 
-        string otherPrizeString = (string)dailyChallengeReward.otherPrizes;
+        string otherPrizeString = dailyChallengeReward.otherPrizes;
         if (IdentifierUtil.IsCharacterId(otherPrizeString))
         {
             string spriteForCharacter = this.DataSheet.Characters.GetSmallImagePath(otherPrizeString);

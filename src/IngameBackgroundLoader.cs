@@ -43,7 +43,7 @@ public class IngameBackgroundLoader : MonoBehaviour
         if (GameController.PlayerData != null)
         {
             // When player data exists, the player's saved selection overrides DefaultWorldIndex.
-            worldToLoad = (int)GameController.PlayerData.SelectedWorldIndex;
+            worldToLoad = GameController.PlayerData.SelectedWorldIndex;
         }
 
         // The level editor and user-created levels scenes ignore the player's choice in the editor

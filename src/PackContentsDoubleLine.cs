@@ -70,7 +70,7 @@ public class PackContentsDoubleLine : DataDrivenUI<PackContentsLineData>
 		if (newValue != null)
 		{
 			var rewards = DataSheet.Rewards.GetById(newValue.pack.packRewardKey);
-			var otherPrizesString = (string)rewards.rewardData.otherPrizes;
+			var otherPrizesString = rewards.rewardData.otherPrizes;
 			var otherPrizes = otherPrizesString.DatasheetSplit();
 			var totalOtherPrizes = otherPrizes.Length;
 			// With powerups, every character and ride goes in the first row and the second row

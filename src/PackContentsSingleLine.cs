@@ -48,7 +48,7 @@ public class PackContentsSingleLine : DataDrivenUI<DataIAPPack>
 		if (newValue != null)
 		{
 			var rewards = DataSheet.Rewards.GetById(newValue.packRewardKey);
-			var otherPrizesString = (string) rewards.rewardData.otherPrizes;
+			var otherPrizesString = rewards.rewardData.otherPrizes;
 			var otherPrizes = otherPrizesString.DatasheetSplit();
 
 			// Read once because every icon shares the same container, so each is as wide as the

@@ -78,7 +78,7 @@ public static class PowerupTypeExtensions
             case PowerupType.SuperHero:
 
                 // The product id is read from the SuperHero skin ride entry in the data sheet.
-                return (string)GameController.DataSheet.Rides.GetRideByIdentifier("RI_SuperheroMan_Skin01").iap;
+                return GameController.DataSheet.Rides.GetRideByIdentifier("RI_SuperheroMan_Skin01").iap;
 
             default:
 

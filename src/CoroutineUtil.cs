@@ -53,14 +53,12 @@ public class CoroutineUtil
 	/// </summary>
 	public static WaitForSecondsRealtime WaitForSecondsRealtime(int seconds)
 	{
-		WaitForSecondsRealtime newVal = new WaitForSecondsRealtime(seconds);
-		return newVal;
+		return new WaitForSecondsRealtime(seconds);
 	}
 
 	public static WaitForSecondsRealtime WaitForSecondsRealtime(float seconds)
 	{
-		WaitForSecondsRealtime newVal = new WaitForSecondsRealtime(seconds);
-		return newVal;
+		return new WaitForSecondsRealtime(seconds);
 	}
 
 	public static Carrier StartRoutineOnCarrier(IEnumerator routine, string carrierName = null)

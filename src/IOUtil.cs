@@ -123,8 +123,7 @@ public class IOUtil : Singleton<IOUtil>
     /// </summary>
     public void SaveTextAsync(String data, string filename, String subPath = "",bool subPathIsCustomPath = false, Action<bool> callback = null)
     {
-        EnqueuedSaveData s = new EnqueuedSaveData {data = data, fileName = filename, subpath = subPath, callback = callback, subPathIsCustomPath = subPathIsCustomPath};
-        saveQueue.Enqueue(s);
+        saveQueue.Enqueue(new EnqueuedSaveData {data = data, fileName = filename, subpath = subPath, callback = callback, subPathIsCustomPath = subPathIsCustomPath});
     }
 
     private IEnumerator SaveTextAsyncInternal(String data, string fileName, Action<bool> callback, string subPath, bool subPathIsCustomPath)
@@ -362,10 +361,10 @@ public class IOUtil : Singleton<IOUtil>
                 for (int i = 0; i < filePaths.Length; i++)
                 {
                     bool excludePath = false;
-                    for (int ex = 0; ex < excludedFiles.Length; ex++)
+                    for (int j = 0; j < excludedFiles.Length; j++)
                     {
                         // Exact, case-sensitive match against the extension-less name.
-                        if (filePaths[i] == excludedFiles[ex])
+                        if (filePaths[i] == excludedFiles[j])
                         {
                             excludePath = true;
                             break;

@@ -14,7 +14,7 @@ public class TrackSegmentSet : ScriptableObject {
 
 	public TrackSegment GetSegment ( KnotType start , KnotType end ) {
 		// Segments form a 4x4 table of start and end knot types: start 1, end 2 reads index 6.
-		int index = ( (int)end ) + ( (int)start * 4 );
+		int index = ( (int)end ) + ( (int)start * TrackSegmentKnot.typeCount );
 		if ( Segments[index] != null )
 			return Segments[index];
 		return null;

@@ -56,7 +56,7 @@ public class SimpleMotion : UpdatableMonoBehaviour
 
 	public override void OnUpdate(float deltaTime)
 	{
-		if (!(_transform == null))
+		if (_transform != null)
 		{
 			if (!_cachedIsVelocityZero)
 			{
@@ -73,7 +73,7 @@ public class SimpleMotion : UpdatableMonoBehaviour
 
 	public void Reset(Vector3 pos, Quaternion rot)
 	{
-		if (!(_transform == null))
+		if (_transform != null)
 		{
 			velocity = Vector3.zero;
 			AngularVelocity = Vector3.zero;

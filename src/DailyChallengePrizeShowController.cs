@@ -72,8 +72,8 @@ public class DailyChallengePrizeShowController : MonoBehaviour
                 // meanwhile.
                 if (this.characterImage != null && update == this.updateCount)
                 {
-                    ShadingType shader = this.DataSheet.Characters.GetOverrideMaterialForIdentfier(otherPrizeString);
-                    this.characterImage.material = shader.GetMaterial();
+                    ShadingType shadingType = this.DataSheet.Characters.GetOverrideMaterialForIdentfier(otherPrizeString);
+                    this.characterImage.material = shadingType.GetMaterial();
                     this.characterImage.sprite = sprite;
                     // Stays hidden when the sprite fails to load.
                     this.characterImage.gameObject.SetActive(sprite != null);
@@ -87,8 +87,8 @@ public class DailyChallengePrizeShowController : MonoBehaviour
             {
                 if (this.rideImage != null && update == this.updateCount)
                 {
-                    ShadingType shader = this.DataSheet.Rides.GetOverrideMaterialForIdentfier(otherPrizeString);
-                    this.rideImage.material = shader.GetMaterial();
+                    ShadingType shadingType = this.DataSheet.Rides.GetOverrideMaterialForIdentfier(otherPrizeString);
+                    this.rideImage.material = shadingType.GetMaterial();
                     this.rideImage.sprite = sprite;
                     this.rideImage.gameObject.SetActive(sprite != null);
                 }

@@ -13,5 +13,5 @@ public interface IPlayer
 
     bool IsMenuPlayer { get; }
 
-    void SetCollisionBetweenCharacterAndRide(bool v);
+    void SetCollisionBetweenCharacterAndRide(bool enabled);
 }

@@ -111,25 +111,25 @@ public class LevelManager : SingleSceneSingleton<LevelManager>
     {
         tracks = SingleSceneSingleton<TrackManager>.Instance ?? new GameObject("TrackManager").AddComponent<TrackManager>();
         GameMode mode = Game.GameMode;
-        var list = new List<TrackLoadData>();
+        var trackLoads = new List<TrackLoadData>();
         if (mode == GameMode.DailyChallenge || mode == GameMode.DailyScoreChallenge)
         {
             foreach (string levelName in mode == GameMode.DailyChallenge ? Game.GetTracksForEndless() : Game.GetTracksForTimeTrial())
             {
-                list.Add(new TrackLoadData { levelName = levelName, trackFileLocation = TrackFileLocation.InternalFolder });
+                trackLoads.Add(new TrackLoadData { levelName = levelName, trackFileLocation = TrackFileLocation.InternalFolder });
             }
         }
         else if (mode == GameMode.UserCreated || IsLevelEditor)
         {
             string localName = string.IsNullOrEmpty(PlayerData.selectedLocalTrackName) ? "TEMPLATE" : PlayerData.selectedLocalTrackName;
-            list.Add(new TrackLoadData { levelName = localName, trackFileLocation = TrackFileLocation.LocalFolder });
+            trackLoads.Add(new TrackLoadData { levelName = localName, trackFileLocation = TrackFileLocation.LocalFolder });
         }
         else
         {
-            list.Add(new TrackLoadData { levelName = Game.GetPlayerSelectedTrackResourceName(), trackFileLocation = TrackFileLocation.InternalFolder });
+            trackLoads.Add(new TrackLoadData { levelName = Game.GetPlayerSelectedTrackResourceName(), trackFileLocation = TrackFileLocation.InternalFolder });
         }
 
-        yield return tracks.LoadAllASync(list);
+        yield return tracks.LoadAllASync(trackLoads);
         if (mode == GameMode.DailyChallenge)
         {
             yield return tracks.StartCoroutine(tracks.InitializeEndlessModeRoutine());

@@ -6,7 +6,7 @@ public struct MinMaxVector3
 	{
 		// The eight corners of the box relative to its center, one per sign combination of the
 		// extents.
-		Vector3[] bound = new Vector3[]
+		Vector3[] corners = new Vector3[]
 		{
 			new Vector3(bounds.extents.x, bounds.extents.y, bounds.extents.z),
 			new Vector3(bounds.extents.x, -bounds.extents.y, bounds.extents.z),
@@ -18,20 +18,20 @@ public struct MinMaxVector3
 			new Vector3(-bounds.extents.x, -bounds.extents.y, -bounds.extents.z)
 		};
 		// Seeding from the first corner lets the loop start at index 1.
-		this.minX = bound[0].x;
-		this.maxX = bound[0].x;
-		this.minY = bound[0].y;
-		this.maxY = bound[0].y;
-		this.minZ = bound[0].z;
-		this.maxZ = bound[0].z;
-		for (int i = 1; i < bound.Length; i++)
+		this.minX = corners[0].x;
+		this.maxX = corners[0].x;
+		this.minY = corners[0].y;
+		this.maxY = corners[0].y;
+		this.minZ = corners[0].z;
+		this.maxZ = corners[0].z;
+		for (int i = 1; i < corners.Length; i++)
 		{
-			this.minX = Mathf.Min(bound[i].x, this.minX);
-			this.maxX = Mathf.Max(bound[i].x, this.maxX);
-			this.minY = Mathf.Min(bound[i].y, this.minY);
-			this.maxY = Mathf.Max(bound[i].y, this.maxY);
-			this.minZ = Mathf.Min(bound[i].z, this.minZ);
-			this.maxZ = Mathf.Max(bound[i].z, this.maxZ);
+			this.minX = Mathf.Min(corners[i].x, this.minX);
+			this.maxX = Mathf.Max(corners[i].x, this.maxX);
+			this.minY = Mathf.Min(corners[i].y, this.minY);
+			this.maxY = Mathf.Max(corners[i].y, this.maxY);
+			this.minZ = Mathf.Min(corners[i].z, this.minZ);
+			this.maxZ = Mathf.Max(corners[i].z, this.maxZ);
 		}
 		// Corners are relative, so the center is added last to move the extents into the box's
 		// space. Example: center (1,0,0), extents (2,1,1) gives x from -1 to 3.

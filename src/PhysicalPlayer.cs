@@ -169,9 +169,9 @@ public class PhysicalPlayer : MonoBehaviour
                 if (!crossed.Contains(behaviour.gameObject)) crossed.Add(behaviour.gameObject);
             }
         }
-        foreach (GameObject go in crossed)
+        foreach (GameObject crossedObject in crossed)
         {
-            if (Crossed != null) Crossed(go);
+            if (Crossed != null) Crossed(crossedObject);
         }
     }
 

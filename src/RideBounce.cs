@@ -44,8 +44,8 @@ public class RideBounce : MonoBehaviour
             else
             {
                 this.velocity += this.upForce * (cameraTargetAngle - this.angle) * Time.deltaTime;
-                float damping = Mathf.Exp(-Time.deltaTime / this.damping);
-                this.velocity *= damping;
+                float decay = Mathf.Exp(-Time.deltaTime / this.damping);
+                this.velocity *= decay;
             }
 
             this.angle += this.velocity * Time.deltaTime;
@@ -54,8 +54,8 @@ public class RideBounce : MonoBehaviour
         {
             // At zero speed the angle decays toward rest, with damping as the time constant in
             // seconds.
-            float damping = Mathf.Exp(-Time.deltaTime / this.damping);
-            this.angle *= damping;
+            float decay = Mathf.Exp(-Time.deltaTime / this.damping);
+            this.angle *= decay;
         }
 
         this.transform.localRotation = Quaternion.Euler(0f, 0f, this.angle);

@@ -123,7 +123,7 @@ public sealed class SelectableTableViewHandler : MonoBehaviour, IEnhancedScrolle
     {
         selectables.Clear();
 
-        var iterator = new List<int>();
+        var packIds = new List<int>();
 
         switch (selectionViewController.SelectionType)
         {
@@ -145,7 +145,7 @@ public sealed class SelectableTableViewHandler : MonoBehaviour, IEnhancedScrolle
                 }
                 break;
             default:
-                iterator = DataSheet.IAPPacks.GetActivePacksIdsForTypes(allFilter);
+                packIds = DataSheet.IAPPacks.GetActivePacksIdsForTypes(allFilter);
                 break;
         }
 
@@ -155,9 +155,9 @@ public sealed class SelectableTableViewHandler : MonoBehaviour, IEnhancedScrolle
             selectables.Add(new DataSelectableVIP());
         }
 
-        for (int i = 0; i < iterator.Count; i++)
+        for (int i = 0; i < packIds.Count; i++)
         {
-            selectables.Add(new DataSelectablePack(iterator[i]));
+            selectables.Add(new DataSelectablePack(packIds[i]));
         }
 
         playerSelectedCellIdentifier = selectionViewController.GetCurrentSelectedSkinIdentifier();

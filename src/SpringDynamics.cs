@@ -42,27 +42,27 @@ public class SpringDynamics : MonoBehaviour
     {
         Vector3 displacement = this.transform.position - this.target.position;
         // This is the offset from the target, advanced by one step of carried velocity.
-        Vector3 velocity = displacement + Time.deltaTime * this.lVelocity;
+        Vector3 offset = displacement + Time.deltaTime * this.lVelocity;
 
         // The spring shrinks the offset each step. With linearSpring 10 and deltaTime 0.02, the
         // factor is e^-0.2 ≈ 0.82.
         float damping = Mathf.Exp(-Time.deltaTime * this.linearSpring);
-        velocity *= damping;
+        offset *= damping;
 
-        float magnitude = velocity.magnitude;
+        float magnitude = offset.magnitude;
         // This keeps the follower within linearLimit of the target.
         if (magnitude > this.linearLimit)
         {
-            velocity *= this.linearLimit / magnitude;
+            offset *= this.linearLimit / magnitude;
             magnitude = this.linearLimit;
         }
 
-        this.transform.position = this.target.position + velocity;
+        this.transform.position = this.target.position + offset;
 
         damping = Mathf.Exp(-Time.deltaTime * this.linearDamping);
         // Velocity comes from the change in offset actually applied, so clamping also removes
         // velocity.
-        this.lVelocity = (velocity - displacement) * damping / Time.deltaTime;
+        this.lVelocity = (offset - displacement) * damping / Time.deltaTime;
 
         // LocalPosition is refreshed every step for outside readers.
         this.LocalPosition = this.target.transform.worldToLocalMatrix.MultiplyPoint3x4(this.transform.position);
@@ -73,22 +73,22 @@ public class SpringDynamics : MonoBehaviour
         // The angular step mirrors the linear one, using the rotation relative to the target as a
         // vector.
         Vector3 displacement = (Quaternion.Inverse(this.target.rotation) * this.transform.rotation).AngularMomentum(); // theta
-        Vector3 velocity = displacement + Time.deltaTime * this.aVelocity;
+        Vector3 offset = displacement + Time.deltaTime * this.aVelocity;
 
         float damping = Mathf.Exp(-Time.deltaTime * this.angularSpring);
-        velocity *= damping;
+        offset *= damping;
 
-        float magnitude = velocity.magnitude;
+        float magnitude = offset.magnitude;
         if (magnitude > this.angularLimit)
         {
-            velocity *= this.angularLimit / magnitude;
+            offset *= this.angularLimit / magnitude;
             magnitude = this.angularLimit;
         }
 
-        this.transform.rotation = this.target.rotation * velocity.Quaternion();
+        this.transform.rotation = this.target.rotation * offset.Quaternion();
 
         damping = Mathf.Exp(-Time.deltaTime * this.angularDamping);
-        this.aVelocity = (velocity - displacement) * damping / Time.deltaTime;
+        this.aVelocity = (offset - displacement) * damping / Time.deltaTime;
 
         this.LocalRotation = Quaternion.Inverse(this.target.rotation) * this.transform.rotation;
     }

@@ -133,9 +133,9 @@ public class SuperPrize : Singleton<SuperPrize>
 			return false;
 		}
 
-		var rewardData = DataSheet.Rewards.GetById("superprize_reward");
+		var rewards = DataSheet.Rewards.GetById("superprize_reward");
 
-		SingleSceneSingleton<RewardManager>.Instance.Reward(RewardSource.SuperPrize, rewardData.rewardData, location);
+		SingleSceneSingleton<RewardManager>.Instance.Reward(RewardSource.SuperPrize, rewards.rewardData, location);
 
 		// Update states
 		IsSuperPrizeReady = false;

@@ -18,9 +18,9 @@ public static class TSSceneManager
     {
         if (runner == null)
         {
-            var go = new GameObject("TSSceneManager");
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            runner = go.AddComponent<Runner>();
+            var runnerObject = new GameObject("TSSceneManager");
+            UnityEngine.Object.DontDestroyOnLoad(runnerObject);
+            runner = runnerObject.AddComponent<Runner>();
         }
         return runner.StartCoroutine(routine);
     }

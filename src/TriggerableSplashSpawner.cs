@@ -13,12 +13,12 @@ public class TriggerableSplashSpawner : Triggerable
 		base.OnStart();
 
 		// The splash spawns unrotated; only its velocity follows the piece's direction.
-		GameObject go = Instantiate( Splash, transform.position, Quaternion.identity );
-		Rigidbody rb = go.GetComponent<Rigidbody>();
+		GameObject splashObject = Instantiate( Splash, transform.position, Quaternion.identity );
+		Rigidbody splashBody = splashObject.GetComponent<Rigidbody>();
 		// Splashes without a Rigidbody spawn but are not launched.
-		if( rb )
+		if( splashBody )
 		{
-			rb.velocity = Force * transform.localToWorldMatrix.Tangent();
+			splashBody.velocity = Force * transform.localToWorldMatrix.Tangent();
 		}
 	}
 }

@@ -16,15 +16,15 @@ public class UIParticleMoveToPlayer : SingleSceneSingleton<UIParticleMoveToPlaye
 	/// arriving particle notifies the target.
 	/// </summary>
 	public void PlayParticleFromTo(ParticleToTargetEmitter particlePrefab, Transform from, ParticleToTarget toTarget) {
-		ParticleToTargetEmitter _particleEmitter = Instantiate(particlePrefab, from.position, Quaternion.identity, transform);
-		_particleEmitter.SetTarget(toTarget.transform, toTarget.OnParticleReachedTarget);
-		_particleEmitter.Play();
+		ParticleToTargetEmitter emitter = Instantiate(particlePrefab, from.position, Quaternion.identity, transform);
+		emitter.SetTarget(toTarget.transform, toTarget.OnParticleReachedTarget);
+		emitter.Play();
 	}
 
 	public void PlayParticleFromTo(ParticleToTargetEmitter particlePrefab, Transform from, Transform to, System.Action onSingleParticleReachedTarget = null) {
-		ParticleToTargetEmitter _particleEmitter = Instantiate(particlePrefab, from.position, Quaternion.identity, transform);
-		_particleEmitter.SetTarget(to, onSingleParticleReachedTarget);
-		_particleEmitter.Play();
+		ParticleToTargetEmitter emitter = Instantiate(particlePrefab, from.position, Quaternion.identity, transform);
+		emitter.SetTarget(to, onSingleParticleReachedTarget);
+		emitter.Play();
 	}
 
 	/// <summary>
@@ -32,9 +32,9 @@ public class UIParticleMoveToPlayer : SingleSceneSingleton<UIParticleMoveToPlaye
 	/// instead of the prefab's.
 	/// </summary>
 	public void PlayParticleFromTo(ParticleToTargetEmitter particlePrefab, int totalAmount, int amountPerFrame, Transform from, Transform to, System.Action onSingleParticleReachedTarget = null) {
-		ParticleToTargetEmitter _particleEmitter = Instantiate(particlePrefab, from.position, Quaternion.identity, transform);
-		_particleEmitter.SetEmission(totalAmount, amountPerFrame);
-		_particleEmitter.SetTarget(to, onSingleParticleReachedTarget);
-		_particleEmitter.Play();
+		ParticleToTargetEmitter emitter = Instantiate(particlePrefab, from.position, Quaternion.identity, transform);
+		emitter.SetEmission(totalAmount, amountPerFrame);
+		emitter.SetTarget(to, onSingleParticleReachedTarget);
+		emitter.Play();
 	}
 }

@@ -684,9 +684,9 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         }
     }
 
-    public IEnumerator SpawnBuildingBlockRoutine(TrackLoadData track, PieceData bb, TrackContainer container = null, bool lastBlock = false)
+    public IEnumerator SpawnBuildingBlockRoutine(TrackLoadData track, PieceData pieceData, TrackContainer container = null, bool lastBlock = false)
     {
-        string pieceLocation = "Track Data/Pieces/" + bb.Source;
+        string pieceLocation = "Track Data/Pieces/" + pieceData.Source;
         Piece loadedPiece = null;
 
         // If we don't have the piece in cache, add it.
@@ -696,9 +696,9 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
             // until it is replaced. Failed or sourceless loads are replaced by an empty
             // placeholder, so the entry never stays null.
             cachedPiecePrefabs.Add(pieceLocation, null);
-            if (!string.IsNullOrEmpty(bb.Source))
+            if (!string.IsNullOrEmpty(pieceData.Source))
             {
-                ResourceRequest request = URResources.LoadAsync<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/" + bb.Source);
+                ResourceRequest request = URResources.LoadAsync<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/" + pieceData.Source);
                 while (!request.isDone)
                 {
                     yield return null;
@@ -709,10 +709,10 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
                 if (loadedPiece == null)
                 {
                     if (GameController.debugMessagesActive)
-                        Debug.LogError("TrackPiece \"" + bb.Source + "\" not found. Looking in old folder");
+                        Debug.LogError("TrackPiece \"" + pieceData.Source + "\" not found. Looking in old folder");
 
                     // A second lookup is made in the Old subfolder before giving up.
-                    request = URResources.LoadAsync<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/Old/" + bb.Source);
+                    request = URResources.LoadAsync<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/Old/" + pieceData.Source);
                     while (!request.isDone)
                     {
                         yield return null;
@@ -722,7 +722,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
 
                     if (loadedPiece == null)
                     {
-                        Debug.LogError("TrackPiece \"" + bb.Source + "\" not found in old folder.");
+                        Debug.LogError("TrackPiece \"" + pieceData.Source + "\" not found in old folder.");
                         loadedPiece = CreateEmptyPiece();
                     }
                 }
@@ -764,12 +764,12 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
             // when chaining tracks.
             if (source == "Start")
             {
-                container.Nodes[0] = bb.Position + ((loadedPiece as TrackPiece).Nodes[1]);
+                container.Nodes[0] = pieceData.Position + ((loadedPiece as TrackPiece).Nodes[1]);
                 yield break;
             }
             else if (source == "Finish")
             {
-                container.Nodes[1] = bb.Position + ((loadedPiece as TrackPiece).Nodes[0]);
+                container.Nodes[1] = pieceData.Position + ((loadedPiece as TrackPiece).Nodes[0]);
                 yield break;
             }
         }
@@ -777,7 +777,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         {
             if (source == "Start")
             {
-                container.Nodes[0] = bb.Position + ((loadedPiece as TrackPiece).Nodes[1]);
+                container.Nodes[0] = pieceData.Position + ((loadedPiece as TrackPiece).Nodes[1]);
                 yield break;
             }
             if (source == "Finish")
@@ -786,7 +786,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
                 // spawns a real Finish in the score challenge.
                 if (!lastBlock)
                 {
-                    container.Nodes[1] = bb.Position + ((loadedPiece as TrackPiece).Nodes[0]);
+                    container.Nodes[1] = pieceData.Position + ((loadedPiece as TrackPiece).Nodes[0]);
                     yield break;
                 }
             }
@@ -797,18 +797,18 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
             if (source == "Start")
             {
                 // The editor camera is placed 20 units to the right of the start piece.
-                SingleSceneSingleton<LevelEditorCamera>.Instance.transform.position = bb.Position + Vector3.right * 20;
+                SingleSceneSingleton<LevelEditorCamera>.Instance.transform.position = pieceData.Position + Vector3.right * 20;
             }
         }
 
         // We spawn and populate the new piece with data.
-        Piece current = Instantiate(loadedPiece, bb.Position, bb.Rotation, container.transform);
+        Piece current = Instantiate(loadedPiece, pieceData.Position, pieceData.Rotation, container.transform);
         // trackContainer must be set before checkpoints are cached, because their Ids are built
         // from the owner's container index.
         current.trackContainer = container;
-        current.transform.localScale = bb.Scale;
-        current.Data = bb;
-        current.name = bb.Source;
+        current.transform.localScale = pieceData.Scale;
+        current.Data = pieceData;
+        current.name = pieceData.Source;
 
         // Setting segment set
         TrackPiece tpInstance = (current as TrackPiece);
@@ -1097,23 +1097,23 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         return null;
     }
 
-    public Piece SpawnBuildingBlockEditor(PieceData bb, Transform parent = null)
+    public Piece SpawnBuildingBlockEditor(PieceData pieceData, Transform parent = null)
     {
         // We load the prefab from resources folder.
-        Piece source = URResources.Load<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/" + bb.Source);
+        Piece source = URResources.Load<Piece>(ResourceType.IP_SPECIFIC, "Track Data/Pieces/" + pieceData.Source);
         if (!source)
         {
-            Debug.LogError("TrackPiece \"" + bb.Source + "\" not found.");
+            Debug.LogError("TrackPiece \"" + pieceData.Source + "\" not found.");
             return null;
         }
 
         // We spawn and populate the new piece with data.
         Piece current = Instantiate(source, parent);
-        current.transform.localScale = bb.Scale;
-        current.transform.localPosition = bb.Position;
-        current.transform.localRotation = bb.Rotation;
-        current.Data = bb;
-        current.name = bb.Source;
+        current.transform.localScale = pieceData.Scale;
+        current.transform.localPosition = pieceData.Position;
+        current.transform.localRotation = pieceData.Rotation;
+        current.Data = pieceData;
+        current.name = pieceData.Source;
         // Editor pieces always belong to the first container and track.
         current.trackContainer = trackContainers[0];
 

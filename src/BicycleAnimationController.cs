@@ -85,16 +85,16 @@ public class BicycleAnimationController : UpdatableMonoBehaviour
                     speed = Mathf.Clamp(speed, -maxAnimSpeed, maxAnimSpeed);
                 }
             }
-            // Clip cycles advanced this frame; with unitDistance 2 and speed 4 over 0.5 s, n is 1,
+            // Clip cycles advanced this frame; with unitDistance 2 and speed 4 over 0.5 s, cycles is 1,
             // one full loop.
-            float n = (deltaTime * speed) / unitDistance;
+            float cycles = (deltaTime * speed) / unitDistance;
             // A zero deltaTime in the fallback path yields NaN or infinity; skip the frame rather
             // than corrupt the clip time.
-            if (float.IsNaN(n) || float.IsInfinity(n))
+            if (float.IsNaN(cycles) || float.IsInfinity(cycles))
             {
                 return;
             }
-            animationComponent[animationComponent.clip.name].normalizedTime += n;
+            animationComponent[animationComponent.clip.name].normalizedTime += cycles;
         }
     }
 

@@ -1298,12 +1298,12 @@ public class GameController : Singleton<GameController>
                     PlayerData.navigateToTokenTwo = NavigateToType.Select_Ride;
                     // The auto-continue moves to the next level index and derives its world from
                     // the level table.
-                    PlayerData.selectedLevelIndex = (PlayerData.selectedLevelIndex + 1);
+                    PlayerData.selectedLevelIndex = PlayerData.selectedLevelIndex + 1;
                     PlayerData.SelectedWorldIndex = DataSheet.Levels.GetWorldIndexForLevelIndex(PlayerData.selectedLevelIndex);
                 }
                 else
                 {
-                    PlayerData.selectedLevelIndex = (PlayerData.selectedLevelIndex + 1);
+                    PlayerData.selectedLevelIndex = PlayerData.selectedLevelIndex + 1;
                     PlayerData.SelectedWorldIndex = DataSheet.Levels.GetWorldIndexForLevelIndex(PlayerData.selectedLevelIndex);
                 
                     // An active try-out ends before the next level starts automatically.

@@ -153,7 +153,7 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
-	public void J11_BackFromARideTryOutTheMenuOpensTheRideSelection()
+	public void BackFromARideTryOutTheMenuOpensTheRideSelection()
 	{
 		BootToTutorial();
 		SkipTutorial();

@@ -1,5 +1,5 @@
-// The game's data and save: session control (J3), the player's save and its server sync (J4), the tuning data (J5),
-// the currency wallet (J6) and localized labels (J29), booted as the LaunchScene's GameController does; then the
+// The game's data and save: session control, the player's save and its server sync, the tuning data,
+// the currency wallet and localized labels, booted as the LaunchScene's GameController does; then the
 // rules they rest on.
 using System;
 using System.Collections.Generic;
@@ -85,7 +85,7 @@ public class DataAndSaveTests : GameTest
 	}
 
 	[Fact]
-	public void SessionAppliesRemoteSettingsResetsOffersOnANewVersionAndPauses() // J3
+	public void SessionAppliesRemoteSettingsResetsOffersOnANewVersionAndPauses()
 	{
 		File.WriteAllText(Path.Combine(DataPath, "remotesettings.json"), "{\"NumberOfRacesUntilAdsAreEnabled\": 2, \"IAPPlayersAreAbleToSeeRewardAds\": false}");
 		var saved = new PlayerData { starterPackGameVersion = "0.9", HasUsedFreeTurboThisGameversion = true };
@@ -134,7 +134,7 @@ public class DataAndSaveTests : GameTest
 	}
 
 	[Fact]
-	public void SaveSurvivesARestartAndIsMergedWithTheServerCopy() // J4
+	public void SaveSurvivesARestartAndIsMergedWithTheServerCopy()
 	{
 		PlayerData player = LoggedInWithAnotherDevicesSave();
 
@@ -159,7 +159,7 @@ public class DataAndSaveTests : GameTest
 	}
 
 	[Fact]
-	public void ARewardGrantedWhileLoggedInAnnouncesTheAmountsTheSyncLeft() // J4
+	public void ARewardGrantedWhileLoggedInAnnouncesTheAmountsTheSyncLeft()
 	{
 		LoggedInWithAnotherDevicesSave();
 
@@ -174,7 +174,7 @@ public class DataAndSaveTests : GameTest
 	}
 
 	[Fact]
-	public void TuningTablesLoadAndANewerOnlineSheetReplacesTheShippedOne() // J5
+	public void TuningTablesLoadAndANewerOnlineSheetReplacesTheShippedOne()
 	{
 		Boot();
 		// DataSheetManager's tables: the 8th login day gives day 1's reward again, from this game type's column.
@@ -196,7 +196,7 @@ public class DataAndSaveTests : GameTest
 	}
 
 	[Fact]
-	public void GoldEarnedIsSavedAndSpendingBelowZeroIsRefused() // J6
+	public void GoldEarnedIsSavedAndSpendingBelowZeroIsRefused()
 	{
 		PlayerData player = PastTutorial(Boot());
 		int start = player.Currencies.currencyData.goldAmount, told = -1;
@@ -214,7 +214,7 @@ public class DataAndSaveTests : GameTest
 	}
 
 	[Fact]
-	public void ALabelGetsItsEnglishText() // J29
+	public void ALabelGetsItsEnglishText()
 	{
 		Text Label(string key, bool uppercase)
 		{

@@ -1,4 +1,4 @@
-// The race's other modes and parts (J16, J32-J35) on the fixture of RaceTests.cs: the daily challenge against the game
+// The race's other modes and parts on the fixture of RaceTests.cs: the daily challenge against the game
 // server stand-in, the level editor, the screenshot camera, track props and the ride's animation helpers.
 using System;
 using System.Collections.Generic;
@@ -61,7 +61,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J16_DailyChallengeRacesTheMatchedOpponentAndTheScoreRanks()
+	public void DailyChallengeRacesTheMatchedOpponentAndTheScoreRanks()
 	{
 		StartServer();
 		Submit("Rival", 400f);
@@ -186,7 +186,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J16_TheScoreChallengesFinishSequenceStaysItsTimeThenShowsTheResults()
+	public void TheScoreChallengesFinishSequenceStaysItsTimeThenShowsTheResults()
 	{
 		var results = new GameObject("Results").AddComponent<TSViewController>();
 		var sequence = Wire(new GameObject("Sequence").AddComponent<SequenceViewController>(), "totalDuration", 1f);
@@ -206,7 +206,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J32_TheWorldPickerOpensTheEditorWhereATrackSavedAsLocalNLoadsAgain()
+	public void TheWorldPickerOpensTheEditorWhereATrackSavedAsLocalNLoadsAgain()
 	{
 		var start = StartButton(LevelSelectionType.LevelEditorCreate);
 		var worlds = Child<SelectWorldViewController>(start, "selectWorldViewController");
@@ -241,7 +241,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J32_APieceSnapsToTheNearestOtherPieceAndLetsGoOfBothEndsWhenMovedAwayOrDisconnected()
+	public void APieceSnapsToTheNearestOtherPieceAndLetsGoOfBothEndsWhenMovedAwayOrDisconnected()
 	{
 		var start = StartButton(LevelSelectionType.LevelEditorCreate);
 		var worlds = Child<SelectWorldViewController>(start, "selectWorldViewController");
@@ -283,7 +283,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J33_ScreenshotModeDetachesTheCameraMovesItByDragAndPutsItBack()
+	public void ScreenshotModeDetachesTheCameraMovesItByDragAndPutsItBack()
 	{
 		StartRace();
 		RideUntil(() => false, 60);
@@ -312,7 +312,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J34_APropOnTheTrackFiresWhenTheRiderPassesAndResetsOnRetry()
+	public void APropOnTheTrackFiresWhenTheRiderPassesAndResetsOnRetry()
 	{
 		StartRace();
 		Piece straight = UnityEngine.Object.FindObjectsOfType<Piece>().First(p => p.name == "Straight");
@@ -333,7 +333,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J34_TextureAnimatorsOfDifferentTileCountsEachShowOneOfTheirTiles()
+	public void TextureAnimatorsOfDifferentTileCountsEachShowOneOfTheirTiles()
 	{
 		new GameObject("UpdatableManager").AddComponent<UpdatableManager>();
 		var (water, lava) = (new Material(), new Material());
@@ -349,7 +349,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J35_WheelsTurnWithTheDistanceRiddenAndTheSpringFollowsTheSeat()
+	public void WheelsTurnWithTheDistanceRiddenAndTheSpringFollowsTheSeat()
 	{
 		StartRace();
 		new GameObject("UpdatableManager").AddComponent<UpdatableManager>();
@@ -373,7 +373,7 @@ public class RaceModeTests : RaceTest
 	}
 
 	[Fact]
-	public void J35_AQuaternionNormalizesInPlaceAndAHitOnAConvexColliderGetsTheHitNormalsFrame()
+	public void AQuaternionNormalizesInPlaceAndAHitOnAConvexColliderGetsTheHitNormalsFrame()
 	{
 		var rotation = new Quaternion(0f, 0f, 0f, 2f);
 		rotation.Normalize();

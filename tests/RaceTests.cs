@@ -1,4 +1,4 @@
-// The race jobs (J11-J15) through the game's own classes on the frame loop, and the rules they rest on: the
+// The race and its screens through the game's own classes on the frame loop, and the rules they rest on: the
 // selection's start button loads the race scene, the race runs on the rider's inputs through its checkpoints to the
 // finish or a game over, and the game records what it gives.
 using System;
@@ -118,7 +118,7 @@ public abstract class RaceTest : GameTest
 public class RaceTests : RaceTest
 {
 	[Fact]
-	public void J11_ForcedTryOutReadsTheFemaleKeyThenTheStartLoadsTheRace()
+	public void ForcedTryOutReadsTheFemaleKeyThenTheStartLoadsTheRace()
 	{
 		Player.CharacterUnlocks.UnlockCharacter("CH_Girl", "test", "test");
 		Player.CharacterSkinSelections.mainSelectedSkin.identifier = "CH_Girl";
@@ -141,7 +141,7 @@ public class RaceTests : RaceTest
 	}
 
 	[Fact]
-	public void J11_AcceptingTheForcedOfferTriesOutTheOfferedRideNotTheLevelsRecommendedOne()
+	public void AcceptingTheForcedOfferTriesOutTheOfferedRideNotTheLevelsRecommendedOne()
 	{
 		Player.NumberOfTimesStartedNormalRace = 4;
 		Assert.NotEqual("RI_Quad", GameController.DataSheet.Levels.GetRecommendedRideById(1));
@@ -155,7 +155,7 @@ public class RaceTests : RaceTest
 	}
 
 	[Fact]
-	public void J12_NormalRaceRunsFromStartThroughTheCheckpointToTheFinishAndIsRecorded()
+	public void NormalRaceRunsFromStartThroughTheCheckpointToTheFinishAndIsRecorded()
 	{
 		long gold = Player.Currencies.currencyData.goldAmount;
 		int experience = (int)Player.Experience.experienceData.experience;
@@ -180,7 +180,7 @@ public class RaceTests : RaceTest
 	}
 
 	[Fact]
-	public void J13_HudButtonsDriveTheRiderAndTheGoldLabelShowsTheRacesGold()
+	public void HudButtonsDriveTheRiderAndTheGoldLabelShowsTheRacesGold()
 	{
 		StartRace();
 		float x = Rider.x;
@@ -200,7 +200,7 @@ public class RaceTests : RaceTest
 	}
 
 	[Fact]
-	public void J14_CrashShowsGameOverAndRetryToCheckpointResumesThere()
+	public void CrashShowsGameOverAndRetryToCheckpointResumesThere()
 	{
 		long diamonds = Player.Currencies.currencyData.diamondAmount;
 		StartRace();
@@ -222,7 +222,7 @@ public class RaceTests : RaceTest
 	}
 
 	[Fact]
-	public void J15_TheFreeTurboIsUsedFromTheHudAndCountedDown()
+	public void TheFreeTurboIsUsedFromTheHudAndCountedDown()
 	{
 		Assert.Equal(1, Player.Powerups.GetPowerupCount("PU_SuperTurbo"));
 		Assert.Equal("PU_SuperTurbo", Player.Powerups.GetSelectedPowerupIdentifier());

@@ -508,7 +508,7 @@ public class RewardsAndQuestsTests : GameTest
 	}
 
 	[Fact]
-	public void J16_TheLeagueBadgeEnabledBeforeThePlayerHasLoadedShowsTheLeagueOnceItHas()
+	public void TheLeagueBadgeEnabledBeforeThePlayerHasLoadedShowsTheLeagueOnceItHas()
 	{
 		var go = new GameObject("LeagueBadge");
 		go.SetActive(false);
@@ -524,7 +524,7 @@ public class RewardsAndQuestsTests : GameTest
 	}
 
 	[Fact]
-	public void J13_AHudStartedBeforeThePlayerHasLoadedSetsItselfUpOnceItHas()
+	public void AHudStartedBeforeThePlayerHasLoadedSetsItselfUpOnceItHas()
 	{
 		new GameObject("LevelManager").AddComponent<LevelManager>();
 		var hud = new GameObject("HUD").AddComponent<GameHUDViewController>();

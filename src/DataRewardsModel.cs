@@ -71,7 +71,7 @@ public class DataRewardsModel
 		for (int i = 0; i < this.collection.Count; i++)
 		{
 			DataRewards dataRewards = this.collection[i];
-			if (!(dataRewards.identifier != rewardKey))
+			if (dataRewards.identifier == rewardKey)
 			{
 				// Spaces are stripped before splitting, so "a, b" gives {"a","b"}; an unmatched
 				// key gives an empty array.
@@ -89,25 +89,25 @@ public class DataRewardsModel
 		for (int i = 0; i < this.collection.Count; i++)
 		{
 			DataRewards dataRewards = this.collection[i];
-			if (!(dataRewards.identifier != rewardKey))
+			if (dataRewards.identifier == rewardKey)
 			{
-				string text = (string)dataRewards.rewardData.otherPrizes;
-				string[] array = text.Split(new char[]
+				string otherPrizes = dataRewards.rewardData.otherPrizes;
+				string[] prizeIds = otherPrizes.Split(new char[]
 				{
 					','
 				});
-				System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-				for (int j = 0; j < array.Length; j++)
+				System.Collections.Generic.List<string> rideIds = new System.Collections.Generic.List<string>();
+				for (int j = 0; j < prizeIds.Length; j++)
 				{
-					string text2 = array[j].Trim();
+					string prizeId = prizeIds[j].Trim();
 					// Only entries that IdentifierUtil recognises as rides are kept; everything
 					// else in the prize list is dropped.
-					if (IdentifierUtil.IsRideId(text2))
+					if (IdentifierUtil.IsRideId(prizeId))
 					{
-						list.Add(text2);
+						rideIds.Add(prizeId);
 					}
 				}
-				return list.ToArray();
+				return rideIds.ToArray();
 			}
 		}
 		return new string[0];
@@ -188,23 +188,23 @@ public class DataRewardsModel
 
 	public int GetStarsRewarded(GameMode levelType, float value)
 	{
-		long[] array = null;
+		long[] starRequirements = null;
 		if (levelType == GameMode.Normal)
 		{
 			// For modes other than Normal and UserCreated the array stays null and the loop below
 			// throws.
-			array = this.DataSheet.Levels.GetStarScoreRequirements((int)this.PlayerData.selectedLevelIndex);
+			starRequirements = this.DataSheet.Levels.GetStarScoreRequirements(this.PlayerData.selectedLevelIndex);
 		}
 		if (levelType == GameMode.UserCreated)
 		{
-			array = this.DataSheet.Settings.GetUCLStarRequirements();
+			starRequirements = this.DataSheet.Settings.GetUCLStarRequirements();
 		}
 		int i;
 		// Stars are counted in order and counting stops at the first unmet requirement, so with
 		// requirements {100,200,300} a value of 150 in Normal mode gives 1 star.
-		for (i = 0; i < array.Length; i++)
+		for (i = 0; i < starRequirements.Length; i++)
 		{
-			if (!this.CheckStarAwarded(levelType, value, (long)array[i]))
+			if (!this.CheckStarAwarded(levelType, value, starRequirements[i]))
 			{
 				break;
 			}
@@ -231,15 +231,15 @@ public class DataRewardsModel
 		}
 		if (starNumber == 2)
 		{
-			string identifier2 = string.Format(levelTypeStringFormat, "2");
-			DataReward rewardData2 = this.DataSheet.Rewards.GetById(identifier2).rewardData;
-			return rewardData2.xpAmount;
+			string identifier = string.Format(levelTypeStringFormat, "2");
+			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
+			return rewardData.xpAmount;
 		}
 		if (starNumber == 3)
 		{
-			string identifier3 = string.Format(levelTypeStringFormat, "3");
-			DataReward rewardData3 = this.DataSheet.Rewards.GetById(identifier3).rewardData;
-			return rewardData3.xpAmount;
+			string identifier = string.Format(levelTypeStringFormat, "3");
+			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
+			return rewardData.xpAmount;
 		}
 		return 0;
 	}
@@ -256,55 +256,54 @@ public class DataRewardsModel
 			return 0;
 		}
 		string levelTypeStringFormat = this.GetLevelTypeStringFormat(levelType);
-		int num = 0;
+		int totalXp = 0;
 		// Rewards accumulate per star, so 2 stars add the star 1 and star 2 rows; counts above 3
 		// stop at three rows.
 		if (starCount > 0)
 		{
 			string identifier = string.Format(levelTypeStringFormat, "1");
 			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
-			num += rewardData.xpAmount;
+			totalXp += rewardData.xpAmount;
 		}
 		if (starCount > 1)
 		{
-			string identifier2 = string.Format(levelTypeStringFormat, "2");
-			DataReward rewardData2 = this.DataSheet.Rewards.GetById(identifier2).rewardData;
-			num += rewardData2.xpAmount;
+			string identifier = string.Format(levelTypeStringFormat, "2");
+			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
+			totalXp += rewardData.xpAmount;
 		}
 		if (starCount > 2)
 		{
-			string identifier3 = string.Format(levelTypeStringFormat, "3");
-			DataReward rewardData3 = this.DataSheet.Rewards.GetById(identifier3).rewardData;
-			num += rewardData3.xpAmount;
+			string identifier = string.Format(levelTypeStringFormat, "3");
+			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
+			totalXp += rewardData.xpAmount;
 		}
-		return num;
+		return totalXp;
 	}
 
 	public int GetTotalGoldRewardForStars(int starCount, GameMode levelType)
 	{
 		string levelTypeStringFormat = this.GetLevelTypeStringFormat(levelType);
-		int num = 0;
+		int totalGold = 0;
 		if (starCount > 0)
 		{
 			string identifier = string.Format(levelTypeStringFormat, "1");
 			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
-			// Gold is truncated to int per star before it is summed, and daily modes are not
-			// excluded here, unlike XP.
-			num += (int)rewardData.goldAmount;
+			// Daily modes are not excluded here, unlike XP.
+			totalGold += rewardData.goldAmount;
 		}
 		if (starCount > 1)
 		{
-			string identifier2 = string.Format(levelTypeStringFormat, "2");
-			DataReward rewardData2 = this.DataSheet.Rewards.GetById(identifier2).rewardData;
-			num += (int)rewardData2.goldAmount;
+			string identifier = string.Format(levelTypeStringFormat, "2");
+			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
+			totalGold += rewardData.goldAmount;
 		}
 		if (starCount > 2)
 		{
-			string identifier3 = string.Format(levelTypeStringFormat, "3");
-			DataReward rewardData3 = this.DataSheet.Rewards.GetById(identifier3).rewardData;
-			num += (int)rewardData3.goldAmount;
+			string identifier = string.Format(levelTypeStringFormat, "3");
+			DataReward rewardData = this.DataSheet.Rewards.GetById(identifier).rewardData;
+			totalGold += rewardData.goldAmount;
 		}
-		return num;
+		return totalGold;
 	}
 
 	public string GetLevelTypeStringFormat(GameMode levelType)

@@ -43,7 +43,7 @@ namespace IdentifierExtensions
 				}
 			}
 
-			return (T)(object)null;
+			return null;
 		}
 
 		private static Dictionary<string, Enum> GetOrAddTypeIdentifierDictionary(Type type)
@@ -53,11 +53,11 @@ namespace IdentifierExtensions
 				dictionary = new Dictionary<string, Enum>();
 				var members = type.GetMembers(BindingFlags.Public | BindingFlags.Static);
 				Array values = Enum.GetValues(type);
-				for (int num = 0; num < values.GetLength(0); num++)
+				for (int i = 0; i < values.GetLength(0); i++)
 				{
 					// The value is read from its own member: GetValues is sorted by value, not declared order.
-					Enum enumValue = ((FieldInfo)members[num]).GetValue(null) as Enum;
-					object[] customAttributes = members[num].GetCustomAttributes(typeof(Identifier), inherit: false);
+					Enum enumValue = ((FieldInfo)members[i]).GetValue(null) as Enum;
+					object[] customAttributes = members[i].GetCustomAttributes(typeof(Identifier), inherit: false);
 					Identifier identifier = null;
 					if (customAttributes.Length > 0)
 					{
@@ -94,11 +94,11 @@ namespace IdentifierExtensions
 			}
 
 			Type type = typeof(T);
-			Dictionary<string, Enum> orAddTypeIdentifierDictionary = GetOrAddTypeIdentifierDictionary(type);
-			if (orAddTypeIdentifierDictionary.TryGetValue(value.ToLower(), out var value2))
+			Dictionary<string, Enum> identifiers = GetOrAddTypeIdentifierDictionary(type);
+			if (identifiers.TryGetValue(value.ToLower(), out var match))
 			{
-				// value2 is already a boxed T, so ChangeType returns it unchanged.
-				return (T)Convert.ChangeType(value2, type);
+				// match is already a boxed T, so ChangeType returns it unchanged.
+				return (T)Convert.ChangeType(match, type);
 			}
 
 			throw new InvalidCastException(string.Format("Could not find enum value for string {0} of enum {1}", value,
@@ -116,10 +116,10 @@ namespace IdentifierExtensions
 			}
 
 			Type type = typeof(T);
-			Dictionary<string, Enum> orAddTypeIdentifierDictionary = GetOrAddTypeIdentifierDictionary(type);
-			if (orAddTypeIdentifierDictionary.TryGetValue(value.ToLower(), out var value2))
+			Dictionary<string, Enum> identifiers = GetOrAddTypeIdentifierDictionary(type);
+			if (identifiers.TryGetValue(value.ToLower(), out var match))
 			{
-				return (T)Convert.ChangeType(value2, type);
+				return (T)Convert.ChangeType(match, type);
 			}
 
 			return defaultValue;
@@ -136,10 +136,10 @@ namespace IdentifierExtensions
 			}
 
 			Type type = typeof(T);
-			Dictionary<string, Enum> orAddTypeIdentifierDictionary = GetOrAddTypeIdentifierDictionary(type);
-			if (orAddTypeIdentifierDictionary.TryGetValue(value.ToLower(), out var value2))
+			Dictionary<string, Enum> identifiers = GetOrAddTypeIdentifierDictionary(type);
+			if (identifiers.TryGetValue(value.ToLower(), out var match))
 			{
-				enumValue = (T)Convert.ChangeType(value2, type);
+				enumValue = (T)Convert.ChangeType(match, type);
 				return true;
 			}
 
@@ -154,15 +154,15 @@ namespace IdentifierExtensions
 		public static void TryParseStringToIdentifierCollection<T>(this string raw, out T[] parsedArray)
 			where T : struct, IConvertible
 		{
-			string[] array;
+			string[] parts;
 			string trimmed = raw.Trim(' ');
 			if (!string.IsNullOrEmpty(trimmed))
 			{
-				array = trimmed.Split(',');
-				parsedArray = new T[array.Length];
-				for (int i = 0; i < array.Length; i++)
+				parts = trimmed.Split(',');
+				parsedArray = new T[parts.Length];
+				for (int i = 0; i < parts.Length; i++)
 				{
-					TryParseIdentifierEnum(array[i].Trim(' '), out parsedArray[i]);
+					TryParseIdentifierEnum(parts[i].Trim(' '), out parsedArray[i]);
 				}
 			}
 			else

@@ -52,20 +52,20 @@ namespace StringExt
                 return false;
             }
 
-            string str2;
+            string compared;
             if (ignoreCase)
             {
-                str2 = str.ToUpper();
+                compared = str.ToUpper();
                 startsWith = startsWith.ToUpper();
             }
             else
             {
-                str2 = str;
+                compared = str;
             }
 
             for (int i = 0; i < subStrLength; i++)
             {
-                if (str2[i] != startsWith[i])
+                if (compared[i] != startsWith[i])
                 {
                     return false;
                 }
@@ -88,8 +88,8 @@ namespace StringExt
             // Both values are last indices, e.g. "ride" with "de" gives 3 and 1, so the first pair
             // compared is str[3] and endsWith[1].
             int subStrLength = endsWith.Length - 1;
-            int str2Length = str.Length - 1;
-            if (str2Length < subStrLength)
+            int strIndex = str.Length - 1;
+            if (strIndex < subStrLength)
             {
                 return false;
             }
@@ -97,12 +97,12 @@ namespace StringExt
             // Scan the string (backwards) against the charactor substring.
             while (subStrLength >= 0)
             {
-                if (str[str2Length] != endsWith[subStrLength])
+                if (str[strIndex] != endsWith[subStrLength])
                 {
                     return false;
                 }
 
-                str2Length--;
+                strIndex--;
                 subStrLength--;
             }
 
@@ -121,32 +121,32 @@ namespace StringExt
             }
 
             int subStrLength = endsWith.Length - 1;
-            int str2Length = str.Length - 1;
-            if (str2Length < subStrLength)
+            int strIndex = str.Length - 1;
+            if (strIndex < subStrLength)
             {
                 return false;
             }
 
-            string str3;
+            string compared;
             if (ignoreCase)
             {
-                str3 = str.ToUpper();
+                compared = str.ToUpper();
                 endsWith = endsWith.ToUpper();
             }
             else
             {
-                str3 = str;
+                compared = str;
             }
 
             // Scan the string (backwards) against the charactor substring.
             while (subStrLength >= 0)
             {
-                if (str3[str2Length] != endsWith[subStrLength])
+                if (compared[strIndex] != endsWith[subStrLength])
                 {
                     return false;
                 }
 
-                str2Length--;
+                strIndex--;
                 subStrLength--;
             }
 
@@ -163,26 +163,26 @@ namespace StringExt
         /// </summary>
         public static bool StartsWithFast(this ObscuredString str, string startsWith)
         {
-            string str2 = str;
-            return str2.StartsWithFast(startsWith);
+            string plain = str;
+            return plain.StartsWithFast(startsWith);
         }
 
         public static bool StartsWithFast(this ObscuredString str, string startsWith, bool ignoreCase)
         {
-            string str2 = str;
-            return str2.StartsWithFast(startsWith, ignoreCase);
+            string plain = str;
+            return plain.StartsWithFast(startsWith, ignoreCase);
         }
 
         public static bool EndsWithFast(this ObscuredString str, string endsWith)
         {
-            string str2 = str;
-            return str2.EndsWithFast(endsWith);
+            string plain = str;
+            return plain.EndsWithFast(endsWith);
         }
 
         public static bool EndsWithFast(this ObscuredString str, string endsWith, bool ignoreCase)
         {
-            string str2 = str;
-            return str2.EndsWithFast(endsWith, ignoreCase);
+            string plain = str;
+            return plain.EndsWithFast(endsWith, ignoreCase);
         }
     }
 }

@@ -115,34 +115,34 @@ public static class LinqExtensions
         return result;
     }
 
-    public static IEnumerable<T2> SelectSafe<T, T2>(this IEnumerable<T> enumerable, Func<T, T2> predicate)
+    public static IEnumerable<T2> SelectSafe<T, T2>(this IEnumerable<T> enumerable, Func<T, T2> selector)
     {
         foreach (T item in enumerable)
         {
-            yield return predicate(item);
+            yield return selector(item);
         }
     }
 
-    public static List<T2> SelectSafeList<T, T2>(this IEnumerable<T> enumerable, Func<T, T2> predicate)
+    public static List<T2> SelectSafeList<T, T2>(this IEnumerable<T> enumerable, Func<T, T2> selector)
     {
         List<T2> result = new List<T2>();
 
         foreach (T item in enumerable)
         {
-            result.Add(predicate(item));
+            result.Add(selector(item));
         }
 
         return result;
     }
 
-    public static T2[] SelectSafeArray<T, T2>(this IEnumerable<T> enumerable, Func<T, T2> predicate)
+    public static T2[] SelectSafeArray<T, T2>(this IEnumerable<T> enumerable, Func<T, T2> selector)
     {
         T2[] result = new T2[enumerable.Count()];
         int index = 0;
 
         foreach (T item in enumerable)
         {
-            result[index++] = predicate(item);
+            result[index++] = selector(item);
         }
 
         return result;

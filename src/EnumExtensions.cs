@@ -78,11 +78,11 @@ public static class EnumExtensions
             throw new ArgumentException("T must be an enumerated type");
         }
 
-        var denum = GetOrAddTypeIdentifierDictionary(t);
+        var identifiers = GetOrAddTypeIdentifierDictionary(t);
 
         Enum enumValue;
 
-        if (denum.TryGetValue(value.ToLower(), out enumValue))
+        if (identifiers.TryGetValue(value.ToLower(), out enumValue))
         {
             return (T)Convert.ChangeType(enumValue, t);
         }
@@ -102,11 +102,11 @@ public static class EnumExtensions
             throw new ArgumentException("T must be an enumerated type");
         }
 
-        var denum = GetOrAddTypeIdentifierDictionary(t);
+        var identifiers = GetOrAddTypeIdentifierDictionary(t);
 
         Enum enumValue;
 
-        if (denum.TryGetValue(value.ToLower(), out enumValue))
+        if (identifiers.TryGetValue(value.ToLower(), out enumValue))
         {
             return (T)Convert.ChangeType(enumValue, t);
         }
@@ -125,11 +125,11 @@ public static class EnumExtensions
             throw new ArgumentException("T must be an enumerated type");
         }
 
-        var denum = GetOrAddTypeIdentifierDictionary(t);
+        var identifiers = GetOrAddTypeIdentifierDictionary(t);
 
         Enum parsedEnumValue;
 
-        if (denum.TryGetValue(value.ToLower(), out parsedEnumValue))
+        if (identifiers.TryGetValue(value.ToLower(), out parsedEnumValue))
         {
             enumValue = (T)Convert.ChangeType(parsedEnumValue, t);
             return true;
@@ -147,9 +147,9 @@ public static class EnumExtensions
             throw new ArgumentException("T must be an enumerated type");
         }
 
-        var denum = GetOrAddTypeIdentifierDictionary(t);
+        var identifiers = GetOrAddTypeIdentifierDictionary(t);
 
-        return denum.ContainsKey(value.ToLower());
+        return identifiers.ContainsKey(value.ToLower());
 
     }
 
@@ -161,15 +161,15 @@ public static class EnumExtensions
     public static void TryParseStringToIdentifierCollection<T>(this string raw, out T[] parsedArray) where T : struct, IConvertible
     {
         //Converts a string,string,string into an array of enum values [1, 2, 3]
-        string[] stringSplit;
+        string[] parts;
         string parsedString = raw.Trim(' ');
         if (!string.IsNullOrEmpty(parsedString))
         {
-            stringSplit = parsedString.Split(',');
-            parsedArray = new T[stringSplit.Length];
-            for (int i = 0; i < stringSplit.Length; i++)
+            parts = parsedString.Split(',');
+            parsedArray = new T[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
-                TryParseIdentifierEnum(stringSplit[i].Trim(' '), out parsedArray[i]);
+                TryParseIdentifierEnum(parts[i].Trim(' '), out parsedArray[i]);
             }
         }
         else

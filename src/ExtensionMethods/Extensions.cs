@@ -14,19 +14,19 @@ namespace ExtensionMethods {
 				return new int[0];
 			}
 
-			List<int> returnArray = new List<int>();
+			List<int> parsedValues = new List<int>();
 
 			curString = curString.Replace(" ", string.Empty);
-			string[] intArraySplit = curString.Split(new string[] { delimiter }, System.StringSplitOptions.RemoveEmptyEntries);
-			for (int i = 0; i < intArraySplit.Length; i++) {
+			string[] parts = curString.Split(new string[] { delimiter }, System.StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < parts.Length; i++) {
 				int intParsed = 0;
-				if (!int.TryParse(intArraySplit[i], out intParsed)) {
+				if (!int.TryParse(parts[i], out intParsed)) {
 					continue;
 				}
-				returnArray.Add(intParsed);
+				parsedValues.Add(intParsed);
 			}
 
-			return returnArray.ToArray();
+			return parsedValues.ToArray();
 		}
 	}
 

@@ -58,15 +58,15 @@ public class RecordingContainerBinary
 	/// <summary>
 	/// A null container gives null, not an empty byte array.
 	/// </summary>
-	public static byte[] ToByteArray(RecordingContainerBinary obj)
+	public static byte[] ToByteArray(RecordingContainerBinary container)
 	{
-		if (obj == null)
+		if (container == null)
 		{
 			return null;
 		}
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		MemoryStream memoryStream = new MemoryStream();
-		binaryFormatter.Serialize(memoryStream, obj);
+		binaryFormatter.Serialize(memoryStream, container);
 		return memoryStream.ToArray();
 	}
 
@@ -77,23 +77,23 @@ public class RecordingContainerBinary
 		binaryFormatter.Binder = new RecordingBinder();
 		memoryStream.Write(arrBytes, 0, arrBytes.Length);
 		memoryStream.Seek(0L, SeekOrigin.Begin);
-		RecordingContainerBinary recordingContainerBinary = binaryFormatter.Deserialize(memoryStream) as RecordingContainerBinary;
+		RecordingContainerBinary container = binaryFormatter.Deserialize(memoryStream) as RecordingContainerBinary;
 		// Recordings saved without checkpoints come back with an empty array, so callers can
 		// iterate without a null check.
-		if (recordingContainerBinary.checkpointArray == null)
+		if (container.checkpointArray == null)
 		{
-			recordingContainerBinary.checkpointArray = new CheckpointObject[0];
+			container.checkpointArray = new CheckpointObject[0];
 		}
 		// recordingArray copies the list in order; if the list is empty, it keeps its deserialized
 		// value.
-		if (recordingContainerBinary.recording.Count > 0)
+		if (container.recording.Count > 0)
 		{
-			recordingContainerBinary.recordingArray = new RecordObjectBinary[recordingContainerBinary.recording.Count];
-			for (int i = 0; i < recordingContainerBinary.recording.Count; i++)
+			container.recordingArray = new RecordObjectBinary[container.recording.Count];
+			for (int i = 0; i < container.recording.Count; i++)
 			{
-				recordingContainerBinary.recordingArray[i] = recordingContainerBinary.recording[i];
+				container.recordingArray[i] = container.recording[i];
 			}
 		}
-		return recordingContainerBinary;
+		return container;
 	}
 }

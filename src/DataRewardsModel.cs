@@ -117,20 +117,20 @@ public class DataRewardsModel
 	{
 		// A pack that is not found leaves this null, so a known powerup then throws a null
 		// reference rather than the message below.
-		DataRewards byId = this.GetById(packIdentifier);
+		DataRewards pack = this.GetById(packIdentifier);
 		if (powerupIdentifier != null)
 		{
 			if (powerupIdentifier == "PU_CoinDoubler")
 			{
-				return byId.rewardData.coinDoublerAmount;
+				return pack.rewardData.coinDoublerAmount;
 			}
 			if (powerupIdentifier == "PU_Shield")
 			{
-				return byId.rewardData.shieldAmount;
+				return pack.rewardData.shieldAmount;
 			}
 			if (powerupIdentifier == "PU_SuperHero")
 			{
-				return byId.rewardData.superHeroAmount;
+				return pack.rewardData.superHeroAmount;
 			}
 		}
 		throw new System.Exception("The specified powerup could not be found in the datasheet. powerupIdentifier = " + powerupIdentifier);
@@ -138,37 +138,37 @@ public class DataRewardsModel
 
 	public System.Collections.Generic.List<SingleReward> GetSingleRewardCollectionById(string identifier)
 	{
-		System.Collections.Generic.List<SingleReward> list = null;
+		System.Collections.Generic.List<SingleReward> rewards = null;
 		if (string.IsNullOrEmpty(identifier))
 		{
 			UnityEngine.Debug.LogError("No identifier has been set, we can't find any rewards!");
-			return list;
+			return rewards;
 		}
 		// Built lists are cached per identifier, including empty ones for missing packs, so
 		// callers share one list instance.
-		if (this.cachedSingleRewardCollection.TryGetValue(identifier, out list))
+		if (this.cachedSingleRewardCollection.TryGetValue(identifier, out rewards))
 		{
-			return list;
+			return rewards;
 		}
-		DataRewards byId = this.GetById(identifier);
-		if (byId == null || byId.rewardData == null)
+		DataRewards pack = this.GetById(identifier);
+		if (pack == null || pack.rewardData == null)
 		{
-			list = new System.Collections.Generic.List<SingleReward>();
+			rewards = new System.Collections.Generic.List<SingleReward>();
 		}
 		else
 		{
-			list = byId.rewardData.CreateRewardCollection();
+			rewards = pack.rewardData.CreateRewardCollection();
 		}
-		this.cachedSingleRewardCollection.Add(identifier, list);
-		return list;
+		this.cachedSingleRewardCollection.Add(identifier, rewards);
+		return rewards;
 	}
 
 	public bool RewardIsInRewardKey(string rewardKey, string identifier)
 	{
-		System.Collections.Generic.List<SingleReward> singleRewardCollectionById = this.GetSingleRewardCollectionById(rewardKey);
-		for (int i = 0; i < singleRewardCollectionById.Count; i++)
+		System.Collections.Generic.List<SingleReward> rewards = this.GetSingleRewardCollectionById(rewardKey);
+		for (int i = 0; i < rewards.Count; i++)
 		{
-			SingleReward singleReward = singleRewardCollectionById[i];
+			SingleReward singleReward = rewards[i];
 			if (singleReward.rewardValue == identifier)
 			{
 				return true;

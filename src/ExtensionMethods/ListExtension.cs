@@ -11,20 +11,20 @@ namespace ExtensionMethods {
 		/// </summary>
 		public static List<List<T>> ChunkBy<T>(this List<T> source, int chunkSize) {
 
-			var list = new List<List<T>>();
+			var chunks = new List<List<T>>();
 			var i = 0;
 			List<T> chunk = new List<T>();
 			foreach (T item in source) {
 				if (i++ == chunkSize)
 				{
-					list.Add(chunk);
+					chunks.Add(chunk);
 					chunk = new List<T>();
 					i = 1;
 				}
 				chunk.Add(item);
 			}
-			list.Add(chunk);
-			return list;
+			chunks.Add(chunk);
+			return chunks;
 		}
 
 
@@ -36,9 +36,9 @@ namespace ExtensionMethods {
 		/// <summary>
 		/// Replaces each element in place with the delegate's result.
 		/// </summary>
-		public static void Manipulate<T>(this IList<T> source, Func<T, T> predicate) {
+		public static void Manipulate<T>(this IList<T> source, Func<T, T> map) {
 			for (int i = 0; i < source.Count; i++) {
-				source [i] = predicate.Invoke (source [i]);
+				source [i] = map.Invoke (source [i]);
 			}
 		}
 	}

@@ -53,10 +53,9 @@ public class PlayerSuperPrizeModel{
 	/// </summary>
 	public bool ValidateSavedTime(){
 
-		long _lastSavedSPTimestamp = (long)lastSavedSPTimestamp;
 		// The timestamp is read as DateTime ticks in local time. A zero timestamp gives a gap of
 		// centuries, so the check fails.
-		DateTime lastSavedSPDt = new DateTime(_lastSavedSPTimestamp);
+		DateTime lastSavedSPDt = new DateTime((long)lastSavedSPTimestamp);
 
 		// Check if quit time fits the window
 		DateTime now = DateTime.Now;

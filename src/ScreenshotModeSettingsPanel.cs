@@ -46,10 +46,10 @@ public sealed class ScreenshotModeSettingsPanel : MonoBehaviour
         }
     }
 
-    public void SetSensitivityScale(float Val)
+    public void SetSensitivityScale(float sliderValue)
     {
         // Slider 0..1 maps exponentially to 0.25..4, so the midpoint is 1.
-        this.Main.Input.SensitivityScale = Mathf.Pow(2f, Val * 4f - 2f);
+        this.Main.Input.SensitivityScale = Mathf.Pow(2f, sliderValue * 4f - 2f);
         this.UpdateSensitivityText();
     }
 

@@ -38,12 +38,12 @@ public static class VIPVersionHelper
         {
             case VIPVersion.IAP_RIDES_AND_WORLDS:
 
-                string[] strArray = DataSettingsModel.SeparateStringByComma(GameController.DataSheet.Settings.Get("vip_level_unlocks"));
+                string[] levelIds = DataSettingsModel.SeparateStringByComma(GameController.DataSheet.Settings.Get("vip_level_unlocks"));
 
-                for (int i = 0; i < strArray.Length; i++)
+                for (int i = 0; i < levelIds.Length; i++)
                 {
                     int value = 0;
-                    if (int.TryParse(strArray[i], out value))
+                    if (int.TryParse(levelIds[i], out value))
                     {
                         if (value == level.id)
                             return true;

@@ -25,9 +25,7 @@ public class AchievementModel : DataSheetModel<AchievementRecord, AchievementRec
     {
         var record = GetDataSheetRecord(identifier);
 
-		DataReward reward = new DataReward(record.rewardData);
-        
-        return reward;
+		return new DataReward(record.rewardData);
     }
 
     /// <summary>

@@ -14,9 +14,7 @@ public class PlayerStatisticsModel{
 	/// </summary>
 	public static PlayerStatisticsModel Merge(PlayerStatisticsModel primary, PlayerStatisticsModel secondary){
 
-		PlayerStatisticsModel result = secondary;
-
-		return result;
+		return secondary;
 	}
 
 }

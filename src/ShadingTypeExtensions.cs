@@ -17,7 +17,7 @@ public static class ShadingTypeExtensions
 			case ShadingType.NEON:
 				return ShadingMaterialReferencer.NeonMaterial;
 			default:
-				throw new MissingMemberException(string.Format("Material for ShadingType {0} not found.", (object)shadingType));
+				throw new MissingMemberException(string.Format("Material for ShadingType {0} not found.", shadingType));
 		}
 	}
 }

@@ -26,13 +26,13 @@ public static class StringExtensions
     /// </summary>
     public static string[] DatasheetSplit(this string value)
     {
-        var resuts = value.Split(SPLIT_CHAR);
+        var parts = value.Split(SPLIT_CHAR);
 
-        for(int i = 0; i < resuts.Length; i++)
+        for(int i = 0; i < parts.Length; i++)
         {
-            resuts[i] = resuts[i].Trim();
+            parts[i] = parts[i].Trim();
         }
 
-        return resuts;
+        return parts;
     }
 }

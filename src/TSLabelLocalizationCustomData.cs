@@ -29,22 +29,22 @@ using UnityEngine.UI;
 		    {
 			    // The translation must contain a {0} placeholder for the version; without one,
 			    // string.Format returns it unchanged.
-			    string temp = TSLocalization.GetTranslation(key, true);
+			    string translation = TSLocalization.GetTranslation(key, true);
                 if (forceUppercase)
                 {
                      // Uppercasing happens before formatting, so the inserted version string keeps
                      // its own case.
-                     temp= temp.ToUpper();
+                     translation= translation.ToUpper();
                 }
                 switch (customDataType)
                 {
                     case CustomDataType.VERSION:
-                        text.text = string.Format(temp, Application.version.ToString());
+                        text.text = string.Format(translation, Application.version.ToString());
                         break;
 
                     // Only reachable if a serialized value outside the enum is stored.
                     default:
-                        text.text = temp;
+                        text.text = translation;
                         break;
                 }
                 

@@ -24,7 +24,7 @@ public class AccelerationUpgradeModel : DataSheetModel<AccelerationUpgradeRecord
 	/// </summary>
 	public AccelerationUpgradeRecord GetDataSheetRecord(int upgradeLevel)
 	{
-		var currentRecord = dataSheetRecords.Values.FindSafe(i => i.upgradeLevel == upgradeLevel);
+		var currentRecord = dataSheetRecords.Values.FindSafe(r => r.upgradeLevel == upgradeLevel);
 		if (currentRecord != null)
 		{
 			return currentRecord;

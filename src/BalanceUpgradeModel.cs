@@ -23,7 +23,7 @@ public class BalanceUpgradeModel : DataSheetModel<BalanceUpgradeRecord, BalanceU
 	/// </summary>
 	public BalanceUpgradeRecord GetDataSheetRecord(int upgradeLevel)
 	{
-		var currentRecord = dataSheetRecords.Values.FindSafe(i => i.upgradeLevel == upgradeLevel);
+		var currentRecord = dataSheetRecords.Values.FindSafe(r => r.upgradeLevel == upgradeLevel);
 		if (currentRecord != null)
 		{
 			return currentRecord;

@@ -22,7 +22,7 @@ public class BoostUpgradeModel : DataSheetModel<BoostUpgradeRecord, BoostUpgrade
 	/// </summary>
 	public BoostUpgradeRecord GetDataSheetRecord(int upgradeLevel)
 	{
-		var currentRecord = dataSheetRecords.Values.FindSafe(i => i.upgradeLevel == upgradeLevel);
+		var currentRecord = dataSheetRecords.Values.FindSafe(r => r.upgradeLevel == upgradeLevel);
 		if (currentRecord != null)
 		{
 			return currentRecord;

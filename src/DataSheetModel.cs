@@ -125,7 +125,7 @@ public abstract class DataSheetModel<T1, T2, T3> : BaseDataSheetModel where T1 :
 	public override void ParseJson(int recordIndex, string json)
 	{
 		
-		int index = dataSheetRecordsRaw.FindIndex(i => i.index == recordIndex);
+		int index = dataSheetRecordsRaw.FindIndex(r => r.index == recordIndex);
 
 		if (index == -1)
 		{
@@ -150,7 +150,7 @@ public abstract class DataSheetModel<T1, T2, T3> : BaseDataSheetModel where T1 :
 	{
 		var updatedRecordRaw = JsonUtility.FromJson<T2>(json);
 
-		int index = dataSheetRecordsRaw.FindIndex(i => i.identifier == updatedRecordRaw.identifier);
+		int index = dataSheetRecordsRaw.FindIndex(r => r.identifier == updatedRecordRaw.identifier);
 
 		if (index >= 0)
 		{

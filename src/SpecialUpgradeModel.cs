@@ -18,7 +18,7 @@ public class SpecialUpgradeModel : DataSheetModel<SpecialUpgradeRecord, SpecialU
   public SpecialUpgradeRecord GetDataSheetRecord(int upgradeLevel)
   {
     // Returns the record whose level matches exactly.
-    var upgradeRecord = dataSheetRecords.Values.FindSafe(i => i.upgradeLevel == upgradeLevel);
+    var upgradeRecord = dataSheetRecords.Values.FindSafe(r => r.upgradeLevel == upgradeLevel);
 
     if (upgradeRecord != null)
     {

@@ -18,7 +18,7 @@ public class SpeedUpgradeModel : DataSheetModel<SpeedUpgradeRecord, SpeedUpgrade
   public SpeedUpgradeRecord GetDataSheetRecord(int upgradeLevel)
   {
     // Returns the record whose level matches exactly.
-    var upgradeRecord = dataSheetRecords.Values.FindSafe(i => i.upgradeLevel == upgradeLevel);
+    var upgradeRecord = dataSheetRecords.Values.FindSafe(r => r.upgradeLevel == upgradeLevel);
 
     if (upgradeRecord != null)
     {

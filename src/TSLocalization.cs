@@ -146,7 +146,7 @@ public class TSLocalization : Singleton<TSLocalization> {
 		
 		List<LanguageSetting> setting = AllLanguagesNames;
 
-		return setting.FindIndex (i => i.name == languageName);
+		return setting.FindIndex (l => l.name == languageName);
 	}
 
 

@@ -71,8 +71,8 @@ public class TSLocalization : Singleton<TSLocalization> {
 
 			// Reads Resources/Localization/<fileName>; a missing asset leaves t null and throws on
 			// t.text.
-			TextAsset t = Resources.Load<TextAsset>(LOCALIZATION_FILE_LOCATION + newValue.fileName);
-			TranslationData data = JsonUtility.FromJson<TranslationData>(t.text);
+			TextAsset translationFile = Resources.Load<TextAsset>(LOCALIZATION_FILE_LOCATION + newValue.fileName);
+			TranslationData data = JsonUtility.FromJson<TranslationData>(translationFile.text);
 
 			foreach (var translation in data.translations) {
 				// On duplicate keys the first value wins; later ones are logged and skipped.
@@ -144,33 +144,33 @@ public class TSLocalization : Singleton<TSLocalization> {
 
 	public int GetLanguageIndex (string languageName) {
 		
-		List<LanguageSetting> setting = AllLanguagesNames;
+		List<LanguageSetting> languages = AllLanguagesNames;
 
-		return setting.FindIndex (l => l.name == languageName);
+		return languages.FindIndex (l => l.name == languageName);
 	}
 
 
 	public string GetNextLanguage (int currentLanguage) {
-		List<LanguageSetting> setting = AllLanguagesNames;
+		List<LanguageSetting> languages = AllLanguagesNames;
 
 		// Wraps from the last index to 0. With three languages, 2 gives index 0 and 1 gives index
 		// 2.
-		if (currentLanguage >= setting.Count - 1) {
+		if (currentLanguage >= languages.Count - 1) {
 			currentLanguage = -1;
 		}
 
-		return setting[++currentLanguage].name;
+		return languages[++currentLanguage].name;
 	}
 
 
 	public string GetPreviousLanguage (int currentLanguage) {
-		List<LanguageSetting> setting = AllLanguagesNames;
+		List<LanguageSetting> languages = AllLanguagesNames;
 
 		// Wraps from 0 or below to the last entry. With three languages, 0 gives index 2.
 		if (currentLanguage <= 0) {
-			currentLanguage = setting.Count;
+			currentLanguage = languages.Count;
 		}
 
-		return setting[--currentLanguage].name;
+		return languages[--currentLanguage].name;
 	}
 }

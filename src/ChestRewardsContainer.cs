@@ -24,41 +24,40 @@ public class ChestRewardsContainer : MonoBehaviour
 
 	public void SetRewards(List<SingleReward> rewards)
 	{
-		int num = 0;
+		int index = 0;
 		// Rewards beyond the number of panels are not shown.
-		while (num < rewards.Count && num < chestRewards.Count)
+		while (index < rewards.Count && index < chestRewards.Count)
 		{
-			RewardPanel rewardPanel = chestRewards[num];
-			SingleReward singleReward = rewards[num];
-			chestRewards[num].gameObject.SetActive(true);
-			string text = singleReward.rewardValue;
-			int result = 0;
+			RewardPanel rewardPanel = chestRewards[index];
+			SingleReward singleReward = rewards[index];
+			chestRewards[index].gameObject.SetActive(true);
+			string iconKey = singleReward.rewardValue;
+			int amount = 0;
 			// Numeric values and prizewheel rewards take their icon from the reward type; any
 			// other value names the icon itself. For example, type "coins" with value "250" gives
 			// icon key "coins" and label "250".
-			if (singleReward.rewardType == "prizewheel" || int.TryParse(singleReward.rewardValue, out result))
+			if (singleReward.rewardType == "prizewheel" || int.TryParse(singleReward.rewardValue, out amount))
 			{
-				text = singleReward.rewardType;
+				iconKey = singleReward.rewardType;
 			}
-			Sprite sprite = RewardManager.GetSprite(SpriteSize.Small, singleReward.rewardType, text);
-			rewardPanel.imageReward.sprite = sprite;
+			rewardPanel.imageReward.sprite = RewardManager.GetSprite(SpriteSize.Small, singleReward.rewardType, iconKey);
 			// Text differs from the type only when the value was not numeric, so such rewards and
 			// prizewheel get no number.
-			if (singleReward.rewardType != text || singleReward.rewardType == "prizewheel")
+			if (singleReward.rewardType != iconKey || singleReward.rewardType == "prizewheel")
 			{
 				rewardPanel.textRewardValue.text = string.Empty;
 			}
 			else
 			{
-				rewardPanel.textRewardValue.text = result.ToString();
+				rewardPanel.textRewardValue.text = amount.ToString();
 			}
-			num++;
+			index++;
 		}
 		// Hides the leftover panels so rewards from a previous chest do not stay visible.
-		while (num < chestRewards.Count)
+		while (index < chestRewards.Count)
 		{
-			chestRewards[num].gameObject.SetActive(false);
-			num++;
+			chestRewards[index].gameObject.SetActive(false);
+			index++;
 		}
 	}
 

@@ -69,11 +69,11 @@ public class DailyBonusGridCell : MonoBehaviour {
         // on, so a later group cannot switch it off again.
         List<int> updatedObjects = new List<int>();
         for (int i = 0; i < receivedInPastObjects.Length; i++) {
-            GameObject obj = receivedInPastObjects[i];
-            int id = obj.GetInstanceID();
+            GameObject stateObject = receivedInPastObjects[i];
+            int id = stateObject.GetInstanceID();
             if (updatedObjects.Contains(id)) continue;
 
-            obj.SetActive(receivedInPast);
+            stateObject.SetActive(receivedInPast);
 
             if (receivedInPast) {
                 updatedObjects.Add(id);
@@ -81,11 +81,11 @@ public class DailyBonusGridCell : MonoBehaviour {
         }
 
         for (int i = 0; i < receivedTodayObjects.Length; i++) {
-            GameObject obj = receivedTodayObjects[i];
-            int id = obj.GetInstanceID();
+            GameObject stateObject = receivedTodayObjects[i];
+            int id = stateObject.GetInstanceID();
             if (updatedObjects.Contains(id)) continue;
 
-            obj.SetActive(isNewReceivedReward);
+            stateObject.SetActive(isNewReceivedReward);
 
             if (isNewReceivedReward) {
                 updatedObjects.Add(id);
@@ -93,11 +93,11 @@ public class DailyBonusGridCell : MonoBehaviour {
         }
 
         for (int i = 0; i < notReceivedObjects.Length; i++) {
-            GameObject obj = notReceivedObjects[i];
-            int id = obj.GetInstanceID();
+            GameObject stateObject = notReceivedObjects[i];
+            int id = stateObject.GetInstanceID();
             if (updatedObjects.Contains(id)) continue;
 
-            obj.SetActive(!receivedInPast && !isNewReceivedReward);
+            stateObject.SetActive(!receivedInPast && !isNewReceivedReward);
 
             updatedObjects.Add(id);
         }

@@ -33,11 +33,11 @@ public class Sunburst : MaskableGraphic
 		// fan.
 		for (int i = 0; i < resolution + 1; i++)
 		{
-			float num = (float)i / (float)resolution;
-			float num2 = num * 2f * 3.1415927f;
+			float fraction = (float)i / (float)resolution;
+			float angle = fraction * 2f * Mathf.PI;
 			// Half the rect size gives an ellipse filling the rect; 100 by 50 gives radii 50 and
 			// 25.
-			vh.AddVert(new Vector3(Mathf.Cos(num2) * base.rectTransform.sizeDelta.x, Mathf.Sin(num2) * base.rectTransform.sizeDelta.y) * 0.5f, color, new Vector2(1f, num));
+			vh.AddVert(new Vector3(Mathf.Cos(angle) * base.rectTransform.sizeDelta.x, Mathf.Sin(angle) * base.rectTransform.sizeDelta.y) * 0.5f, color, new Vector2(1f, fraction));
 		}
 		for (int j = 0; j < resolution; j++)
 		{

@@ -93,10 +93,10 @@ namespace UnityEngine.UI.Extensions
 		/// </summary>
 		private void ApplyShadowZeroAlloc(System.Collections.Generic.List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
-			int num = verts.Count * 2;
-			if (verts.Capacity < num)
+			int neededCapacity = verts.Count * 2;
+			if (verts.Capacity < neededCapacity)
 			{
-				verts.Capacity = num;
+				verts.Capacity = neededCapacity;
 			}
 			for (int i = start; i < end; i++)
 			{
@@ -106,24 +106,24 @@ namespace UnityEngine.UI.Extensions
 				position.x += x;
 				position.y += y;
 				item.position = position;
-				Color32 color2 = color;
+				Color32 shadowColor = color;
 				if (this.m_UseGraphicAlpha)
 				{
 					// With graphic alpha on, the shadow alpha is scaled by the vertex alpha: 128 *
 					// 128 / 255 = 64.
-					color2.a = (byte)((int)color2.a * (int)verts[i].color.a / 255);
+					shadowColor.a = (byte)((int)shadowColor.a * (int)verts[i].color.a / 255);
 				}
-				item.color = color2;
+				item.color = shadowColor;
 				verts[i] = item;
 			}
 		}
 
 		private void ApplyShadow(System.Collections.Generic.List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
-			int num = verts.Count * 2;
-			if (verts.Capacity < num)
+			int neededCapacity = verts.Count * 2;
+			if (verts.Capacity < neededCapacity)
 			{
-				verts.Capacity = num;
+				verts.Capacity = neededCapacity;
 			}
 			this.ApplyShadowZeroAlloc(verts, color, start, end, x, y);
 		}
@@ -137,41 +137,41 @@ namespace UnityEngine.UI.Extensions
 			System.Collections.Generic.List<UIVertex> list = new System.Collections.Generic.List<UIVertex>();
 			vh.GetUIVertexStream(list);
 			Text component = base.GetComponent<Text>();
-			float num = 1f;
+			float bestFitScale = 1f;
 			if (component && component.resizeTextForBestFit)
 			{
 				// Shrinks the offset in step with best-fit text. A used size of 20 with a max size
 				// of 41 gives 20 / 40 = 0.5.
-				num = (float)component.cachedTextGenerator.fontSizeUsedForBestFit / (float)(component.resizeTextMaxSize - 1);
+				bestFitScale = (float)component.cachedTextGenerator.fontSizeUsedForBestFit / (float)(component.resizeTextMaxSize - 1);
 			}
-			float x2 = this.effectDistance.x * num;
-			float y2 = this.effectDistance.y * num;
-			int num2 = 0;
-			int count = list.Count;
+			float distanceX = this.effectDistance.x * bestFitScale;
+			float distanceY = this.effectDistance.y * bestFitScale;
+			int start = 0;
+			int end = list.Count;
 			// Each pass works only on the block the last pass appended, so a vertex count n grows
 			// to 9n after the eight passes.
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, x2, y2);
-			num2 = count;
-			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, x2, -y2);
-			num2 = count;
-			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, -x2, y2);
-			num2 = count;
-			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, -x2, -y2);
-			num2 = count;
-			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, x2, 0f);
-			num2 = count;
-			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, -x2, 0f);
-			num2 = count;
-			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, 0f, y2);
-			num2 = count;
-			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, num2, list.Count, 0f, -y2);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, distanceY);
+			start = end;
+			end = list.Count;
+			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, -distanceY);
+			start = end;
+			end = list.Count;
+			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, distanceY);
+			start = end;
+			end = list.Count;
+			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, -distanceY);
+			start = end;
+			end = list.Count;
+			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, 0f);
+			start = end;
+			end = list.Count;
+			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, 0f);
+			start = end;
+			end = list.Count;
+			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, distanceY);
+			start = end;
+			end = list.Count;
+			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, -distanceY);
 			// The whole mesh is replaced by the expanded triangle stream.
 			vh.Clear();
 			vh.AddUIVertexTriangleStream(list);

@@ -645,7 +645,7 @@ public sealed class GameHUDViewController : TSViewController
 
 		// Owned turbos can always be used. With none owned, the button looks active only if the
 		// player can afford one.
-		bool powerupIsActivatable = (!showDiamondPrice || PlayerData.Currencies.HasEnoughDiamondsForValue((int)powerup.diamondCost));
+		bool powerupIsActivatable = (!showDiamondPrice || PlayerData.Currencies.HasEnoughDiamondsForValue(powerup.diamondCost));
 
 		if(imagePowerupButton != null)
 		{
@@ -1165,7 +1165,7 @@ public sealed class GameHUDViewController : TSViewController
 			Debug.LogWarning("Powerup is not a consumable! Powerup selected : " + powerupToBuy);
 		}
 
-		int priceInDiamonds = (int)powerup.diamondCost;
+		int priceInDiamonds = powerup.diamondCost;
 
 		if(PlayerData.Currencies.HasEnoughDiamondsForValue(priceInDiamonds) == false)
 		{

@@ -355,14 +355,14 @@ public sealed class MainMenuViewController : TSViewController
             case NavigateToType.Select_Character: {
                 PlayerData.TryOuts.IsComingBackFromTryoutSession = false;
 
-                float currentlevelTime = PlayerData.LevelScores.GetLevelFastestTimeById((int)PlayerData.selectedLevelIndex);
+                float currentlevelTime = PlayerData.LevelScores.GetLevelFastestTimeById(PlayerData.selectedLevelIndex);
                 // A time of 0 or float.MaxValue counts as not completed, so the level index is
                 // left unchanged.
                 bool levelHasBeenComplete = currentlevelTime > 0 && currentlevelTime < float.MaxValue;
 
                 if(levelHasBeenComplete) {
                     PlayerData.selectedLevelIndex++;
-                    PlayerData.SelectedWorldIndex = DataSheet.Levels.GetWorldIndexForLevelIndex((int)PlayerData.selectedLevelIndex);
+                    PlayerData.SelectedWorldIndex = DataSheet.Levels.GetWorldIndexForLevelIndex(PlayerData.selectedLevelIndex);
                 }
 
                 packContentsDisplay.isVisible.value = false;
@@ -375,12 +375,12 @@ public sealed class MainMenuViewController : TSViewController
             case NavigateToType.Select_Ride: {
                 PlayerData.TryOuts.IsComingBackFromTryoutSession = false;
 
-                float currentlevelTime = PlayerData.LevelScores.GetLevelFastestTimeById((int)PlayerData.selectedLevelIndex);
+                float currentlevelTime = PlayerData.LevelScores.GetLevelFastestTimeById(PlayerData.selectedLevelIndex);
                 bool levelHasBeenComplete = currentlevelTime > 0 && currentlevelTime < float.MaxValue;
 
                 if(levelHasBeenComplete) {
                     PlayerData.selectedLevelIndex++;
-                    PlayerData.SelectedWorldIndex = DataSheet.Levels.GetWorldIndexForLevelIndex((int)PlayerData.selectedLevelIndex);
+                    PlayerData.SelectedWorldIndex = DataSheet.Levels.GetWorldIndexForLevelIndex(PlayerData.selectedLevelIndex);
                 }
 
                 packContentsDisplay.isVisible.value = false;
@@ -475,10 +475,10 @@ public sealed class MainMenuViewController : TSViewController
         if (textWatchToEarnRewardValue != null)
         {
             var rewardData = DataSheet.Rewards.GetById("advertisement_watchvideo");
-            if (rewardData != null && cachedWatchToEarnRewardValue != (int)rewardData.rewardData.diamondAmount)
+            if (rewardData != null && cachedWatchToEarnRewardValue != rewardData.rewardData.diamondAmount)
             {
                 textWatchToEarnRewardValue.text = rewardData.rewardData.diamondAmount.ToString();
-                cachedWatchToEarnRewardValue = (int)rewardData.rewardData.diamondAmount;
+                cachedWatchToEarnRewardValue = rewardData.rewardData.diamondAmount;
             }
         }
     }

@@ -45,7 +45,7 @@ public class PackCell : DataDrivenEnhancedCell<DataIAPPack>
         // Passing false lays characters and rides over two alternating rows with no powerup row.
         packContents.SetData(new PackContentsLineData(newValue, false));
         var rewards = DataSheet.Rewards.GetById(newValue.packRewardKey);
-        var otherPrizesString = (string)rewards.rewardData.otherPrizes;
+        var otherPrizesString = rewards.rewardData.otherPrizes;
         var otherPrizes = otherPrizesString.DatasheetSplit();
         amountContainer.SetActive(data.shouldShowBanner);
 

@@ -116,7 +116,7 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
             {
                 var packRewards = DataSheet.Rewards.GetById(newValue.pack.packRewardKey);
                 {
-                    var packContents = (string)packRewards.rewardData.otherPrizes;
+                    var packContents = packRewards.rewardData.otherPrizes;
                     {
                         var content = packContents.DatasheetSplit();
                     }
@@ -179,8 +179,7 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
 
             if (!PlayerData.Packs.DidBuyPack(packID))
             {
-                var id = packID;
-                var pack = DataSheet.IAPPacks.GetById(id);
+                var pack = DataSheet.IAPPacks.GetById(packID);
 
                 var displayTime = PlayerData.CooldownTimes.GetTimeLeftInSecondsOnCooldown("limited_offer_pack_1");
                 var validUntilDateTime = DateTime.Now.AddSeconds(displayTime);
@@ -194,8 +193,7 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
 
         if (!PlayerData.Packs.DidBuyPack(fallbackPackPromotionID))
         {
-            var id = fallbackPackPromotionID;
-            var pack = DataSheet.IAPPacks.GetById(id);
+            var pack = DataSheet.IAPPacks.GetById(fallbackPackPromotionID);
 
             displayData = new PackContentDiplayData(pack);
             return true;

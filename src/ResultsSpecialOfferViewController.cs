@@ -233,10 +233,10 @@ public class ResultsSpecialOfferViewController : TSViewController
 				case SpecialOfferTier.Tier2:
 					// The second tier's prize is a character identifier held in otherPrizes; its
 					// sprite loads asynchronously and the material is set in the callback.
-					string characterImagePath = DataSheet.Characters.GetLargeImagePath((string)rewardData.otherPrizes);
+					string characterImagePath = DataSheet.Characters.GetLargeImagePath(rewardData.otherPrizes);
 					Singleton<ResourceLoader>.Instance.LoadSprite(characterImagePath, (sprite) =>
 					{
-						var shadingType = DataSheet.Characters.GetOverrideMaterialForIdentfier((string)rewardData.otherPrizes);
+						var shadingType = DataSheet.Characters.GetOverrideMaterialForIdentfier(rewardData.otherPrizes);
 						panel.RewardImg.material = shadingType.GetMaterial();
 						panel.RewardImg.sprite = sprite;
 					});
@@ -244,10 +244,10 @@ public class ResultsSpecialOfferViewController : TSViewController
 
 				case SpecialOfferTier.Tier3:
 					// The third tier works the same way with a ride identifier.
-					string rideImagePath = DataSheet.Rides.GetLargeImagePath((string)rewardData.otherPrizes);
+					string rideImagePath = DataSheet.Rides.GetLargeImagePath(rewardData.otherPrizes);
 					Singleton<ResourceLoader>.Instance.LoadSprite(rideImagePath, (sprite) =>
 					{
-						var shadingType = DataSheet.Rides.GetOverrideMaterialForIdentfier((string)rewardData.otherPrizes);
+						var shadingType = DataSheet.Rides.GetOverrideMaterialForIdentfier(rewardData.otherPrizes);
 						panel.RewardImg.material = shadingType.GetMaterial();
 						panel.RewardImg.sprite = sprite;
 					});

@@ -57,8 +57,8 @@ public class SelectionStartController : MonoBehaviour
         string selectedCharacterIdentifier = PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier;
         string selectedRideIdentifier = PlayerData.RideSkinSelections.mainSelectedSkin.identifier;
 
-        charRecommended = DataSheet.Characters.CheckRecommendedStats(selectedCharacterIdentifier, (int)PlayerData.selectedLevelIndex);
-        rideRecommended = DataSheet.Rides.CheckRecommendedStats(selectedRideIdentifier, (int)PlayerData.selectedLevelIndex);
+        charRecommended = DataSheet.Characters.CheckRecommendedStats(selectedCharacterIdentifier, PlayerData.selectedLevelIndex);
+        rideRecommended = DataSheet.Rides.CheckRecommendedStats(selectedRideIdentifier, PlayerData.selectedLevelIndex);
         hasRecommendedStats = charRecommended && rideRecommended;
 
         // Only Normal, DailyChallenge and Endless are held to the recommendation, so every other
@@ -193,8 +193,8 @@ public class SelectionStartController : MonoBehaviour
                 // Reached only in the red-button state. The ride is checked before the character,
                 // so one press opens at most one offer.
                 var sex = PlayerData.CharacterSkinSelections.GetSelectedSex();
-                string recommendedRideIdentifier = DataSheet.Levels.GetRecommendedRideById((int)PlayerData.selectedLevelIndex);
-                forcedRecommendedWeapon = (sex == Sex.Male ? DataSheet.Levels.GetRecommendedMaleCharacterById((int)PlayerData.selectedLevelIndex) : DataSheet.Levels.GetRecommendedFemaleCharacterById((int)PlayerData.selectedLevelIndex));
+                string recommendedRideIdentifier = DataSheet.Levels.GetRecommendedRideById(PlayerData.selectedLevelIndex);
+                forcedRecommendedWeapon = (sex == Sex.Male ? DataSheet.Levels.GetRecommendedMaleCharacterById(PlayerData.selectedLevelIndex) : DataSheet.Levels.GetRecommendedFemaleCharacterById(PlayerData.selectedLevelIndex));
 
                 bool hasRecommendedRide = DataSheet.Rides.HasRide(recommendedRideIdentifier);
                 bool hasRecommendedCharacter = DataSheet.Characters.HasCharacter(forcedRecommendedWeapon);

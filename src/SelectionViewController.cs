@@ -881,8 +881,8 @@ public sealed class SelectionViewController : TSViewController
                 }
 
                 // Costs are cast to int for the labels; any fraction is dropped.
-                int diamondCost = (int)currentVisualData.diamondCost;
-                int goldCost = (int)currentVisualData.goldCost;
+                int diamondCost = currentVisualData.diamondCost;
+                int goldCost = currentVisualData.goldCost;
 
                 if (buttonContainerGoldDiamondBuySkin != null) 
                 { 
@@ -990,7 +990,7 @@ public sealed class SelectionViewController : TSViewController
                     textSelectedLevelName.text = string.Empty; 
                     break;
                 case LevelSelectionType.Normal:
-                    textSelectedLevelName.text = DataSheet.Levels.GetLevelName((int)PlayerData.selectedLevelIndex).ToUpper();
+                    textSelectedLevelName.text = DataSheet.Levels.GetLevelName(PlayerData.selectedLevelIndex).ToUpper();
                     break;
                 case LevelSelectionType.DailyChallenge: 
                     textSelectedLevelName.text = TSLocalization.GetTranslation("daily_challenge_title");
@@ -2231,15 +2231,15 @@ public sealed class SelectionViewController : TSViewController
 
         if (isGold)
         {
-            if (!PlayerData.Currencies.HasEnoughGoldForValue((int)currentVisualData.goldCost))
+            if (!PlayerData.Currencies.HasEnoughGoldForValue(currentVisualData.goldCost))
             {
-                OnShowBuyGoldPopup((int)currentVisualData.goldCost);
+                OnShowBuyGoldPopup(currentVisualData.goldCost);
                 return;
             }
         }
         else if (buyMethod == "diamonds")
         {
-            if (!PlayerData.Currencies.HasEnoughDiamondsForValue((int)currentVisualData.diamondCost))
+            if (!PlayerData.Currencies.HasEnoughDiamondsForValue(currentVisualData.diamondCost))
             {
                 // When diamonds are short, the remote setting decides between the VIP subscription
                 // popup and the configured pack or diamond popup.
@@ -2257,7 +2257,7 @@ public sealed class SelectionViewController : TSViewController
                     }
                     else
                     {
-                        OnShowBuyDiamondPopup((int)currentVisualData.diamondCost);
+                        OnShowBuyDiamondPopup(currentVisualData.diamondCost);
                     }
 
                     return;

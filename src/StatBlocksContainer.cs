@@ -188,7 +188,7 @@ public class StatBlocksContainer : MonoBehaviour
     /// <summary>
     /// Needs all three texts. The state decides which single one is visible and receives the value.
     /// </summary>
-    private void SetTextValue(string val, ValueState state)
+    private void SetTextValue(string valueText, ValueState state)
     {
         if(textEnoughValue == null || textExtraValue == null || textMissingValue == null)
         {
@@ -201,19 +201,19 @@ public class StatBlocksContainer : MonoBehaviour
 
         if(state == ValueState.EQUAL)
         {
-            textEnoughValue.text = val;
+            textEnoughValue.text = valueText;
             return;
         }
 
         if(state == ValueState.ABOVE_TARGET)
         {
-            textExtraValue.text = val;
+            textExtraValue.text = valueText;
             return;
         }
 
         if(state == ValueState.BELOW_TARGET)
         {
-            textMissingValue.text = val;
+            textMissingValue.text = valueText;
             return;
         }
     }

@@ -134,47 +134,47 @@ namespace UnityEngine.UI.Extensions
 			{
 				return;
 			}
-			System.Collections.Generic.List<UIVertex> list = new System.Collections.Generic.List<UIVertex>();
-			vh.GetUIVertexStream(list);
-			Text component = base.GetComponent<Text>();
+			System.Collections.Generic.List<UIVertex> verts = new System.Collections.Generic.List<UIVertex>();
+			vh.GetUIVertexStream(verts);
+			Text text = base.GetComponent<Text>();
 			float bestFitScale = 1f;
-			if (component && component.resizeTextForBestFit)
+			if (text && text.resizeTextForBestFit)
 			{
 				// Shrinks the offset in step with best-fit text. A used size of 20 with a max size
 				// of 41 gives 20 / 40 = 0.5.
-				bestFitScale = (float)component.cachedTextGenerator.fontSizeUsedForBestFit / (float)(component.resizeTextMaxSize - 1);
+				bestFitScale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (float)(text.resizeTextMaxSize - 1);
 			}
 			float distanceX = this.effectDistance.x * bestFitScale;
 			float distanceY = this.effectDistance.y * bestFitScale;
 			int start = 0;
-			int end = list.Count;
+			int end = verts.Count;
 			// Each pass works only on the block the last pass appended, so a vertex count n grows
 			// to 9n after the eight passes.
-			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, distanceY);
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, distanceX, distanceY);
 			start = end;
-			end = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, -distanceY);
+			end = verts.Count;
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, distanceX, -distanceY);
 			start = end;
-			end = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, distanceY);
+			end = verts.Count;
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, -distanceX, distanceY);
 			start = end;
-			end = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, -distanceY);
+			end = verts.Count;
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, -distanceX, -distanceY);
 			start = end;
-			end = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, 0f);
+			end = verts.Count;
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, distanceX, 0f);
 			start = end;
-			end = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, 0f);
+			end = verts.Count;
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, -distanceX, 0f);
 			start = end;
-			end = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, distanceY);
+			end = verts.Count;
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, 0f, distanceY);
 			start = end;
-			end = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, -distanceY);
+			end = verts.Count;
+			this.ApplyShadow(verts, this.effectColor, start, verts.Count, 0f, -distanceY);
 			// The whole mesh is replaced by the expanded triangle stream.
 			vh.Clear();
-			vh.AddUIVertexTriangleStream(list);
+			vh.AddUIVertexTriangleStream(verts);
 		}
 	}
 }

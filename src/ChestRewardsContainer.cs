@@ -41,7 +41,7 @@ public class ChestRewardsContainer : MonoBehaviour
 				iconKey = singleReward.rewardType;
 			}
 			rewardPanel.imageReward.sprite = RewardManager.GetSprite(SpriteSize.Small, singleReward.rewardType, iconKey);
-			// Text differs from the type only when the value was not numeric, so such rewards and
+			// The icon key differs from the type only when the value was not numeric, so such rewards and
 			// prizewheel get no number.
 			if (singleReward.rewardType != iconKey || singleReward.rewardType == "prizewheel")
 			{

@@ -18,7 +18,7 @@ public class EffectsgroupLoader : MonoBehaviour
 		// Registers a pending step so scene start waits until the groups are prepared.
 		if (sceneInitializer != null)
 		{
-			sceneInitializer.WaitForCompletion("EffectsgroupLoader");
+			sceneInitializer.WaitForCompletion(C_sceneInitializerIdentifier);
 		}
 	}
 
@@ -27,10 +27,10 @@ public class EffectsgroupLoader : MonoBehaviour
 		int nrOfEffectGroups = effectGroups.Count;
 		for (int i = 0; i < nrOfEffectGroups; i++)
 		{
-			TSEffectsGroup tSEffectsGroup = effectGroups[i];
-			if (tSEffectsGroup != null)
+			TSEffectsGroup effectsGroup = effectGroups[i];
+			if (effectsGroup != null)
 			{
-				tSEffectsGroup.Init();
+				effectsGroup.Init();
 			}
 		}
 		// Waits one frame after Init before signalling completion under the same identifier used
@@ -38,7 +38,7 @@ public class EffectsgroupLoader : MonoBehaviour
 		yield return null;
 		if (sceneInitializer != null)
 		{
-			sceneInitializer.Complete("EffectsgroupLoader");
+			sceneInitializer.Complete(C_sceneInitializerIdentifier);
 		}
 	}
 }

@@ -28,21 +28,20 @@ public class GiftPanel
 	{
 		// A numeric rewardValue is an amount, so the type names the sprite and the amount is
 		// shown; otherwise the value itself names the sprite and no amount text is shown.
-		string rewardType = currentReward.rewardValue;
+		string iconKey = currentReward.rewardValue;
 		int rewardAmount = 0;
 		if (int.TryParse(currentReward.rewardValue, out rewardAmount))
 		{
-			rewardType = currentReward.rewardType;
+			iconKey = currentReward.rewardType;
 		}
 
 		RewardType = currentReward.rewardType;
 
-		var sprite = RewardManager.GetSprite(SpriteSize.Large, currentReward.rewardType, rewardType);
-		RewardImg.sprite = sprite;
+		RewardImg.sprite = RewardManager.GetSprite(SpriteSize.Large, currentReward.rewardType, iconKey);
 
 		if (AmountText != null)
 		{
-			if (currentReward.rewardType != rewardType)
+			if (currentReward.rewardType != iconKey)
 			{
 				AmountText.text = string.Empty;
 			}

@@ -38,12 +38,12 @@ public class TrackContainer : MonoBehaviour
     public bool CheckHalfWay(Vector3 worldPos, out float progress)
     {
         progress = CalculateProgress(worldPos);
-        var value = progress > 0.5f;
+        var isPastHalfWay = progress > 0.5f;
         // Returns true only on the frame the player crosses the 0.5 mark in either direction, so
         // callers see each change once.
-        if (IsHalfWay != value)
+        if (IsHalfWay != isPastHalfWay)
         {
-            IsHalfWay = value;
+            IsHalfWay = isPastHalfWay;
             return true;
         }
 
@@ -52,14 +52,14 @@ public class TrackContainer : MonoBehaviour
 
     public void RecalculateBounds()
     {
-        Collider[] cs = GetComponentsInChildren<Collider>();
+        Collider[] colliders = GetComponentsInChildren<Collider>();
         // With no colliders the previous bounds are left unchanged.
-        if (cs.Length == 0)
+        if (colliders.Length == 0)
             return;
-        _bounds = cs[0].bounds;
-        for (int i = 0; i < cs.Length; i++)
+        _bounds = colliders[0].bounds;
+        for (int i = 0; i < colliders.Length; i++)
         {
-            _bounds.Encapsulate(cs[i].bounds);
+            _bounds.Encapsulate(colliders[i].bounds);
         }
 
         var boundsCenter = _bounds.center;
@@ -71,12 +71,12 @@ public class TrackContainer : MonoBehaviour
         // below the track; X gains 50 and Z is at least 25.
         boundsCenter.y += 500f;
 
-        var c = _bounds.size;
-        c.x += 50f;
-        c.y += 1000f;
-        c.z = Mathf.Max(c.z, 25f);
+        var size = _bounds.size;
+        size.x += 50f;
+        size.y += 1000f;
+        size.z = Mathf.Max(size.z, 25f);
 
-        _bounds.size = c;
+        _bounds.size = size;
         _bounds.center = boundsCenter;
     }
 

@@ -140,7 +140,7 @@ public class SelectionStartController : MonoBehaviour
         {
             // Forced trying gear after X levels
             int showForcedRecommendedAfterXLevels = DataSheet.Settings.GetInt("show_forced_recommended_ride_or_character_after_levels");
-            bool hasShownFirstLevel = false;
+            bool shouldShowForcedRecommended = false;
             string forcedRecommendedWeapon = string.Empty;
 
             // A setting of -1 turns the forced offer off. It is also skipped once player data says
@@ -149,8 +149,8 @@ public class SelectionStartController : MonoBehaviour
             {
                 string weaponMale = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
                 string weaponFemale = DataSheet.Settings.Get(Constants.C_FORCED_RECOMMENDED_CHAR_OR_RIDE_FEMALE);
-                bool hasWeaponMale = PlayerData.RideUnlocks.HasUnlocked(weaponMale) || PlayerData.RideUnlocks.HasUnlocked(weaponFemale);
-                bool hasWeaponFemale = PlayerData.CharacterUnlocks.HasUnlocked(weaponMale) || PlayerData.CharacterUnlocks.HasUnlocked(weaponFemale);
+                bool hasForcedAsRide = PlayerData.RideUnlocks.HasUnlocked(weaponMale) || PlayerData.RideUnlocks.HasUnlocked(weaponFemale);
+                bool hasForcedAsCharacter = PlayerData.CharacterUnlocks.HasUnlocked(weaponMale) || PlayerData.CharacterUnlocks.HasUnlocked(weaponFemale);
                 var sex = PlayerData.CharacterSkinSelections.GetSelectedSex();
 
                 if(sex == Sex.Male)
@@ -162,16 +162,16 @@ public class SelectionStartController : MonoBehaviour
                     forcedRecommendedWeapon = weaponFemale;
                 }
 
-                if(!hasWeaponMale && !hasWeaponFemale)
+                if(!hasForcedAsRide && !hasForcedAsCharacter)
                 {
                     // Fires on every Nth normal race start, with N from settings. For example, N =
                     // 5 fires at counts 5, 10 and 15, but never at 0. The setting must not be 0,
                     // because integer modulo by zero throws.
-                    hasShownFirstLevel = (PlayerData.NumberOfTimesStartedNormalRace % showForcedRecommendedAfterXLevels == 0 && PlayerData.NumberOfTimesStartedNormalRace != 0);
+                    shouldShowForcedRecommended = (PlayerData.NumberOfTimesStartedNormalRace % showForcedRecommendedAfterXLevels == 0 && PlayerData.NumberOfTimesStartedNormalRace != 0);
                 }
             }
 
-            if(hasShownFirstLevel)
+            if(shouldShowForcedRecommended)
             {
                 // The kind of identifier decides whether the character or the ride try-out popup
                 // opens.

@@ -96,7 +96,7 @@ public class StatBlocksContainer : MonoBehaviour
             objectUpgradeOwned.SetActive(playerOwned);
 
             //Upgrade Button settings
-            bool hasMaxStats = currentUpgradeLevel >= 20;
+            bool hasMaxStats = currentUpgradeLevel >= Constants.C_TotalStatCount;
             // An upgrade level of 20 or more counts as maxed. This also hides the gold price
             // container, on top of the cost check above.
             UpdateButtons(hasMaxStats, adIsAvailable);

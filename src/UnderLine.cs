@@ -238,7 +238,7 @@ public class UnderLine : MonoBehaviour
 		}
 
 		// Only the first line's height is used, even for multi-line text.
-		float textOfLine = lineInfo[0].height;
+		float lineHeight = lineInfo[0].height;
 		// Converts generator positions to canvas units. With scaleFactor 2, a cursor x of 100
 		// becomes 50.
 		float canvasScale = 1.0f / this.parentCanvas.scaleFactor;
@@ -248,13 +248,13 @@ public class UnderLine : MonoBehaviour
 		this.lineRectTransform.anchoredPosition = new Vector2
 		(
 			canvasScale * (startEndCharacters[this.underlineStart].cursorPos.x +  startEndCharacters[this.underlineEnd].cursorPos.x) / 2f,
-			canvasScale * (startEndCharacters[this.underlineStart].cursorPos.y - textOfLine / 1f)
+			canvasScale * (startEndCharacters[this.underlineStart].cursorPos.y - lineHeight / 1f)
 		);
 
 		this.lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, canvasScale * Mathf.Abs(startEndCharacters[this.underlineStart].cursorPos.x - startEndCharacters[this.underlineEnd].cursorPos.x)) ;
 
 		// Thickness is the line height divided by the factor: 30 / 10 = 3.
-		this.lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, textOfLine / heightDivisionFactor) ;
+		this.lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, lineHeight / heightDivisionFactor) ;
 
 		this.lastSetText = this.textComponent.text;
 	}
@@ -268,7 +268,7 @@ public class UnderLine : MonoBehaviour
 		{
 			if (child.name == C_UNDERLINE_GAMEOBJECT_NAME)
 			{
-				RectTransform parent = gameObject.GetComponent<RectTransform>() ;
+				RectTransform textRectTransform = gameObject.GetComponent<RectTransform>() ;
 
 				this.lineImage = child.GetComponent<Image>();
 				this.lineImage.raycastTarget = false; // don't want the line to capture clicks on the text
@@ -276,8 +276,8 @@ public class UnderLine : MonoBehaviour
 				this.lineRectTransform.SetParent(this.transform, false);
 				
 				// Anchoring at the text's pivot makes anchoredPosition an offset from that pivot.
-				this.lineRectTransform.anchorMin = parent.pivot;
-				this.lineRectTransform.anchorMax = parent.pivot;
+				this.lineRectTransform.anchorMin = textRectTransform.pivot;
+				this.lineRectTransform.anchorMax = textRectTransform.pivot;
 
 				return child.gameObject ;
 			}
@@ -291,7 +291,7 @@ public class UnderLine : MonoBehaviour
 	/// </summary>
 	private void AddUnderlineObject()
 	{
-		RectTransform tRectTransform = gameObject.GetComponent<RectTransform> () ;
+		RectTransform textRectTransform = gameObject.GetComponent<RectTransform> () ;
 
 		this.lineGameObject = new GameObject(C_UNDERLINE_GAMEOBJECT_NAME);
 		this.lineImage = this.lineGameObject.AddComponent<Image>();
@@ -299,7 +299,7 @@ public class UnderLine : MonoBehaviour
 		this.lineRectTransform = this.lineGameObject.GetComponent<RectTransform>();
 		this.lineRectTransform.SetParent(this.transform, false);
 		
-		this.lineRectTransform.anchorMin = tRectTransform.pivot;
-		this.lineRectTransform.anchorMax = tRectTransform.pivot ;
+		this.lineRectTransform.anchorMin = textRectTransform.pivot;
+		this.lineRectTransform.anchorMax = textRectTransform.pivot ;
 	}
 }

@@ -456,7 +456,7 @@ public sealed class GameOverNoLivesViewController : TSViewController
             return;
         }
 
-        ((SuperPrizeViewController)superPrizeView).Prepare("Game Over ( No Lives )");
+        superPrizeView.Prepare("Game Over ( No Lives )");
         NavigationController.PushViewController(superPrizeView);
     }
 

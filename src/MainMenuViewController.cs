@@ -225,20 +225,20 @@ public sealed class MainMenuViewController : TSViewController
     /// run.
     /// </summary>
     private void ShowPromoType() {
-        PromoType promotoShow = PromoType.Unkown;
+        PromoType promoToShow = PromoType.Unkown;
 
         if (!Tutorial.IsActive) {
-            promotoShow = promoscreenShower.DeterminePromoPopup (PlayerData.PromotypeToShowIndex);
+            promoToShow = promoscreenShower.DeterminePromoPopup (PlayerData.PromotypeToShowIndex);
         }
 
         if (VIPPromotionData.ShouldShowLevelSelectPopup) {
             PopupUtil.Show ("PopupVIPSubscription");
             VIPPromotionData.MarkLevelSelectPopupShown ();
         }
-        else if (promotoShow == PromoType.DailychallengePromo) {
+        else if (promoToShow == PromoType.DailychallengePromo) {
             NavigationController.PushViewController (dailyChallengePromoViewcontroller);
         }
-        else if (promotoShow == PromoType.AnimatedPack) {
+        else if (promoToShow == PromoType.AnimatedPack) {
             // When the starter pack is available, pack id 5 is pushed directly. Otherwise
             // PreviewPackToShowIndex selects one entry from the comma-separated id list in the
             // "packpreview_order_by_id" setting.

@@ -853,7 +853,7 @@ public sealed class SelectionViewController : TSViewController
                 // -1 means the item never unlocks for gold. With goldUnlockLevel 5, a player at
                 // level 7 gets the gold-and-diamond buttons, while a player at level 3 gets
                 // diamond-only and the unlock text shows 5.
-                bool goldCostsMoreThanDiamonds = (currentVisualData.goldUnlockLevel <= PlayerData.Experience.PlayerLevel && currentVisualData.goldUnlockLevel != -1);
+                bool isGoldOptionUnlocked = (currentVisualData.goldUnlockLevel <= PlayerData.Experience.PlayerLevel && currentVisualData.goldUnlockLevel != -1);
                 bool hasIAP = !string.IsNullOrEmpty(currentVisualData.iap);
                 // A direct IAP always wins over a linked pack, so an item never shows both a pack
                 // banner and an IAP price.
@@ -873,11 +873,11 @@ public sealed class SelectionViewController : TSViewController
                 {
                     // Exactly one purchase route is visible: IAP, pack, or coin buttons. The coin
                     // route splits into gold-and-diamond or diamond-only by the gold level check.
-                    buttonContainerGoldDiamondBuySkin.objectContainer.SetActive(hasIAP == false && goldCostsMoreThanDiamonds != false && hasPackId == false);
+                    buttonContainerGoldDiamondBuySkin.objectContainer.SetActive(hasIAP == false && isGoldOptionUnlocked != false && hasPackId == false);
                 }
                 if (buttonContainerOnlyDiamondBuySkin != null)
                 {
-                    buttonContainerOnlyDiamondBuySkin.objectContainer.SetActive(hasIAP == false && goldCostsMoreThanDiamonds == false && hasPackId == false);
+                    buttonContainerOnlyDiamondBuySkin.objectContainer.SetActive(hasIAP == false && isGoldOptionUnlocked == false && hasPackId == false);
                 }
 
                 // Costs are cast to int for the labels; any fraction is dropped.

@@ -40,8 +40,7 @@ public class CanvasGroupUtil : MonoBehaviour {
             // lerp the alpha.
             float timeRatio = timeDelta / fadeDuration;
             // Start 0.2, target 1, 0.05 s elapsed gives a ratio of 0.5 and an alpha of 0.6.
-            float alpha = Mathf.Lerp(startAlpha, targetAlpha, timeRatio);
-            canvasGroup.alpha = alpha;
+            canvasGroup.alpha = Mathf.Lerp(startAlpha, targetAlpha, timeRatio);
             // Raycasts come back on only while fading towards a visible target.
             if (targetAlpha > 0.8 && !canvasGroup.blocksRaycasts) {
                 canvasGroup.blocksRaycasts = true;

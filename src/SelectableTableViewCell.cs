@@ -156,8 +156,7 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 			textExclusive.gameObject.SetActive((isExclusivePack && !isUnlocked));
 			if (isExclusivePack && !isUnlocked)
 			{
-				var translation = TSLocalization.GetTranslation(exclusiveText, true);
-				textExclusive.text = translation;	
+				textExclusive.text = TSLocalization.GetTranslation(exclusiveText, true);
 			}
 		}
 
@@ -193,8 +192,7 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 				textPromotional.gameObject.SetActive(isPackActive);
 				if (isPackActive)
 				{
-					var translation = TSLocalization.GetTranslation(textPromotionalKey, true);
-					textPromotional.text = translation;
+					textPromotional.text = TSLocalization.GetTranslation(textPromotionalKey, true);
 				}
 			}
 		}

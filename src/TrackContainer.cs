@@ -15,8 +15,7 @@ public class TrackContainer : MonoBehaviour
             var currentParentPosition = transform.position;
             var currentBoundsPosition = _bounds.center;
             var currentBoundsCenter = currentBoundsPosition + currentParentPosition;
-            var boundsLocal = new Bounds(currentBoundsCenter, _bounds.size);
-            return boundsLocal;
+            return new Bounds(currentBoundsCenter, _bounds.size);
         }
     }
 

@@ -51,22 +51,22 @@ public static class NotificationsHandler
         // Shifting now by the minimal minutes makes an ending closer than that roll over to the
         // next one; e.g. a 24h span at 23:50 UTC with 20 minutes gives 86400 - (85800 + 1200) %
         // 86400 = 85800.
-        var secondsToSixFridayLocal = challengeDurationInSeconds - ((int)nowUtc.TimeOfDay.TotalSeconds + minimalMinutesFromNow * 60) % challengeDurationInSeconds;
-        var list = new List<int>();
+        var secondsToFirstEnding = challengeDurationInSeconds - ((int)nowUtc.TimeOfDay.TotalSeconds + minimalMinutesFromNow * 60) % challengeDurationInSeconds;
+        var acceptedEndings = new List<int>();
         for (var i = 0; i < amountOfChallenges; i++)
         {
-            var sec = secondsToSixFridayLocal + i * challengeDurationInSeconds;
+            var secondsToEnding = secondsToFirstEnding + i * challengeDurationInSeconds;
             // The hour check always uses the first accepted ending, so once one passes, every
             // later one passes too, and if the first is dropped each is tested on its own.
-            var hh = (localNow + new TimeSpan(0, 0, list.Count <= 0 ? sec : list[0])).TimeOfDay.Hours;
+            var localHour = (localNow + new TimeSpan(0, 0, acceptedEndings.Count <= 0 ? secondsToEnding : acceptedEndings[0])).TimeOfDay.Hours;
             // Endings whose local hour is 8 or earlier are skipped, so the list can be shorter
             // than requested.
-            if (hh > 8)
+            if (localHour > 8)
             {
-                list.Add(sec);
+                acceptedEndings.Add(secondsToEnding);
             }
         }
-        return list.ToArray();
+        return acceptedEndings.ToArray();
     }
 
     public static void ScheduleDailyBonusNotification()
@@ -117,17 +117,17 @@ public static class NotificationsHandler
     static void ScheduleDailyQuestNewQuestsAvailableNotificationAfterSeconds(int seconds)
     {
         LocalNotifications.CancelScheduledNotification(C_NEWQUESTS_NOTIFICATION_ID);
-        string txt = TSLocalization.GetTranslation("NTF_NEW_QUEST");
+        string message = TSLocalization.GetTranslation("NTF_NEW_QUEST");
         string title = TSLocalization.GetTranslation("daily_quest_title");
-        LocalNotifications.ScheduleNotification(C_NEWQUESTS_NOTIFICATION_ID, title, txt, seconds);
+        LocalNotifications.ScheduleNotification(C_NEWQUESTS_NOTIFICATION_ID, title, message, seconds);
     }
 
     static void ScheduleDailyQuestClaimYourRewardNotificationAfterSeconds(int seconds)
     {
         LocalNotifications.CancelScheduledNotification(C_CLAIMQUESTREWARD_NOTIFICATION_ID);
-        string txt = TSLocalization.GetTranslation("NTF_CLAIM_QUEST");
+        string message = TSLocalization.GetTranslation("NTF_CLAIM_QUEST");
         string title = TSLocalization.GetTranslation("daily_quest_title");
-        LocalNotifications.ScheduleNotification(C_CLAIMQUESTREWARD_NOTIFICATION_ID, title, txt, seconds);
+        LocalNotifications.ScheduleNotification(C_CLAIMQUESTREWARD_NOTIFICATION_ID, title, message, seconds);
     }
 
     static void ScheduleDailyBonusNotificationAfterSeconds(int seconds)
@@ -135,23 +135,23 @@ public static class NotificationsHandler
         LocalNotifications.CancelScheduledNotification(C_DAILYBONUS_NOTIFICATION_ID);
 
         // Title and message
-        string txt = TSLocalization.GetTranslation("notification_dailybonus_message");
+        string message = TSLocalization.GetTranslation("notification_dailybonus_message");
         string title = TSLocalization.GetTranslation("menu_dailybonus_title_txt");
 
-        LocalNotifications.ScheduleNotification(C_DAILYBONUS_NOTIFICATION_ID, title, txt, seconds);
+        LocalNotifications.ScheduleNotification(C_DAILYBONUS_NOTIFICATION_ID, title, message, seconds);
     }
 
     static void ScheduleChallengeNotificationsInSeconds(params int[] seconds)
     {
         // The same lead minutes feed the message text, keeping it in step with the offset used
         // when scheduling.
-        var mins = DataSheet.Settings.GetInt("notify_minutes_before_challenge_ends");
-        string txt = string.Format(TSLocalization.GetTranslation("NTF_DAILYCHALLENGE_ALMOST_END"), mins);
+        var minutesBeforeEnding = DataSheet.Settings.GetInt("notify_minutes_before_challenge_ends");
+        string message = string.Format(TSLocalization.GetTranslation("NTF_DAILYCHALLENGE_ALMOST_END"), minutesBeforeEnding);
         string title = TSLocalization.GetTranslation("daily_challenge_title");
         for (var i = 0; i < seconds.Length; i++)
         {
             LocalNotifications.CancelScheduledNotification(C_CHALLENGE_ENDING_NOTIFICATION_ID + i);
-            LocalNotifications.ScheduleNotification(C_CHALLENGE_ENDING_NOTIFICATION_ID + i, title, txt, seconds[i]);
+            LocalNotifications.ScheduleNotification(C_CHALLENGE_ENDING_NOTIFICATION_ID + i, title, message, seconds[i]);
         }
         // A shorter list than an earlier schedule's also cancels the higher ids that one used.
         for (var i = seconds.Length; i < DataSheet.Settings.GetInt("amount_of_challenges_to_schedule"); i++)

@@ -31,14 +31,7 @@ public class LocalNotifications : Singleton<LocalNotifications>
 		// 10:01:30.
 		if (GameController.debugMessagesActive)
 		{
-			string logFormat = "Sheduling notification title : '{0}' , for seconds : {1} , at: {2}";
-			object[] args = new object[]
-			{
-				title,
-				waitInSeconds,
-				DateTime.Now.AddSeconds((double)waitInSeconds)
-			};
-			Debug.LogFormat(logFormat, args);
+			Debug.LogFormat("Sheduling notification title : '{0}' , for seconds : {1} , at: {2}", title, waitInSeconds, DateTime.Now.AddSeconds(waitInSeconds));
 		}
 		if (this.localNotificationPlatform != null)
 		{

@@ -30,15 +30,15 @@ public class DataDailyQuestGrandPrizeModel
 	{
 		// An unmapped chest type becomes an empty string here, which no row is expected to match,
 		// so the lookup falls through to null.
-		string stringFromDailyQuestGrandprizeType = this.GetStringFromDailyQuestGrandprizeType(type);
+		string chestTypeName = this.GetStringFromDailyQuestGrandprizeType(type);
 		for (int i = 0; i < this.data.Count; i++)
 		{
-			DataDailyQuestGrandPrize dataDailyQuestGrandPrize = this.data[i];
+			DataDailyQuestGrandPrize prize = this.data[i];
 			// The first row whose chest type matches wins; later rows with the same type are never
 			// returned.
-			if (dataDailyQuestGrandPrize.chestType == stringFromDailyQuestGrandprizeType)
+			if (prize.chestType == chestTypeName)
 			{
-				return dataDailyQuestGrandPrize.rewardData;
+				return prize.rewardData;
 			}
 		}
 		return null;

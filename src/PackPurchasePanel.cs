@@ -61,29 +61,29 @@ public class PackPurchasePanel : DataDrivenUI<string>
 
     protected override void OnValueChanged_Data(string oldValue, string newValue)
     {
-        DataCharacter dataCharacter;
-        DataRide dataRide;
+        DataCharacter character;
+        DataRide ride;
         // Stays -1 for unknown ids and for items already unlocked, so the lookup below finds no
         // pack and the panel hides.
-        int targetPack = -1;
-        if (DataSheet.Characters.TryGetCharacter(newValue, out dataCharacter))
+        int targetPackId = -1;
+        if (DataSheet.Characters.TryGetCharacter(newValue, out character))
         {
             if (!GameController.PlayerData.CharacterUnlocks.HasUnlocked(newValue))
             {
-                targetPack = dataCharacter.cellPackIndex;
+                targetPackId = character.cellPackIndex;
             }
         }
-        else if (DataSheet.Rides.TryGetRide(newValue, out dataRide))
+        else if (DataSheet.Rides.TryGetRide(newValue, out ride))
         {
             if (!GameController.PlayerData.RideUnlocks.HasUnlocked(newValue))
             {
-                targetPack = dataRide.cellPackIndex;
+                targetPackId = ride.cellPackIndex;
             }
         }
-        DataIAPPack dataIAPPack;
-        if (DataSheet.IAPPacks.TryGetPack(targetPack, out dataIAPPack))
+        DataIAPPack targetPack;
+        if (DataSheet.IAPPacks.TryGetPack(targetPackId, out targetPack))
         {
-            pack.value = dataIAPPack;
+            pack.value = targetPack;
         }
         else
         {

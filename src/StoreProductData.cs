@@ -32,7 +32,7 @@ public class StoreProductData
 
     public StoreProductData(DataIAPPack pack)
     {
-        string realMoneyCost = pack.iapOldPrice;
+        string oldPriceIap = pack.iapOldPrice;
 
         category = "pack";
         storeCellType = "pack";
@@ -46,11 +46,11 @@ public class StoreProductData
         if(!string.IsNullOrEmpty(pack.limitedOfferKey) && !string.IsNullOrEmpty(pack.limitedOfferIap) && PlayerData.CooldownTimes.IsOnCooldown(pack.limitedOfferKey))
         {
             iap = pack.limitedOfferIap;
-            realMoneyCost = pack.iap;
+            oldPriceIap = pack.iap;
         }
 
         var iapProduct = UnityIAP.GetProductByIAPId(iap);
-        var iapOldProduct = UnityIAP.GetProductByIAPId(realMoneyCost);
+        var iapOldProduct = UnityIAP.GetProductByIAPId(oldPriceIap);
 
         if(iapProduct != null)
         {

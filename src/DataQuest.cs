@@ -87,7 +87,7 @@ public class DataQuest
         this.quantity = 1;
         if (value.Contains(C_SEPARATOR.ToString()))
         {
-            string[] values = value.Split('-');
+            string[] values = value.Split(C_SEPARATOR);
 
             if (values.Length != 2)
             {
@@ -107,10 +107,10 @@ public class DataQuest
         }
         else
         {
-            int q = 1;
+            int parsedQuantity = 1;
 
-            int.TryParse(value, out q);
-            this.quantity = q;
+            int.TryParse(value, out parsedQuantity);
+            this.quantity = parsedQuantity;
         }
     }
 }

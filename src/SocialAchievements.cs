@@ -72,7 +72,7 @@ public class SocialAchievements : Singleton<SocialAchievements>
                 if (!success) return;
 
                 // Sent only after sign-in and a successful load. The report result is ignored.
-                Social.ReportProgress(socialIdentifier, progress, val =>
+                Social.ReportProgress(socialIdentifier, progress, reported =>
                 {
                     return;
                 });

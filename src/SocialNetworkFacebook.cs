@@ -235,8 +235,8 @@ public sealed class SocialNetworkFacebook : BaseSocialNetwork {
 	void GetOwnFacebookProfilePicture() {
 		hasSentProfilePictureRequest = true;
 
-		FBAPIUtil.GetProfilePictureForFacebookId("me", (succes, result) => {
-			if (succes && string.IsNullOrEmpty(result.Error) && result.Texture != null) {
+		FBAPIUtil.GetProfilePictureForFacebookId("me", (success, result) => {
+			if (success && string.IsNullOrEmpty(result.Error) && result.Texture != null) {
 				PlayerPicture = result.Texture;
 			}
 			hasSentProfilePictureRequest = false;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 public class SocialAuth : Singleton<SocialAuth> {
-	bool localDidattemptAuthentication = false;
+	bool localDidAttemptAuthentication = false;
 	bool? authenticateRoutineResult;
 	private PlayerData PlayerData => GameController.PlayerData;
 
@@ -19,12 +19,12 @@ public class SocialAuth : Singleton<SocialAuth> {
 			if (PlayerData != null) {
 				return PlayerData.didAttemptAuthentication;
 			} else {
-				return localDidattemptAuthentication;
+				return localDidAttemptAuthentication;
 			}
 		}
 		set {
 			if (PlayerData != null) {
-				PlayerData.didAttemptAuthentication = value || localDidattemptAuthentication;
+				PlayerData.didAttemptAuthentication = value || localDidAttemptAuthentication;
 			}
 		}
 	}
@@ -32,7 +32,7 @@ public class SocialAuth : Singleton<SocialAuth> {
 	public Coroutine Authenticate(bool forced, Action<bool> callback) {
 		// A non-forced call is skipped only after an attempt in this session, and then it just
 		// reports the current state.
-		if (!forced && DidAttemptAuthenticationBefore && localDidattemptAuthentication) {
+		if (!forced && DidAttemptAuthenticationBefore && localDidAttemptAuthentication) {
 			callback?.Invoke(Social.localUser.authenticated);
 			return null;
 		}
@@ -72,7 +72,7 @@ public class SocialAuth : Singleton<SocialAuth> {
 
 	void OnAuthenticate(bool success) {
 		DidAttemptAuthenticationBefore = true;
-		localDidattemptAuthentication = true;
+		localDidAttemptAuthentication = true;
 		
 		this.authenticateRoutineResult = success;
 	}

@@ -43,9 +43,9 @@ public class AdmobBannerShower : MonoBehaviour {
 		Vector3 topRight = corners[2];
 		Vector3 bottomRight  = corners[3];
 
-		Canvas referenceCanvaus = referenceRectTransform.GetComponentInParent<Canvas> ();
+		Canvas referenceCanvas = referenceRectTransform.GetComponentInParent<Canvas> ();
 		
-		RenderMode renderMode = referenceCanvaus.renderMode;
+		RenderMode renderMode = referenceCanvas.renderMode;
 
 		switch (renderMode) {
 
@@ -60,7 +60,7 @@ public class AdmobBannerShower : MonoBehaviour {
 
 			case RenderMode.WorldSpace: // World space GUI don't usually get used.
 
-			Camera renderCamera = referenceCanvaus.worldCamera;
+			Camera renderCamera = referenceCanvas.worldCamera;
 			// Without a camera the world-space corners are used unchanged, as in overlay mode.
 			if (renderCamera == null) {
 

@@ -158,9 +158,7 @@ public sealed class TapjoyRewardViewController : TSGUI.TSViewController
     private void SetReward(SingleReward reward)
     {
         // Set the icon sprite
-        RewardPanel panel = null;
-
-        panel = rewardPanelOne;
+        RewardPanel panel = rewardPanelOne;
 
         Sprite newIconSprite = RewardManager.GetSprite(SpriteSize.Large, reward.rewardType, reward.rewardType);
 

@@ -34,7 +34,7 @@ public class TapjoyOfferwallHandler : MonoBehaviour
     {
         // Waiting more than 5 seconds of game time since the click shows an error and drops the
         // pending open.
-        if (openOfferWallWhenAvailable && tapjoyButtonClickTimestamp + 5f < Time.time)
+        if (openOfferWallWhenAvailable && tapjoyButtonClickTimestamp + TapjoyWrapper.TAPJOY_AUTO_OPEN_TIMEOUT < Time.time)
         {
             PopupUtil.Show("error_generic", null, true);
 

@@ -109,8 +109,7 @@ public class URQuestManager : TSQuestManager<URQuest, DataQuest, URQuestManagerS
 
     protected override URQuest LoadQuest(URQuestSaveData saveData)
     {
-        string identifier = saveData.identifier;
-        DataQuest record = DataSheet.QuestModel.GetQuestById(identifier);
+        DataQuest record = DataSheet.QuestModel.GetQuestById(saveData.identifier);
 
         return new URQuest(record, saveData);
     }
@@ -450,10 +449,7 @@ public class URQuestManager : TSQuestManager<URQuest, DataQuest, URQuestManagerS
         for (int i = 0; i < Tickets.Count; i++)
         {
             URTicket ticket = Tickets[i];
-            long completedTimeStamp = ticket.CompletedTimestamp;
-            bool hasShownReceivedEffect = ticket.HasShownReceivedEffect;
-
-            saveData.tickets.Add(new URQuestTicketSaveData(completedTimeStamp, hasShownReceivedEffect));
+            saveData.tickets.Add(new URQuestTicketSaveData(ticket.CompletedTimestamp, ticket.HasShownReceivedEffect));
         }
 
         saveData.questsOnCooldown = new List<URQuestSaveData>(questsOnCooldown.Count);
@@ -597,7 +593,7 @@ public class URQuestManager : TSQuestManager<URQuest, DataQuest, URQuestManagerS
         }
 
         // Replaces the whole set once three are held.
-        if(quests.Count >= 3)
+        if(quests.Count >= max_quests)
         {
             quests.Clear();
         }

@@ -233,9 +233,9 @@ public sealed class TapjoyWrapper : Singleton<TapjoyWrapper> {
     }
 
     public void AddCachedTapjoyDiamondsToUphillRush() {
-        DataReward RewardsToReceive = new DataReward {diamondAmount = PlayerData.cachedAmountTapjoyDiamondsToReward};
+        DataReward rewardsToReceive = new DataReward {diamondAmount = PlayerData.cachedAmountTapjoyDiamondsToReward};
         // Cleared before rewarding so the same diamonds cannot be paid out twice.
         PlayerData.cachedAmountTapjoyDiamondsToReward = 0;
-        SingleSceneSingleton<RewardManager>.Instance.Reward(RewardSource.OfferWall, RewardsToReceive, "Offer Wall", string.Empty, null, 0, false);
+        SingleSceneSingleton<RewardManager>.Instance.Reward(RewardSource.OfferWall, rewardsToReceive, "Offer Wall", string.Empty, null, 0, false);
     }
 }

@@ -519,8 +519,8 @@ public class DailyQuestViewController : TSGUI.TSViewController {
             return;
         }
         PopupUtil.Show("PopupReplaceQuest", () => {
-            string questIdentifyer = quest.Identifier;
-            bool success = QuestManager.TryReplaceQuest(questIdentifyer);
+            string questIdentifier = quest.Identifier;
+            bool success = QuestManager.TryReplaceQuest(questIdentifier);
             // Find index after the change, as the index shifts for the effect
             quest = questList.Find(_ => _.SlotIndex == index);
             quest.ResetIsNewQuest();
@@ -530,10 +530,10 @@ public class DailyQuestViewController : TSGUI.TSViewController {
             }
             UpdateQuestItems();
             if (success) {
-                UREvents.TrackReplacedDailyQuest(questIdentifyer);
+                UREvents.TrackReplacedDailyQuest(questIdentifier);
             }
             else {
-                Debug.LogError("Quest Manager was unable to replace the quest with identifier : " + questIdentifyer);
+                Debug.LogError("Quest Manager was unable to replace the quest with identifier : " + questIdentifier);
             }
         });
     }

@@ -38,25 +38,25 @@ public static class FabricEvents
 	{
 		parameters.Clear();
 		// Modes not listed below are reported with this default label.
-		string text = "Unkown";
+		string gameModeLabel = "Unkown";
 		switch (gameMode)
 		{
 		case GameMode.Normal:
-			text = "Normal";
+			gameModeLabel = "Normal";
 			break;
 		case GameMode.Bonus:
-			text = "Bonus";
+			gameModeLabel = "Bonus";
 			break;
 		case GameMode.UserCreated:
-			text = "User Created";
+			gameModeLabel = "User Created";
 			break;
 		// Both daily modes report the same label, so the analytics cannot tell them apart.
 		case GameMode.DailyChallenge:
 		case GameMode.DailyScoreChallenge:
-			text = "Daily Challenge";
+			gameModeLabel = "Daily Challenge";
 			break;
 		}
-		parameters.Add(C_PARAMETER_TYPE, text);
+		parameters.Add(C_PARAMETER_TYPE, gameModeLabel);
 		Answers.LogCustom("Started Level Type From Menu", parameters);
 	}
 

@@ -13,7 +13,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
     public bool GamePausedByAds { get; private set; }       // we need to know if our game is paused by ads or not (videos etc) so we can skip to the right state on exit of any ad.
 
     bool adsEnabled = true;
-    bool interstitalsEnabled = true;
+    bool interstitialsEnabled = true;
     bool bannerAdsEnabled = true;
     bool rewardVideoInitiated;
     float adCachedTimeScale = -1;
@@ -270,7 +270,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
                 break;
             case global::adType.Interstitial:
 
-                if (interstitalsEnabled == false) {
+                if (interstitialsEnabled == false) {
                     if (callback != null) {
                         callback(false);
                     }
@@ -489,7 +489,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
                     rewardVideoInitiated = true;
                     break;
                 case global::adType.Interstitial:
-                    if (interstitalsEnabled == false) {
+                    if (interstitialsEnabled == false) {
 
                         if (callback != null) {
                             callback(false);
@@ -607,7 +607,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
     }
 
     public static void SetInterstitialAdsEnabled(bool enabled) {
-        Singleton<URAds_old>.Instance.interstitalsEnabled = enabled;
+        Singleton<URAds_old>.Instance.interstitialsEnabled = enabled;
     }
 
     #endregion

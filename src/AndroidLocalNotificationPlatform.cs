@@ -28,11 +28,11 @@ public sealed class AndroidLocalNotificationPlatform : LocalNotificationPlatform
 			notificationId,
 			title,
 			message,
-			0,
+			priority,
 			iconName,
 			bigIconName,
 			backgroundImageName,
-			true
+			playSound
 		});
 	}
 
@@ -49,11 +49,11 @@ public sealed class AndroidLocalNotificationPlatform : LocalNotificationPlatform
 			notificationId,
 			title,
 			message,
-			0,
+			priority,
 			iconName,
 			bigIconName,
 			backgroundImageName,
-			true,
+			playSound,
 			waitInSeconds
 		});
 	}

@@ -19,7 +19,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
     float adCachedTimeScale = -1;
 
     DateTime lastInterstitial = new DateTime();
-    static Dictionary<string, string> inmobiConsentObj = new Dictionary<string, string>();
+    static Dictionary<string, string> inmobiConsent = new Dictionary<string, string>();
     bool rewardVideoAlreadyRequested;
 
     private static bool showNonPersonalizedAds = true;      // used for setting GDPR in ad providers.

@@ -142,16 +142,14 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     private void SetSpriteValues() {
         for (int q = 0; q < ticketItems.Count; q++) {
             TicketItem ticketItem = ticketItems[q];
-            bool isNull = ticketItem == null;
-            if (isNull) {
+            if (ticketItem == null) {
                 continue;
             }
             ticketItem.UpdateSpriteImages(ticketSprite, checkSprite, thumbsSprite);
         }
         for (int w = 0; w < questPanels.Count; w++) {
             QuestPanel panel = questPanels[w];
-            bool isNull = panel == null;
-            if (isNull) {
+            if (panel == null) {
                 continue;
             }
             panel.UpdateSpriteImages(purpleMainBackground, purpleRewardBackground, orangeMainBackground, orangeRewardBackground);
@@ -164,8 +162,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     /// </summary>
     private void UpdateGrandPrizeValues() {
         // Set the image
-        bool hasImage = chestImage != null;
-        if (!hasImage) {
+        if (chestImage == null) {
             return;
         }
         DataDailyQuestGrandPrize currentChestData = QuestManager.GetCurrentGrandPrize();
@@ -192,8 +189,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
                 break;
             }
         }
-        bool hasButton = grandprizeButton != null;
-        if (hasButton) {
+        if (grandprizeButton != null) {
             grandprizeButton.gameObject.SetActive(QuestManager.HasEnoughTickets());
         }
     }
@@ -206,8 +202,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         List<URQuest> allQuests = QuestManager.GetAllQuests();
         for (int q = 0; q < questPanels.Count; q++) {
             QuestPanel panel = questPanels[q];
-            bool isNull = panel == null;
-            if (isNull) {
+            if (panel == null) {
                 continue;
             }
             URQuest quest = allQuests.Find(_ => _.SlotIndex == q);
@@ -263,17 +258,14 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         List<URQuest> questList = QuestManager.GetAllQuests();
         for (int q = 0; q < questPanels.Count; q++) {
             QuestPanel panel = questPanels[q];
-            bool isNull = panel == null;
-            if (isNull) {
+            if (panel == null) {
                 continue;
             }
             URQuest quest = questList.Find(_ => _.SlotIndex == q);
-            bool isActive = quest != null;
-            if (!isActive) {
+            if (quest == null) {
                 continue;
             }
-            bool needsPreviousVisuals = quest.NeedsToDoPreviousVisuals;
-            if (!needsPreviousVisuals) {
+            if (!quest.NeedsToDoPreviousVisuals) {
                 continue;
             }
             if (!quest.IsCompletedOnInstant) {
@@ -362,8 +354,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         bool hasSetTodayTicket = false;
         for (int i = 0; i < ticketItems.Count; i++) {
             TicketItem ticketItem = ticketItems[i];
-            bool isNull = ticketItem == null;
-            if (isNull) {
+            if (ticketItem == null) {
                 continue;
             }
             
@@ -385,8 +376,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
             //Start the effect
             if (hasCompletedTicket) {
                 URTicket ticket = QuestManager.Tickets[i];
-                bool needsToShowReceivedEffect = !ticket.HasShownReceivedEffect;
-                if (needsToShowReceivedEffect) {
+                if (!ticket.HasShownReceivedEffect) {
                     // Hides a freshly earned ticket until TicketEffects reveals it; must run
                     // before TicketEffects or the ticket would pop in already visible.
                     ticketItem.ResetEarnedEffect();
@@ -402,19 +392,16 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     private IEnumerator TicketEffects() {
         for (int i = 0; i < ticketItems.Count; i++) {
             TicketItem ticketItem = ticketItems[i];
-            bool isNull = ticketItem == null;
-            if (isNull) {
+            if (ticketItem == null) {
                 continue;
             }
             
-            bool hasCompletedClue = QuestManager.Tickets.IsInRange(i);
-            if (!hasCompletedClue) {
+            if (!QuestManager.Tickets.IsInRange(i)) {
                 continue;
             }
             
             URTicket ticket = QuestManager.Tickets[i];
-            bool needsToShowReceivedEffect = !ticket.HasShownReceivedEffect;
-            if (needsToShowReceivedEffect) {
+            if (!ticket.HasShownReceivedEffect) {
                 while (isPlayingNewQuestsAnimation) {
                     yield return null;
                 }
@@ -432,15 +419,13 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         List<URQuest> allQuests = QuestManager.GetAllQuests();
         for (int q = 0; q < questPanels.Count; q++) {
             QuestPanel panel = questPanels[q];
-            bool isNull = panel == null;
-            if (isNull) {
+            if (panel == null) {
                 continue;
             }
             URQuest quest = allQuests.Find(_ => _.SlotIndex == q);
-            bool isActive = quest != null;
 
             // Start new quest effects if needed
-            if (isActive && quest.IsNewQuest) {
+            if (quest != null && quest.IsNewQuest) {
                 StartCoroutine(QuestIsAvailableAnimation(panel));
                 // Cleared at once so the effect plays only on the first view of a new quest.
                 quest.ResetIsNewQuest();
@@ -494,8 +479,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         if (quest == null) {
             return;
         }
-        bool hasClaimedQuest = QuestManager.TryClaimQuestReward(quest.Identifier);
-        if (hasClaimedQuest) {
+        if (QuestManager.TryClaimQuestReward(quest.Identifier)) {
             UREvents.TrackClaimedDailyQuest(quest.Identifier);
             RewardManager.Reward(RewardSource.DailyQuest, new DataReward(quest),ScreenName);
         }
@@ -508,8 +492,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     /// disappears.
     /// </summary>
     public void OnClickedReplaceQuest(int index) {
-        bool isReplaceable = QuestManager.CanReplaceQuest();
-        if (!isReplaceable) {
+        if (!QuestManager.CanReplaceQuest()) {
             RefreshItems();
             return;
         }
@@ -551,13 +534,11 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         
     }
     public void OnClickedGrandPrizeButton() {
-        bool hasEnoughTickets = QuestManager.HasEnoughTickets();
-        if (!hasEnoughTickets) {
+        if (!QuestManager.HasEnoughTickets()) {
             return;
         }
         DataDailyQuestGrandPrize claimedGrandPrize = null;
-        bool hasClaimedGrandPrize = QuestManager.TryClaimGrandPrize(out claimedGrandPrize);
-        if (hasClaimedGrandPrize) {
+        if (QuestManager.TryClaimGrandPrize(out claimedGrandPrize)) {
             // Because we don't have a dedicated animation for the DQ grandprize, we need to know which one to play for the actual logic behind.
             RewardManager.activeRewardChestType = DataSheet.DailyQuestGrandPrize.GetGrandPrizeChestTypeFromString(claimedGrandPrize.chestType);
             RewardManager.Reward(RewardSource.DailyQuestGrandPrizeChest, claimedGrandPrize.rewardData, ScreenName);
@@ -607,22 +588,19 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         }
 
         public void ResetAvailableEffect() {
-            bool hasEffect = inEffect != null;
-            if (hasEffect) {
+            if (inEffect != null) {
                 inEffect.ResetTweensManual();
             }
         }
 
         public void SetProgressionParentObjectActive(bool enabled) {
-            bool hasParentObject = questProgressionParentObj != null;
-            if (hasParentObject) {
+            if (questProgressionParentObj != null) {
                 questProgressionParentObj.SetActive(enabled);
             }
         }
         
         public void StartAvailableEffect() {
-            bool hasEffect = inEffect != null;
-            if (hasEffect) {
+            if (inEffect != null) {
                 inEffect.Play();
             }
         }
@@ -632,8 +610,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// </summary>
         /// <param name="forward"></param>
         public void StartReplaceEffect(bool forward) {
-            bool hasEffect = replaceEffect != null;
-            if (hasEffect) {
+            if (replaceEffect != null) {
                 replaceEffect.Play(forward);
             }
         }
@@ -643,12 +620,10 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// </summary>
         /// <param name="isAvailable"></param>
         public void UpdateAvailability(bool isAvailable) {
-            bool hasParentObj = questPanelParentObj != null;
-            if (hasParentObj) {
+            if (questPanelParentObj != null) {
                 questPanelParentObj.SetActive(isAvailable);    
             }
-            bool hasTomorrowTextObj = comebackTomorrowText != null;
-            if (hasTomorrowTextObj) {
+            if (comebackTomorrowText != null) {
                 comebackTomorrowText.gameObject.SetActive(!isAvailable);    
             }
         }
@@ -677,28 +652,23 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// <param name="isClaimable"></param>
         /// <param name="isReplaceable"></param>
         public void UpdateButtonsAndClaimability(bool isClaimable, bool isReplaceable) {
-            bool hasMainBackground = mainBackground != null;
-            if (hasMainBackground) {
+            if (mainBackground != null) {
                 mainBackground.sprite = isClaimable ? orangeMainBackground : purpleMainBackground;
             }
-            bool hasRewardBackground = rewardBackground != null;
-            if (hasRewardBackground) {
+            if (rewardBackground != null) {
                 rewardBackground.sprite = isClaimable ? orangeRewardBackground : purpleRewardBackground;
             }
 
-            bool hasTomorrowText = comebackTomorrowText != null;
-            if (hasTomorrowText) {
+            if (comebackTomorrowText != null) {
                 // Claimable quests show the "come back tomorrow" text as well; UpdateAvailability
                 // sets it the opposite way, so the last call wins.
                 comebackTomorrowText.gameObject.SetActive(isClaimable);
             }
 
-            bool hasClaimButton = claimButton != null;
-            if (hasClaimButton) {
+            if (claimButton != null) {
                 claimButton.gameObject.SetActive(isClaimable);
             }
-            bool hasReplaceButton = replaceButton != null;
-            if (hasReplaceButton) {
+            if (replaceButton != null) {
                 // A claimable quest never shows the replace button, even when replacing is
                 // allowed.
                 replaceButton.gameObject.SetActive(isClaimable ? false : isReplaceable);
@@ -712,12 +682,10 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// <param name="progressValue"></param>
         /// <param name="targetAmount"></param>
         public void UpdateProgressbarAndText(float progressPercentage, float progressValue, int targetAmount) {
-            bool hasProgressbar = progressbar != null;
-            if (hasProgressbar) {
+            if (progressbar != null) {
                 progressbar.fillAmount = progressPercentage;
             }
-            bool hasProgressValueText = progressText != null;
-            if (hasProgressValueText) {
+            if (progressText != null) {
                 progressText.text = Mathf.RoundToInt(progressValue) + "/" + targetAmount;
             }
         }
@@ -727,8 +695,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// </summary>
         /// <param name="fillAmount"></param>
         public void UpdateProgressbar(float fillAmount) {
-            bool hasProgressbar = progressbar != null;
-            if (hasProgressbar) {
+            if (progressbar != null) {
                 progressbar.fillAmount = fillAmount;
             }
         }
@@ -738,8 +705,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// </summary>
         /// <param name="progressValue"></param>
         public void UpdateProgressText(float progressValue, int targetAmount) {
-            bool hasProgressValueText = progressText != null;
-            if (hasProgressValueText) {
+            if (progressText != null) {
                 progressText.text = Mathf.RoundToInt(progressValue) + "/" + targetAmount;
             }
         }
@@ -749,8 +715,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// </summary>
         /// <param name="newRewardImage"></param>
         public void UpdateRewardImage(Sprite newRewardImage) {
-            bool hasRewardImage = rewardImage != null;
-            if (hasRewardImage) {
+            if (rewardImage != null) {
                 rewardImage.sprite = newRewardImage;
             }
         }
@@ -786,8 +751,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// Starts the completed effect for this ticket.
         /// </summary>
         public void StartCompletedEffect() {
-            bool hasEffect = ticketEffect != null;
-            if (hasEffect) {
+            if (ticketEffect != null) {
                 ticketEffect.Play();
             }
 
@@ -795,17 +759,14 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         }
 
         public void ResetEarnedEffect() {
-            bool hasEffect = earnedEffect != null; 
-            if (hasEffect) {
+            if (earnedEffect != null) {
                 earnedEffect.ResetTweensManual();
             }
             //If the ticket is completed, we reset it's status text so it doesn't display as a "checkmark" or "thumbs up" until the effect is started.
-            bool hasStatusEffects = statusEffects != null;
-            if (hasStatusEffects) {
+            if (statusEffects != null) {
                 statusEffects.ResetAllEffects();
             }
-            bool hasTicketImage = ticketImage != null;
-            if (hasTicketImage) {
+            if (ticketImage != null) {
                 ticketImage.gameObject.SetActive(false);                
             }
         }
@@ -814,19 +775,16 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// Starts the status effect (thumbs up  of checkmark text popup)
         /// </summary>
         public void StartStatusEffect() {
-            bool hasEffects = statusEffects != null;
-            if (hasEffects) {
+            if (statusEffects != null) {
                 statusEffects.PlayAllEffects(true);
             }
         }
         
         public void StartEarnedEffect() {
-            bool hasTicketImage = ticketImage != null;
-            if (hasTicketImage) {
+            if (ticketImage != null) {
                 ticketImage.gameObject.SetActive(true);
             }
-            bool hasEffect = earnedEffect != null;
-            if (hasEffect) {
+            if (earnedEffect != null) {
                 earnedEffect.Play();
             }
         }
@@ -838,23 +796,19 @@ public class DailyQuestViewController : TSGUI.TSViewController {
         /// <param name="isToday"></param>
         /// <param name="timestamp"></param>
         public void UpdateValues(bool hasCompletedTicket, bool isToday, DateTime timestamp) {
-            bool hasTicketImage = ticketImage != null;
-            if (hasTicketImage) {
+            if (ticketImage != null) {
                 ticketImage.gameObject.SetActive(hasCompletedTicket);
             }
             
             bool showTodayTextToday = isToday && hasCompletedTicket;
-            bool hasTodayText = todayText != null;
-            if (hasTodayText) {
+            if (todayText != null) {
                 todayText.gameObject.SetActive(showTodayTextToday);
             }
             
-            bool hasCurrentDayImage = currentDayImage != null;
-            if (hasCurrentDayImage) {
+            if (currentDayImage != null) {
                 currentDayImage.gameObject.SetActive(isToday);
             }
-            bool hasStatusImage = statusImage != null;
-            if (hasStatusImage) {
+            if (statusImage != null) {
                 statusImage.sprite = isToday ? thumbsSprite : checkSprite;
                 statusImage.gameObject.SetActive(hasCompletedTicket);
             }

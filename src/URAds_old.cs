@@ -435,9 +435,7 @@ public sealed class URAds_old : Singleton<URAds_old> {
         // for TESTING in editor... always trigger the SUCCESS callback.
         if (Constants.IS_EDITOR) {
 
-            bool crossPromoEnabled = CrossPromoVideosEnabled();
-
-            if (crossPromoEnabled) {
+            if (CrossPromoVideosEnabled()) {
 
                 if (adType == global::adType.RewardVideo) {
 

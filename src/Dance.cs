@@ -39,7 +39,7 @@ public class Dance : MonoBehaviour
 		{
 			for (int i = 0; i < weights.Length; i++)
 			{
-				float noise = Mathf.Clamp01(Mathf.PerlinNoise(time, (float)i + 0.5f));
+				float noise = Mathf.Clamp01(Mathf.PerlinNoise(time, i + 0.5f));
 				weights[i] = Mathf.Pow(noise, Power);
 				weightSum += weights[i];
 			}
@@ -50,7 +50,7 @@ public class Dance : MonoBehaviour
 			{
 				// Phases are spread evenly over one cycle. With 4 slots, the offsets are 0, π/2, π
 				// and 3π/2.
-				float wave = Mathf.Sin((time + (float)j / (float)weights.Length * 2f) * Mathf.PI);
+				float wave = Mathf.Sin((time + (float)j / weights.Length * 2f) * Mathf.PI);
 				weights[j] = Mathf.Pow((wave + 1f) / 2f, Power);
 				weightSum += weights[j];
 			}

@@ -201,7 +201,7 @@ public class RewardManager : SingleSceneSingleton<RewardManager>
                 {
                     rewardsScreen.SetRewards(rewards, offerDouble);
                     rewardsScreen.ShowDailyBonusGrid(source == RewardSource.DailyBonus);
-                    doubleShownRewards = offerDouble ? () => DoubleRewards(reward, location, itemId) : (Action)null;
+                    doubleShownRewards = offerDouble ? () => DoubleRewards(reward, location, itemId) : null;
                 };
                 break;
         }

@@ -330,7 +330,7 @@ public class TrackPiece : Piece {
 		Vector4[] tangents = filterMesh.tangents;
 
 		for ( i = 0 ; i < filterMesh.vertexCount ; i++ ) {
-			Matrix4x4 matrix = EvaluateUpFrame( (double)vertices[i].x );
+			Matrix4x4 matrix = EvaluateUpFrame( vertices[i].x );
 			// uv2.x of the source segment is the blend weight toward the next knot, so subtracting
 			// it recovers the segment's first knot index.
 			float normalizedX = ( vertices[i].x / SegmentSet.SegmentLength ) + 0.5f;
@@ -413,7 +413,7 @@ public class TrackPiece : Piece {
 		Vector4[] tangents = new Vector4[clVertexcount];
 
 		for ( i = 0 ; i < clVertexcount ; i++ ) {
-			Matrix4x4 matrix = EvaluateUpFrame( (double)vertices[i].x );
+			Matrix4x4 matrix = EvaluateUpFrame( vertices[i].x );
 			float normalizedX = 0;
 			if ( SegmentSet != null ) {
 				normalizedX = ( vertices[i].x / SegmentSet.SegmentLength ) + 0.5f;

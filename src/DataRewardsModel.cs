@@ -216,7 +216,7 @@ public class DataRewardsModel
 	{
 		// Normal and UserCreated reward a value at or below the requirement; any other mode needs
 		// a value at or above it.
-		return (levelType == GameMode.Normal || levelType == GameMode.UserCreated) ? (value <= (float)requirement) : (value >= (float)requirement);
+		return (levelType == GameMode.Normal || levelType == GameMode.UserCreated) ? (value <= requirement) : (value >= requirement);
 	}
 
 	public int GetSingleXPRewardForStar(int starNumber, GameMode levelType)

@@ -33,7 +33,7 @@ public class Sunburst : MaskableGraphic
 		// fan.
 		for (int i = 0; i < resolution + 1; i++)
 		{
-			float fraction = (float)i / (float)resolution;
+			float fraction = (float)i / resolution;
 			float angle = fraction * 2f * Mathf.PI;
 			// Half the rect size gives an ellipse filling the rect; 100 by 50 gives radii 50 and
 			// 25.

@@ -111,7 +111,7 @@ namespace UnityEngine.UI.Extensions
 				{
 					// With graphic alpha on, the shadow alpha is scaled by the vertex alpha: 128 *
 					// 128 / 255 = 64.
-					shadowColor.a = (byte)((int)shadowColor.a * (int)verts[i].color.a / 255);
+					shadowColor.a = (byte)(shadowColor.a * verts[i].color.a / 255);
 				}
 				item.color = shadowColor;
 				verts[i] = item;
@@ -142,7 +142,7 @@ namespace UnityEngine.UI.Extensions
 			{
 				// Shrinks the offset in step with best-fit text. A used size of 20 with a max size
 				// of 41 gives 20 / 40 = 0.5.
-				bestFitScale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (float)(text.resizeTextMaxSize - 1);
+				bestFitScale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (text.resizeTextMaxSize - 1);
 			}
 			float distanceX = this.effectDistance.x * bestFitScale;
 			float distanceY = this.effectDistance.y * bestFitScale;

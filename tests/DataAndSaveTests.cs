@@ -335,7 +335,7 @@ public class DataAndSaveTests : GameTest
 
 		local.DailyLogins.dailyLoginData.dailyLoginCount = 3;
 		serverCopy.DailyLogins.dailyLoginData.dailyLoginCount = 5;
-		Assert.Equal(5, (int)PlayerDailyLoginModel.Merge(local.DailyLogins, serverCopy.DailyLogins).DailyLoginCount);
+		Assert.Equal(5, PlayerDailyLoginModel.Merge(local.DailyLogins, serverCopy.DailyLogins).DailyLoginCount);
 
 		local.LevelScores.SetLevelResult(1, 100, 50f, false);
 		serverCopy.LevelScores.SetLevelResult(1, 80, 40f, true);

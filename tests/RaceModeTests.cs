@@ -177,11 +177,11 @@ public class RaceModeTests : RaceTest
 		Matchmake();
 		Assert.Equal("Far", Challenge.Opponent.PlayerName); // now nearest the player's own 1000
 		Assert.Equal(new[] { "Far", Player.DeviceId, "Closest", "Near" }, Challenge.Leaderboard.Select(r => r.UserId));
-		Assert.Equal(new[] { 1, 2, 3, 4 }, Challenge.Leaderboard.Select(r => (int)r.Rank));
+		Assert.Equal(new[] { 1, 2, 3, 4 }, Challenge.Leaderboard.Select(r => r.Rank));
 
 		server.UtcNow = () => DateTime.UtcNow.AddDays(1);
 		Matchmake();
-		Assert.Equal(2, (int)Challenge.LastRank.Rank);
+		Assert.Equal(2, Challenge.LastRank.Rank);
 		Assert.Null(Challenge.Opponent);
 	}
 

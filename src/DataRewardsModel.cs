@@ -1,9 +1,11 @@
+using System.Collections.Generic;
+
 [System.Serializable]
 public class DataRewardsModel
 {
-	public System.Collections.Generic.List<DataRewards> collection = new System.Collections.Generic.List<DataRewards>();
-	private System.Collections.Generic.Dictionary<string, DataRewards> cachedCollection = new System.Collections.Generic.Dictionary<string, DataRewards>();
-	private System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SingleReward>> cachedSingleRewardCollection = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<SingleReward>>();
+	public List<DataRewards> collection = new List<DataRewards>();
+	private Dictionary<string, DataRewards> cachedCollection = new Dictionary<string, DataRewards>();
+	private Dictionary<string, List<SingleReward>> cachedSingleRewardCollection = new Dictionary<string, List<SingleReward>>();
 
 	public DataRewardsModel()
 	{
@@ -13,7 +15,7 @@ public class DataRewardsModel
 	/// Dictionary.Add throws on a repeated identifier, so two packs sharing an identifier make
 	/// construction fail.
 	/// </summary>
-	public DataRewardsModel(System.Collections.Generic.List<DataRewards> data)
+	public DataRewardsModel(List<DataRewards> data)
 	{
 		this.cachedCollection.Clear();
 		this.collection = data;
@@ -96,7 +98,7 @@ public class DataRewardsModel
 				{
 					','
 				});
-				System.Collections.Generic.List<string> rideIds = new System.Collections.Generic.List<string>();
+				List<string> rideIds = new List<string>();
 				for (int j = 0; j < prizeIds.Length; j++)
 				{
 					string prizeId = prizeIds[j].Trim();
@@ -136,9 +138,9 @@ public class DataRewardsModel
 		throw new System.Exception("The specified powerup could not be found in the datasheet. powerupIdentifier = " + powerupIdentifier);
 	}
 
-	public System.Collections.Generic.List<SingleReward> GetSingleRewardCollectionById(string identifier)
+	public List<SingleReward> GetSingleRewardCollectionById(string identifier)
 	{
-		System.Collections.Generic.List<SingleReward> rewards = null;
+		List<SingleReward> rewards = null;
 		if (string.IsNullOrEmpty(identifier))
 		{
 			UnityEngine.Debug.LogError("No identifier has been set, we can't find any rewards!");
@@ -153,7 +155,7 @@ public class DataRewardsModel
 		DataRewards pack = this.GetById(identifier);
 		if (pack == null || pack.rewardData == null)
 		{
-			rewards = new System.Collections.Generic.List<SingleReward>();
+			rewards = new List<SingleReward>();
 		}
 		else
 		{
@@ -165,7 +167,7 @@ public class DataRewardsModel
 
 	public bool RewardIsInRewardKey(string rewardKey, string identifier)
 	{
-		System.Collections.Generic.List<SingleReward> rewards = this.GetSingleRewardCollectionById(rewardKey);
+		List<SingleReward> rewards = this.GetSingleRewardCollectionById(rewardKey);
 		for (int i = 0; i < rewards.Count; i++)
 		{
 			SingleReward singleReward = rewards[i];

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace UnityEngine.UI.Extensions
 {
 	/// <summary>
@@ -91,7 +93,7 @@ namespace UnityEngine.UI.Extensions
 		/// slot with the shifted, recoloured copy. The untouched vertices therefore always end up
 		/// after the shadows and draw on top.
 		/// </summary>
-		private void ApplyShadowZeroAlloc(System.Collections.Generic.List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
+		private void ApplyShadowZeroAlloc(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
 			int neededCapacity = verts.Count * 2;
 			if (verts.Capacity < neededCapacity)
@@ -118,7 +120,7 @@ namespace UnityEngine.UI.Extensions
 			}
 		}
 
-		private void ApplyShadow(System.Collections.Generic.List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
+		private void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
 			int neededCapacity = verts.Count * 2;
 			if (verts.Capacity < neededCapacity)
@@ -134,7 +136,7 @@ namespace UnityEngine.UI.Extensions
 			{
 				return;
 			}
-			System.Collections.Generic.List<UIVertex> verts = new System.Collections.Generic.List<UIVertex>();
+			List<UIVertex> verts = new List<UIVertex>();
 			vh.GetUIVertexStream(verts);
 			Text text = base.GetComponent<Text>();
 			float bestFitScale = 1f;

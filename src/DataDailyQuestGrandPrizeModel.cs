@@ -1,11 +1,12 @@
 using ExtensionMethods;
+using System.Collections.Generic;
 
 [System.Serializable]
 public class DataDailyQuestGrandPrizeModel
 {
-	public System.Collections.Generic.List<DataDailyQuestGrandPrize> data = new System.Collections.Generic.List<DataDailyQuestGrandPrize>();
+	public List<DataDailyQuestGrandPrize> data = new List<DataDailyQuestGrandPrize>();
 
-	public DataDailyQuestGrandPrizeModel(System.Collections.Generic.List<DataDailyQuestGrandPrize> data)
+	public DataDailyQuestGrandPrizeModel(List<DataDailyQuestGrandPrize> data)
 	{
 		this.data = data;
 	}

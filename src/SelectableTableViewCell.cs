@@ -311,7 +311,7 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 							{
 								if (hasCharacterIconOverride)
 								{
-									mainImage.rectTransform.sizeDelta = new Vector2(256, sprite.texture.height );
+									mainImage.rectTransform.sizeDelta = new Vector2(Constants.C_FIXED_CHARACTER_WIDTH, sprite.texture.height );
 								}
 								else
 								{

@@ -41,7 +41,7 @@ public class SimpleMotion : UpdatableMonoBehaviour
 			angularVelocity = value;
 			// Rotation speed in degrees per second, converted from the radians-per-second vector
 			// length; 1 rad/s gives about 57.3 degrees.
-			angularVelocityMagnitudeDeg = angularVelocity.magnitude * 57.29578f;
+			angularVelocityMagnitudeDeg = angularVelocity.magnitude * Mathf.Rad2Deg;
 		}
 	}
 

@@ -1,4 +1,4 @@
-// The studio's in-house namespaces that src imports but takes no type from.
+// The studio's in-house namespaces that the game's scripts import but take no type from.
 namespace TSUtils { }
 namespace TSIAP { }
 namespace TSSGUI { }

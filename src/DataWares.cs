@@ -1,5 +1,5 @@
 /// <summary>
-/// Store wares record; src only imports it (using static), no member is read.
+/// Store wares record; the game only imports it (using static), no member is read.
 /// </summary>
 public class DataWares
 {

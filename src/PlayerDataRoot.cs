@@ -1,5 +1,5 @@
 // The player's save: the root object (PlayerData) that DataManager loads, saves as JSON and merges with the
-// server copy. Its parts are src's Player*Model classes. (PlayerData.cs of the first commit holds two of its records.)
+// server copy. Its parts are the Player*Model classes. (PlayerData.cs holds two of its records.)
 using System;
 using System.Collections.Generic;
 using UnityEngine;

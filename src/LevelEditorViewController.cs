@@ -1,4 +1,4 @@
-// The level editor's screen over the race HUD. src only pushes it (GameHUDViewController.ShowLevelEditor).
+// The level editor's screen over the race HUD. The game only pushes it (GameHUDViewController.ShowLevelEditor).
 using TSGUI;
 
 public class LevelEditorViewController : TSViewController

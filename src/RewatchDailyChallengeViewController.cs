@@ -1,4 +1,4 @@
-// The screen shown at the end of a watched daily challenge run. src only pushes it (GameHUDViewController.ShowGameResults).
+// The screen shown at the end of a watched daily challenge run. The game only pushes it (GameHUDViewController.ShowGameResults).
 using TSGUI;
 
 public class RewatchDailyChallengeViewController : TSViewController

@@ -13,7 +13,7 @@ public class SelectionRecommendedDisplay : MonoBehaviour
 
     private string shownIdentifier;
 
-    // showRecommendedState false (src passes it for the ride) hides both recommendation marks.
+    // showRecommendedState false (as passed for the ride) hides both recommendation marks.
     public void UpdateDisplay(SelectionType type, LevelSelectionType levelType, string identifier, bool forced, bool showRecommendedState = true)
     {
         bool isCharacter = type == SelectionType.Character;

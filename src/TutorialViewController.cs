@@ -1,5 +1,5 @@
 // The tutorial's character selection screen the main menu pushes while the tutorial is due. The tutorial's own
-// screens and scene are not in src; the player may skip it (src's PopupSkipTutorial dialog): the tutorial counts as
+// screens and scene are not among these scripts; the player may skip it (the PopupSkipTutorial dialog): the tutorial counts as
 // played, and the menu opens anew as for a player who has played it.
 using TSGUI;
 

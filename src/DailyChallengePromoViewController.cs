@@ -1,4 +1,4 @@
-// The daily challenge promo popup the main menu pushes when PromoScreenShower picks that promo. src only pushes it.
+// The daily challenge promo popup the main menu pushes when PromoScreenShower picks that promo. The game only pushes it.
 using TSGUI;
 
 public class DailyChallengePromoViewController : TSViewController

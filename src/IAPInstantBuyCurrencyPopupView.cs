@@ -41,7 +41,7 @@ public class IAPInstantBuyCurrencyPopupView : BoostView
         Show(Offer.Diamonds, diamondCost - PlayerData.Currencies.currencyData.diamondAmount, onClosed, null);
     }
 
-    // src always passes false as the second argument; no caller shows what true would change.
+    // Every caller passes false as the second argument; no caller shows what true would change.
     public void ShowBuyGoldPopup(int goldCost, bool unusedFlag, Action<int> onNotEnoughDiamonds)
     {
         Show(Offer.Gold, goldCost - PlayerData.Currencies.currencyData.goldAmount, null, onNotEnoughDiamonds);

@@ -9,14 +9,14 @@ public class AnimationCycleOffset : ResettableComponent
 
     protected void Start()
     {
-        Animator = base.GetComponent<Animator>();
+        Animator = GetComponent<Animator>();
         ResetAnimation();
     }
 
     private void OnEnable()
     {
         // OnEnable runs before Start, so the Animator is fetched here as well.
-        Animator = base.GetComponent<Animator>();
+        Animator = GetComponent<Animator>();
         ResetAnimation();
     }
 

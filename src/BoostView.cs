@@ -125,6 +125,6 @@ public abstract class BoostView : MonoBehaviour
 	public void DisableGameObject()
 	{
 		IsShowing = false;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

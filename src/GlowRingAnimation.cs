@@ -35,7 +35,7 @@ public class GlowRingAnimation : MonoBehaviour
 			}
 			_Visible = value;
 			// While inactive, only the flag and particles change; Animation keeps its last value.
-			if (base.gameObject.activeInHierarchy)
+			if (gameObject.activeInHierarchy)
 			{
 				if (ActiveAnimation != null)
 				{
@@ -76,7 +76,7 @@ public class GlowRingAnimation : MonoBehaviour
 				// This is an ease-out. At 0.5, scale is 0.75, so localScale becomes (0.75, 1.33,
 				// 0.75).
 				float scale = 1f - Mathf.Pow(1f - _Animation, 2f);
-				base.transform.localScale = new Vector3(scale, 1f / scale, scale);
+				transform.localScale = new Vector3(scale, 1f / scale, scale);
 			}
 		}
 	}

@@ -27,7 +27,7 @@ public class PlatformSpecificObject : MonoBehaviour
 		}
 		if (isActive != null)
 		{
-			base.gameObject.SetActive(isActive.Value);
+			gameObject.SetActive(isActive.Value);
 		}
 	}
 

@@ -50,7 +50,7 @@ public class SimpleMotion : UpdatableMonoBehaviour
 		// Copies the serialized fields through the setters so both caches are filled before the
 		// first update.
 		velocity = Velocity;
-		_transform = base.transform;
+		_transform = transform;
 		AngularVelocity = angularVelocity;
 	}
 

@@ -13,9 +13,9 @@ public class Tumble : MonoBehaviour
     {
         if (this.Reset)
         {
-            base.transform.localRotation = Quaternion.identity;
+            transform.localRotation = Quaternion.identity;
             this.Reset = false;
         }
-        base.transform.Rotate(this.Angles * Time.deltaTime);
+        transform.Rotate(this.Angles * Time.deltaTime);
     }
 }

@@ -138,7 +138,7 @@ namespace UnityEngine.UI.Extensions
 			}
 			List<UIVertex> verts = new List<UIVertex>();
 			vh.GetUIVertexStream(verts);
-			Text text = base.GetComponent<Text>();
+			Text text = GetComponent<Text>();
 			float bestFitScale = 1f;
 			if (text && text.resizeTextForBestFit)
 			{

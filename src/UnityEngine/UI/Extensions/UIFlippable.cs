@@ -41,12 +41,12 @@ namespace UnityEngine.UI.Extensions
 		/// </summary>
 		protected void OnValidate()
 		{
-			base.GetComponent<Graphic>().SetVerticesDirty();
+			GetComponent<Graphic>().SetVerticesDirty();
 		}
 
 		public void ModifyMesh(VertexHelper verts)
 		{
-			RectTransform rectTransform = (RectTransform)base.transform;
+			RectTransform rectTransform = (RectTransform)transform;
 			for (int i = 0; i < verts.currentVertCount; i++)
 			{
 				UIVertex vertex = default(UIVertex);

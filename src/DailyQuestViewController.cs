@@ -140,15 +140,15 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     /// their update methods pick backgrounds or status icons.
     /// </summary>
     private void SetSpriteValues() {
-        for (int q = 0; q < ticketItems.Count; q++) {
-            TicketItem ticketItem = ticketItems[q];
+        for (int i = 0; i < ticketItems.Count; i++) {
+            TicketItem ticketItem = ticketItems[i];
             if (ticketItem == null) {
                 continue;
             }
             ticketItem.UpdateSpriteImages(ticketSprite, checkSprite, thumbsSprite);
         }
-        for (int w = 0; w < questPanels.Count; w++) {
-            QuestPanel panel = questPanels[w];
+        for (int i = 0; i < questPanels.Count; i++) {
+            QuestPanel panel = questPanels[i];
             if (panel == null) {
                 continue;
             }
@@ -200,12 +200,12 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     /// </summary>
     private void UpdateQuestItems() {
         List<URQuest> allQuests = QuestManager.GetAllQuests();
-        for (int q = 0; q < questPanels.Count; q++) {
-            QuestPanel panel = questPanels[q];
+        for (int i = 0; i < questPanels.Count; i++) {
+            QuestPanel panel = questPanels[i];
             if (panel == null) {
                 continue;
             }
-            URQuest quest = allQuests.Find(_ => _.SlotIndex == q);
+            URQuest quest = allQuests.Find(q => q.SlotIndex == i);
             bool isActive = quest != null;
             // If this slot is active, update the values and check for claimability
             panel.UpdateAvailability(isActive);
@@ -256,12 +256,12 @@ public class DailyQuestViewController : TSGUI.TSViewController {
     private IEnumerator StartQuestPanelEffects() {
         int duration = 1;
         List<URQuest> questList = QuestManager.GetAllQuests();
-        for (int q = 0; q < questPanels.Count; q++) {
-            QuestPanel panel = questPanels[q];
+        for (int i = 0; i < questPanels.Count; i++) {
+            QuestPanel panel = questPanels[i];
             if (panel == null) {
                 continue;
             }
-            URQuest quest = questList.Find(_ => _.SlotIndex == q);
+            URQuest quest = questList.Find(q => q.SlotIndex == i);
             if (quest == null) {
                 continue;
             }
@@ -417,12 +417,12 @@ public class DailyQuestViewController : TSGUI.TSViewController {
 
     private void UpdateQuestpanelEffects() {
         List<URQuest> allQuests = QuestManager.GetAllQuests();
-        for (int q = 0; q < questPanels.Count; q++) {
-            QuestPanel panel = questPanels[q];
+        for (int i = 0; i < questPanels.Count; i++) {
+            QuestPanel panel = questPanels[i];
             if (panel == null) {
                 continue;
             }
-            URQuest quest = allQuests.Find(_ => _.SlotIndex == q);
+            URQuest quest = allQuests.Find(q => q.SlotIndex == i);
 
             // Start new quest effects if needed
             if (quest != null && quest.IsNewQuest) {
@@ -475,7 +475,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
 
     public void OnClickedClaimQuestReward(int index) {
         List<URQuest> questList = QuestManager.GetAllQuests();
-        URQuest quest = questList.Find(_ => _.SlotIndex == index);
+        URQuest quest = questList.Find(q => q.SlotIndex == index);
         if (quest == null) {
             return;
         }
@@ -497,7 +497,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
             return;
         }
         List<URQuest> questList = QuestManager.GetAllQuests();
-        URQuest quest = questList.Find(_ => _.SlotIndex == index);
+        URQuest quest = questList.Find(q => q.SlotIndex == index);
         if (quest == null) {
             return;
         }
@@ -505,7 +505,7 @@ public class DailyQuestViewController : TSGUI.TSViewController {
             string questIdentifier = quest.Identifier;
             bool success = QuestManager.TryReplaceQuest(questIdentifier);
             // Find index after the change, as the index shifts for the effect
-            quest = questList.Find(_ => _.SlotIndex == index);
+            quest = questList.Find(q => q.SlotIndex == index);
             quest.ResetIsNewQuest();
             // The effect is played only when a panel exists for that slot.
             if (questPanels.IsInRange(quest.SlotIndex)) {

@@ -180,9 +180,7 @@ public sealed class SocialNetworkFacebook : BaseSocialNetwork {
 		var response = activeLoginRequest.GetResponse();
 
 		if (string.IsNullOrEmpty(response.Error) && response.content != null) {
-			var parsedResult = response.content;
-
-			GameController.PlayerData.SetLoginToken(parsedResult.LoginToken);
+			GameController.PlayerData.SetLoginToken(response.content.LoginToken);
 
 			// A first connection grants the reward, tagged "Menu" when the main menu is active and
 			// "Ingame" otherwise.

@@ -27,7 +27,7 @@ public class DataQuest
     public string conditionIdentifier;
 
     /// <summary>
-    /// minimum rank needed to accept this this.
+    /// minimum rank needed to accept this quest.
     /// </summary>
     public int requiredRank;
 

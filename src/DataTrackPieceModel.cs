@@ -47,13 +47,13 @@ public class DataTrackPieceModel
             return true;
         }
 
-        var data = GetById(identifier);
+        var trackPiece = GetById(identifier);
 
-        if (data == null)
+        if (trackPiece == null)
         {
             return false;
         }
 
-        return data.visibleForUser;
+        return trackPiece.visibleForUser;
     }
 }

@@ -140,11 +140,11 @@ public class PlayerWorldmapUnlocksModel{
 
 			if(index < result.data.Count){
 				PlayerWorldmapUnlock current = result.data[index];
-				PlayerWorldmapUnlock mergeTarget = secondary.data[i];
+				PlayerWorldmapUnlock secondaryUnlock = secondary.data[i];
 
 				// A level counts as unlocked if either copy unlocked it. The gate-shown flag keeps
 				// the primary's value.
-				current.isUnlocked = (bool)current.isUnlocked || (bool)mergeTarget.isUnlocked;
+				current.isUnlocked = (bool)current.isUnlocked || (bool)secondaryUnlock.isUnlocked;
 			}else{
 				// A secondary entry with no match is added as the same object, not a copy.
 				result.data.Add(secondary.data[i]);

@@ -67,8 +67,8 @@ public class TSLabelLocalization : MonoBehaviour {
 
 		// With localization off, the raw key is shown, cut to maxCharacters.
 		if (!global::TSLocalization.IsLocalizationEnabled) {
-			string clampTranslation = ClampText(key);
-			text.text = forceUppercase ? clampTranslation.ToUpper () : clampTranslation;
+			string clampedKey = ClampText(key);
+			text.text = forceUppercase ? clampedKey.ToUpper () : clampedKey;
 			return;
 		}
 

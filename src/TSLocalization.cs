@@ -69,8 +69,8 @@ public class TSLocalization : Singleton<TSLocalization> {
 
 		if (newValue != null) {
 
-			// Reads Resources/Localization/<fileName>; a missing asset leaves t null and throws on
-			// t.text.
+			// Reads Resources/Localization/<fileName>; a missing asset leaves translationFile null and
+			// throws on translationFile.text.
 			TextAsset translationFile = Resources.Load<TextAsset>(LOCALIZATION_FILE_LOCATION + newValue.fileName);
 			TranslationData data = JsonUtility.FromJson<TranslationData>(translationFile.text);
 

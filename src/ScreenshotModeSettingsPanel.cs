@@ -19,10 +19,10 @@ public sealed class ScreenshotModeSettingsPanel : MonoBehaviour
         get { return this.gameObject.activeSelf; }
     }
 
-    public void SetActive(bool Active)
+    public void SetActive(bool active)
     {
-        this.gameObject.SetActive(Active);
-        if (Active)
+        this.gameObject.SetActive(active);
+        if (active)
         {
             this.UpdateSensitivityScaleSlider();
             this.UpdateButtonGraphics();
@@ -85,17 +85,17 @@ public sealed class ScreenshotModeSettingsPanel : MonoBehaviour
 
     public void UpdateButtonGraphics()
     {
-        Image Img;
+        Image image;
 
         // Casts assume every button's target graphic is an Image.
-        Img = (Image)this.ToggleGameHUDButton.targetGraphic;
-        Img.sprite = this.Main.RenderGameHUD ? this.ButtonSpriteEnabled : this.ButtonSpriteDisabled;
+        image = (Image)this.ToggleGameHUDButton.targetGraphic;
+        image.sprite = this.Main.RenderGameHUD ? this.ButtonSpriteEnabled : this.ButtonSpriteDisabled;
 
-        Img = (Image)this.ToggleKeepTransformButton.targetGraphic;
-        Img.sprite = this.Main.KeepTransform ? this.ButtonSpriteEnabled : this.ButtonSpriteDisabled;
+        image = (Image)this.ToggleKeepTransformButton.targetGraphic;
+        image.sprite = this.Main.KeepTransform ? this.ButtonSpriteEnabled : this.ButtonSpriteDisabled;
 
-        Img = (Image)this.SnowParticleButton.targetGraphic;
-        Img.sprite = this.SnowParticleEnabled ? this.ButtonSpriteEnabled : this.ButtonSpriteDisabled;
+        image = (Image)this.SnowParticleButton.targetGraphic;
+        image.sprite = this.SnowParticleEnabled ? this.ButtonSpriteEnabled : this.ButtonSpriteDisabled;
 
     }
 }

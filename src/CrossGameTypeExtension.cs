@@ -68,7 +68,7 @@ public static class CrossGameTypeExtension
                 case CrossGameType.ThrillRush:
                     // This Android entry already holds a full link, so it is returned as is
                     // instead of being formatted.
-                    return @APPID_ANDROID_THRILLRUSH;
+                    return APPID_ANDROID_THRILLRUSH;
                 case CrossGameType.MyDolphinShow:
                     return string.Format(UNIFIED_LINK_FORMAT, APPID_ANDROID_MYDOLPHINSHOW);
             }

@@ -43,7 +43,7 @@ namespace ExtensionMethods
 
             if (c is CapsuleCollider)
             {
-                var cap = (c as CapsuleCollider);
+                var cap = c as CapsuleCollider;
                 // Cube root of r squared times half height, a size scale rather than the capsule's
                 // true radius.
                 return Mathf.Pow(cap.radius * cap.radius * cap.height * 0.5f, 1.0f / 3.0f);
@@ -52,7 +52,7 @@ namespace ExtensionMethods
 
             if (c is BoxCollider)
             {
-                var box = (c as BoxCollider);
+                var box = c as BoxCollider;
                 return Mathf.Pow(box.size.x * box.size.y * box.size.z, 1.0f / 3.0f) * 0.5f;
             }
 
@@ -64,14 +64,14 @@ namespace ExtensionMethods
         {
             if (c is SphereCollider)
             {
-                var sp = (c as SphereCollider);
+                var sp = c as SphereCollider;
                 // 4.18879 is 4π/3, the sphere volume factor.
                 return sp.radius * sp.radius * sp.radius * 4.18879f;
             }
 
             if (c is CapsuleCollider)
             {
-                var ca = (c as CapsuleCollider);
+                var ca = c as CapsuleCollider;
                 // 2.094395 is 2π/3.
                 return ca.radius * ca.radius * ca.height*2.094395f;
             }
@@ -79,7 +79,7 @@ namespace ExtensionMethods
 
             if (c is BoxCollider)
             {
-                var bo = (c as BoxCollider);
+                var bo = c as BoxCollider;
                 // 0.5235988 is π/6, giving the volume of the ellipsoid inscribed in the box; a
                 // unit box gives about 0.524.
                 return bo.size.x * bo.size.y * bo.size.z*0.5235988f;

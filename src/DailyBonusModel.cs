@@ -26,7 +26,7 @@ public class DailyBonusModel : DataSheetModel<DailyBonusRecord, DailyBonusRecord
     public DataReward GetDailyBonus(int day)
     {
         DailyBonusIdentifier identifier;
-        switch(((day - 1) % 7))
+        switch((day - 1) % 7)
         {
             case 0:
                 identifier = DailyBonusIdentifier.Day1;

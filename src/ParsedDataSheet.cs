@@ -12,7 +12,7 @@ using UnityEngine;
 public class ParsedDataSheet
 {
 	/// <summary>
-	/// The shipped sheet, a TextAsset under Resources (src/Resources/DataSheet/DataSheet.json).
+	/// The shipped sheet, a TextAsset under Resources (DataSheet/DataSheet.json).
 	/// </summary>
 	public const string RESOURCE_PATH = "DataSheet/DataSheet";
 

@@ -50,7 +50,7 @@ namespace ExtensionMethods
 	        Vector3 T, N, B;
 	        Matrix4x4 m = Matrix4x4.identity;
 		
-	        MeshCollider c = hit.collider as MeshCollider;
+	        MeshCollider meshCollider = hit.collider as MeshCollider;
 	        int polyIndex = hit.triangleIndex;
 	        Vector3 normal;
 	        Vector3 tangent;
@@ -68,9 +68,9 @@ namespace ExtensionMethods
 	        }
 	
 	        // A convex collider reports no triangle (index -1), so it takes the fallback frame.
-	        if (c!= null && c.sharedMesh != null && polyIndex >= 0)
+	        if (meshCollider!= null && meshCollider.sharedMesh != null && polyIndex >= 0)
 	        {
-    	        Mesh currentMesh = c.sharedMesh;
+    	        Mesh currentMesh = meshCollider.sharedMesh;
                 CachedMeshData currentCachedMeshData;
                 if (!cachedMeshDictionary.TryGetValue(currentMesh, out currentCachedMeshData))
                 {//mesh not in cache
@@ -152,7 +152,7 @@ namespace ExtensionMethods
 		        m.SetColumn(2, B);
 		        m.SetColumn(3, hit.point + B*texCoords.x);
 	        }
-	        // Keeps the matrix affine, as GetColumn(3) writes a Vector4 whose w comes from the
+	        // Keeps the matrix affine, as SetColumn(3) writes a Vector4 whose w comes from the
 	        // Vector3.
 	        m.m33 = 1;
 	        return m;

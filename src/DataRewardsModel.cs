@@ -77,7 +77,7 @@ public class DataRewardsModel
 			{
 				// Spaces are stripped before splitting, so "a, b" gives {"a","b"}; an unmatched
 				// key gives an empty array.
-				return dataRewards.rewardData.otherPrizes.ToString().Replace(" ", string.Empty).Split(new char[]
+				return dataRewards.rewardData.otherPrizes.Replace(" ", string.Empty).Split(new char[]
 				{
 					','
 				});

@@ -39,7 +39,7 @@ using UnityEngine.UI;
                 switch (customDataType)
                 {
                     case CustomDataType.VERSION:
-                        text.text = string.Format(translation, Application.version.ToString());
+                        text.text = string.Format(translation, Application.version);
                         break;
 
                     // Only reachable if a serialized value outside the enum is stored.

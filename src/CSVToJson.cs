@@ -74,7 +74,7 @@ public static class CSVToJson
 	{
 		// ExplicitCapture drops the unnamed groups, so Groups[1] is the named group x. Doubled
 		// quotes inside a quoted field stay doubled.
-		return (from System.Text.RegularExpressions.Match m in Regex.Matches(line,
+		return (from Match m in Regex.Matches(line,
 			@"(((?<x>(?=[,\r\n]+))|""(?<x>([^""]|"""")+)""|(?<x>[^,\r\n]+)),?)",
 			RegexOptions.ExplicitCapture)
 			select m.Groups[1].Value).ToArray();

@@ -111,8 +111,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
 
     public Coroutine LoadASync(TrackLoadData track)
     {
-        List<TrackLoadData> tracks = new List<TrackLoadData>() { track };
-        return LoadAllASync(tracks);
+        return LoadAllASync(new List<TrackLoadData>() { track });
     }
 
     public Coroutine LoadAllASync(List<TrackLoadData> tracks)
@@ -595,8 +594,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
                 TrackContainer trackContainer = activeTrackContainers[i];
                 if (trackContainer == null) continue;
 
-                Bounds bounds = trackContainer.Bounds;
-                if (bounds.Contains(worldPos))
+                if (trackContainer.Bounds.Contains(worldPos))
                 {
                     return true;
                 }
@@ -942,8 +940,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
                     float offset = 3f;
 
                     Vector3 posOffset = Vector3.left * offset;
-                    Vector3 movedPosition = finishLine.transform.position + posOffset;
-                    position = movedPosition;
+                    position = finishLine.transform.position + posOffset;
                     cachedCheckpointPositions[key] = position;
                     rotation = finishLine.transform.rotation;
                     cachedCheckpointRotations[key] = rotation;
@@ -1088,8 +1085,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
     {
         for (int i = 0; i < tracks.Count; i++)
         {
-            TrackLoadData track = tracks[i];
-            ResetTrack(track);
+            ResetTrack(tracks[i]);
         }
 
         // The work is done synchronously; returning null lets callers yield on the result like a
@@ -1262,8 +1258,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
             {
                 if (checkPoint.Id == currentCheckpointIdentifier)
                 {
-                    int currentCheckpointOrder = checkPoint.owner.Data.CheckPointOrder;
-                    nextCheckpointOrder = currentCheckpointOrder + 1;
+                    nextCheckpointOrder = checkPoint.owner.Data.CheckPointOrder + 1;
                 }
             }
         }

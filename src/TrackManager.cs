@@ -809,7 +809,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         current.name = pieceData.Source;
 
         // Setting segment set
-        TrackPiece tpInstance = (current as TrackPiece);
+        TrackPiece tpInstance = current as TrackPiece;
         if (tpInstance)
         {
             SetTrackPieceInstanceSegmentSet(ref tpInstance);
@@ -1066,16 +1066,16 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
 
     private void ResetTrack(TrackLoadData track)
     {
-        for (int j = 0; j < track.buildingBlocks.Count; j++)
+        for (int i = 0; i < track.buildingBlocks.Count; i++)
         {
-            if (track.buildingBlocks[j] == null) continue;
+            if (track.buildingBlocks[i] == null) continue;
 
-            List<ResettableComponent> resettableComponents = track.buildingBlocks[j].ResettableComponents;
-            for (int k = 0; k < resettableComponents.Count; k++)
+            List<ResettableComponent> resettableComponents = track.buildingBlocks[i].ResettableComponents;
+            for (int j = 0; j < resettableComponents.Count; j++)
             {
-                if (resettableComponents[k] != null)
+                if (resettableComponents[j] != null)
                 {
-                    resettableComponents[k].ResetComponent();
+                    resettableComponents[j].ResetComponent();
                 }
             }
         }
@@ -1114,7 +1114,7 @@ public class TrackManager : SingleSceneSingleton<TrackManager>
         current.trackContainer = trackContainers[0];
 
         // Setting segment set
-        TrackPiece tpInstance = (current as TrackPiece);
+        TrackPiece tpInstance = current as TrackPiece;
         if (tpInstance)
         {
             SetTrackPieceInstanceSegmentSet(ref tpInstance);

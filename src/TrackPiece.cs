@@ -125,8 +125,7 @@ public class TrackPiece : Piece {
 		// Sorting the shared list by distance, then taking the first other piece whose end slot is
 		// free or already this one, gives the nearest candidate.
 		Pieces.Sort( ( TrackPiece p1, TrackPiece p2 ) => {
-			Vector3 p1StartVector = GetSnapVector( p1, true );
-			return p1StartVector.sqrMagnitude.CompareTo( GetSnapVector( p2, true ).sqrMagnitude );
+			return GetSnapVector( p1, true ).sqrMagnitude.CompareTo( GetSnapVector( p2, true ).sqrMagnitude );
 		} );
 
 		TrackPiece p1Start = null;
@@ -138,8 +137,7 @@ public class TrackPiece : Piece {
 		}
 
 		Pieces.Sort( ( TrackPiece p1, TrackPiece p2 ) => {
-			Vector3 p1EndVector = GetSnapVector( p1, false );
-			return p1EndVector.sqrMagnitude.CompareTo( GetSnapVector( p2, false ).sqrMagnitude );
+			return GetSnapVector( p1, false ).sqrMagnitude.CompareTo( GetSnapVector( p2, false ).sqrMagnitude );
 		} );
 		TrackPiece p2End = null;
 		for ( int i = 0 ; i < Pieces.Count ; i++ ) {

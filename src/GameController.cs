@@ -133,7 +133,7 @@ public class GameController : Singleton<GameController>
 
     void Start()
     {
-        onSkinShouldReload += new SkinReloadHandler(OnSkinShouldReload);
+        onSkinShouldReload += OnSkinShouldReload;
 
         DataManager.OnUpdatedPlayerData += OnPlayerDataGotUpdated;
 
@@ -552,7 +552,7 @@ public class GameController : Singleton<GameController>
 
         Debug.Log("GameController:SavePlayerData -> Datamanager:SavePlayerDataLocally (async)");
         System.Action<bool> cachedcallback = callback;
-        DataManager.SavePlayerDataLocally(asynchronously: true, new System.Action<bool>((success) => {
+        DataManager.SavePlayerDataLocally(asynchronously: true, (success) => {
             Debug.LogFormat("GameController:SavePlayerData -- SavePlayerDataLocally Callback - local player save succes:{0}", success);            
             if (success) {
                 // An online sync is attempted only after a successful local save, with a login
@@ -578,7 +578,7 @@ public class GameController : Singleton<GameController>
             if (cachedcallback != null) {
                 cachedcallback(success);
             }
-        }));
+        });
     }
 
     public void ResetPlayerData()

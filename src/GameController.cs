@@ -212,8 +212,7 @@ public class GameController : Singleton<GameController>
         // This only changes the in-memory statistics. The value is persisted with the next player
         // data save.
         float secondsPlayed = Time.realtimeSinceStartup - focusStartTime;
-        PlayerStatisticsModel stats = PlayerData.PlayerStatistics;
-        stats.totalPlayTime += secondsPlayed;
+        PlayerData.PlayerStatistics.totalPlayTime += secondsPlayed;
         focusStartTime = Time.realtimeSinceStartup;
     }
 
@@ -541,8 +540,7 @@ public class GameController : Singleton<GameController>
         
         if (PlayerData != null && PlayerData.didPlayTutorial)
         {
-			var socialAchievementsManager = Singleton<SocialAchievements>.Instance;
-			socialAchievementsManager.SetAchievementProgress(AchievementIdentifier.Tutorialcomplete, 100.0f);
+			Singleton<SocialAchievements>.Instance.SetAchievementProgress(AchievementIdentifier.Tutorialcomplete, 100.0f);
         }
 
         if (QuestManager != null)
@@ -983,9 +981,7 @@ public class GameController : Singleton<GameController>
         //special handling when tutorial is active, we need to unload it when we switch scenes due to memory performance issues.
         if (Tutorial.Instance.WillGetDeleted)
         {
-            int count = unloadScenes.Length + 1;
-
-            string[] newUnloadScenes = new string[count];
+            string[] newUnloadScenes = new string[unloadScenes.Length + 1];
             for (int i = 0; i < unloadScenes.Length; i++)
             {
                 newUnloadScenes[i] = unloadScenes[i];

@@ -46,31 +46,31 @@ public class Dance : MonoBehaviour
 		}
 		else
 		{
-			for (int j = 0; j < weights.Length; j++)
+			for (int i = 0; i < weights.Length; i++)
 			{
 				// Phases are spread evenly over one cycle. With 4 slots, the offsets are 0, π/2, π
 				// and 3π/2.
-				float wave = Mathf.Sin((time + (float)j / weights.Length * 2f) * Mathf.PI);
-				weights[j] = Mathf.Pow((wave + 1f) / 2f, Power);
-				weightSum += weights[j];
+				float wave = Mathf.Sin((time + (float)i / weights.Length * 2f) * Mathf.PI);
+				weights[i] = Mathf.Pow((wave + 1f) / 2f, Power);
+				weightSum += weights[i];
 			}
 		}
 		if (Normalized)
 		{
-			for (int k = 1; k < weights.Length; k++)
+			for (int i = 1; i < weights.Length; i++)
 			{
 				// Each weight is a share of a total that includes slot 0, so the applied weights
 				// sum to less than 100.
-				float weight = weights[k] / weightSum * 100f;
-				skinnedMeshRenderer.SetBlendShapeWeight(k - 1, weight);
+				float weight = weights[i] / weightSum * 100f;
+				skinnedMeshRenderer.SetBlendShapeWeight(i - 1, weight);
 			}
 		}
 		else
 		{
-			for (int l = 1; l < weights.Length; l++)
+			for (int i = 1; i < weights.Length; i++)
 			{
-				float weight = weights[l] * 100f;
-				skinnedMeshRenderer.SetBlendShapeWeight(l - 1, weight);
+				float weight = weights[i] * 100f;
+				skinnedMeshRenderer.SetBlendShapeWeight(i - 1, weight);
 			}
 		}
 	}

@@ -111,24 +111,24 @@ public class PackContentsDoubleLine : DataDrivenUI<PackContentsLineData>
 				if (rewards.rewardData.coinDoublerAmount > 0)
 				{
 					var secondRowHeight = secondDisplayContainer.sizeDelta.y;
-					var powerupDisplayInstanceCD = Instantiate(powerupDisplayPrefab, secondDisplayContainer);
-					powerupDisplayInstanceCD.SetData(new PowerupDisplayData(PowerupType.CoinDoubler, rewards.rewardData.coinDoublerAmount));
-					displayInstances.Add(powerupDisplayInstanceCD.gameObject);
+					var coinDoublerDisplayInstance = Instantiate(powerupDisplayPrefab, secondDisplayContainer);
+					coinDoublerDisplayInstance.SetData(new PowerupDisplayData(PowerupType.CoinDoubler, rewards.rewardData.coinDoublerAmount));
+					displayInstances.Add(coinDoublerDisplayInstance.gameObject);
 				}
 
 				if (rewards.rewardData.shieldAmount > 0)
 				{
 					var secondRowHeight = secondDisplayContainer.sizeDelta.y;
-					var powerupDisplayInstanceS = Instantiate(powerupDisplayPrefab, secondDisplayContainer);
-					powerupDisplayInstanceS.SetData(new PowerupDisplayData(PowerupType.Shield, rewards.rewardData.shieldAmount));
-					displayInstances.Add(powerupDisplayInstanceS.gameObject);
+					var shieldDisplayInstance = Instantiate(powerupDisplayPrefab, secondDisplayContainer);
+					shieldDisplayInstance.SetData(new PowerupDisplayData(PowerupType.Shield, rewards.rewardData.shieldAmount));
+					displayInstances.Add(shieldDisplayInstance.gameObject);
 				}
                 
                 if(rewards.rewardData.superHeroAmount>0)
 				{
-					var powerupDisplayInstanceS = Instantiate(powerupDisplayPrefab, secondDisplayContainer);
-					powerupDisplayInstanceS.SetData(new PowerupDisplayData(PowerupType.SuperHero, rewards.rewardData.superHeroAmount));
-					displayInstances.Add(powerupDisplayInstanceS.gameObject);
+					var superHeroDisplayInstance = Instantiate(powerupDisplayPrefab, secondDisplayContainer);
+					superHeroDisplayInstance.SetData(new PowerupDisplayData(PowerupType.SuperHero, rewards.rewardData.superHeroAmount));
+					displayInstances.Add(superHeroDisplayInstance.gameObject);
 
 				}
 				// Hides the second row when the pack grants none of the three powerups, so it

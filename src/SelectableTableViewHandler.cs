@@ -149,8 +149,7 @@ public sealed class SelectableTableViewHandler : MonoBehaviour, IEnhancedScrolle
                 break;
         }
 
-        var isVIP = PlayerData.ShouldShowVIP;
-        if (isVIP)
+        if (PlayerData.ShouldShowVIP)
         {
             selectables.Add(new DataSelectableVIP());
         }

@@ -24,9 +24,9 @@ public class CoroutineUtil
 	{
 		if (!WaitForSecondsICache.ContainsKey(seconds))
 		{
-			WaitForSeconds newVal = new WaitForSeconds(seconds);
-			WaitForSecondsICache.Add(seconds, newVal);
-			return newVal;
+			WaitForSeconds wait = new WaitForSeconds(seconds);
+			WaitForSecondsICache.Add(seconds, wait);
+			return wait;
 		}
 		else
 		{
@@ -38,9 +38,9 @@ public class CoroutineUtil
 	{
 		if (!WaitForSecondsFCache.ContainsKey(seconds))
 		{
-			WaitForSeconds newVal = new WaitForSeconds(seconds);
-			WaitForSecondsFCache.Add(seconds, newVal);
-			return newVal;
+			WaitForSeconds wait = new WaitForSeconds(seconds);
+			WaitForSecondsFCache.Add(seconds, wait);
+			return wait;
 		}
 		else
 		{

@@ -155,8 +155,8 @@ public class ParticleToTargetEmitter : MonoBehaviour
             if (emitCountLeft > 0)
             {
                 // Example: 10 left at 4 per frame emits 4, 4, then 2.
-                int count = emitCountLeft - emitPerFrame;
-                int emitCount = count <= 0 ? emitPerFrame + count : emitPerFrame;
+                int leftAfterFullFrame = emitCountLeft - emitPerFrame;
+                int emitCount = leftAfterFullFrame <= 0 ? emitPerFrame + leftAfterFullFrame : emitPerFrame;
                 pSystem.Emit(emitCount);
                 emitCountLeft -= emitCount;
             }

@@ -17,7 +17,7 @@ public static class FillAmountUtil {
     public static float OffsetFillAmount(float normalizedFillAmount, float actualMaxValue)
     {
         // Work out unused amount
-        var unusedAmount = (1.0f - actualMaxValue);
+        var unusedAmount = 1.0f - actualMaxValue;
 
         // Substract space on the left side
         normalizedFillAmount *= (1.0f - unusedAmount);

@@ -44,16 +44,16 @@ public class UpdatableManager : SingleSceneSingleton<UpdatableManager>
         float deltaTime = Time.deltaTime;
         for (updateIndex = 0; updateIndex < behaviourCount; ++updateIndex)
         {
-            UpdatableMonoBehaviour update = behaviours[updateIndex];
+            UpdatableMonoBehaviour updatable = behaviours[updateIndex];
 
             // Destroyed Unity objects compare equal to null, so entries destroyed without Remove
             // are skipped.
-            if (update == null)
+            if (updatable == null)
             {
                 continue;
             }
 
-            update.OnUpdate(deltaTime);
+            updatable.OnUpdate(deltaTime);
         }
     }
 }

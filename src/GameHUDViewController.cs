@@ -306,7 +306,7 @@ public sealed class GameHUDViewController : TSViewController
 
 	private void UpdateVisuals()
 	{
-		bool showScore = (GameController.GameMode == GameMode.DailyChallenge);
+		bool showScore = GameController.GameMode == GameMode.DailyChallenge;
 		if(UphillRushConsoleCommands.CHEAT_SHOW_SCORE == CheatStatus.ForcedDisabled)
 		{
 			showScore = false;
@@ -316,8 +316,8 @@ public sealed class GameHUDViewController : TSViewController
 			showScore = true;
 		}
 
-		bool isUserCreated = (GameController.GameMode == GameMode.UserCreated);
-		bool isDailyScoreChallenge = (GameController.GameMode == GameMode.DailyScoreChallenge);
+		bool isUserCreated = GameController.GameMode == GameMode.UserCreated;
+		bool isDailyScoreChallenge = GameController.GameMode == GameMode.DailyScoreChallenge;
 		
 		if(textGameScore != null)
 		{
@@ -343,7 +343,7 @@ public sealed class GameHUDViewController : TSViewController
 			iconGoldMediumNormal :
 			iconScore;
 
-		bool usingButtonControls = (PlayerData.activeControlType == PlayerControlType.Buttons);
+		bool usingButtonControls = PlayerData.activeControlType == PlayerControlType.Buttons;
 
 		if(rotateLeftButton != null)
 		{
@@ -516,7 +516,7 @@ public sealed class GameHUDViewController : TSViewController
 			textGoldAmount.text = cachedGoldAmount.ToString();
 		}
 
-		bool isUserCreated = (GameController.GameMode == GameMode.UserCreated);
+		bool isUserCreated = GameController.GameMode == GameMode.UserCreated;
 
 		float timeInSeconds;
 		// Daily modes show a countdown: a 60 s timer at 12.5 s of game time shows 47.5.
@@ -540,7 +540,7 @@ public sealed class GameHUDViewController : TSViewController
 
 		int furthestDistanceRounded = Mathf.RoundToInt(LevelManager.FurthestDistance);
 
-		bool showScore = (GameController.GameMode == GameMode.DailyChallenge || isUserCreated);
+		bool showScore = GameController.GameMode == GameMode.DailyChallenge || isUserCreated;
 		if(UphillRushConsoleCommands.CHEAT_SHOW_SCORE == CheatStatus.ForcedDisabled)
 		{
 			showScore = false;
@@ -616,8 +616,8 @@ public sealed class GameHUDViewController : TSViewController
 		}
 
 		int powerupCount = PlayerData.Powerups.GetSelectedPowerupCount();
-		bool showDiamondPrice = (powerupCount == 0);
-		bool gameStarted = (LevelManager.GameState == GameState.Playing);
+		bool showDiamondPrice = powerupCount == 0;
+		bool gameStarted = LevelManager.GameState == GameState.Playing;
 
 		string identifier = PlayerData.Powerups.GetSelectedPowerupIdentifier();
 
@@ -645,7 +645,7 @@ public sealed class GameHUDViewController : TSViewController
 
 		// Owned turbos can always be used. With none owned, the button looks active only if the
 		// player can afford one.
-		bool powerupIsActivatable = (!showDiamondPrice || PlayerData.Currencies.HasEnoughDiamondsForValue(powerup.diamondCost));
+		bool powerupIsActivatable = !showDiamondPrice || PlayerData.Currencies.HasEnoughDiamondsForValue(powerup.diamondCost);
 
 		if(imagePowerupButton != null)
 		{
@@ -673,7 +673,7 @@ public sealed class GameHUDViewController : TSViewController
 
 		// Cooldown state is read from the fill image rather than a flag. Anything that zeroes the
 		// fill also re-enables the colliders.
-		bool isOnCooldown = (imagePowerupCooldown.fillAmount != 0);
+		bool isOnCooldown = imagePowerupCooldown.fillAmount != 0;
 
 		if(buyTurboPowerupCollider != null)
 		{

@@ -184,7 +184,7 @@ public sealed class GameOverNoLivesViewController : TSViewController
 
         if (menuButton != null)
         {
-            menuButton.gameObject.SetActive(!isDailyChallenge && ((!isUser || !fromLevelEditor)) && !Tutorial.IsActive);
+            menuButton.gameObject.SetActive(!isDailyChallenge && (!isUser || !fromLevelEditor) && !Tutorial.IsActive);
         }
 
         if (backButton != null)

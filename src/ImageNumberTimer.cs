@@ -109,12 +109,12 @@ public class ImageNumberTimer : MonoBehaviour
 
         // From 100 minutes up, minutesTenths passes 9, so the lookup returns null and that digit
         // keeps its previous sprite.
-        int minutesTenths = (minutes / 10);
-        int minutesOnes = (minutes % 10);
-        int secondsTenths = (seconds / 10);
-        int secondsOnes = (seconds % 10);
-        int millisecondsTenths = (milliseconds / 10);
-        int millisecondsOnes = (milliseconds % 10);
+        int minutesTenths = minutes / 10;
+        int minutesOnes = minutes % 10;
+        int secondsTenths = seconds / 10;
+        int secondsOnes = seconds % 10;
+        int millisecondsTenths = milliseconds / 10;
+        int millisecondsOnes = milliseconds % 10;
 
         if (timerMinuteTenth != null)
         {

@@ -128,7 +128,7 @@ public class PopupUtil
 	{
 		get 
 		{
-			return (SingleSceneSingleton<PopupController>.Instance != null && SingleSceneSingleton<PopupController>.Instance.IsShowingAnyPopup);
+			return SingleSceneSingleton<PopupController>.Instance != null && SingleSceneSingleton<PopupController>.Instance.IsShowingAnyPopup;
 		}
 	}
 }

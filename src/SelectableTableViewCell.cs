@@ -153,7 +153,7 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 		}
 		if (textExclusive != null)
 		{
-			textExclusive.gameObject.SetActive((isExclusivePack && !isUnlocked));
+			textExclusive.gameObject.SetActive(isExclusivePack && !isUnlocked);
 			if (isExclusivePack && !isUnlocked)
 			{
 				textExclusive.text = TSLocalization.GetTranslation(exclusiveText, true);
@@ -175,7 +175,7 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 				bool isCooldownActive = !string.IsNullOrEmpty(pack.limitedOfferKey) && this.PlayerData.CooldownTimes.IsOnCooldown(pack.limitedOfferKey);
 				if (highlightEffectsContainer != null)
 				{
-					highlightEffectsContainer.enabled = (pack.highlightCell && isCooldownActive);
+					highlightEffectsContainer.enabled = pack.highlightCell && isCooldownActive;
 				}
 				// The sale banner shows while a limited offer is on cooldown or when an old price
 				// is set.

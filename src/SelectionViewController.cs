@@ -853,7 +853,7 @@ public sealed class SelectionViewController : TSViewController
                 // -1 means the item never unlocks for gold. With goldUnlockLevel 5, a player at
                 // level 7 gets the gold-and-diamond buttons, while a player at level 3 gets
                 // diamond-only and the unlock text shows 5.
-                bool isGoldOptionUnlocked = (currentVisualData.goldUnlockLevel <= PlayerData.Experience.PlayerLevel && currentVisualData.goldUnlockLevel != -1);
+                bool isGoldOptionUnlocked = currentVisualData.goldUnlockLevel <= PlayerData.Experience.PlayerLevel && currentVisualData.goldUnlockLevel != -1;
                 bool hasIAP = !string.IsNullOrEmpty(currentVisualData.iap);
                 // A direct IAP always wins over a linked pack, so an item never shows both a pack
                 // banner and an IAP price.
@@ -880,7 +880,6 @@ public sealed class SelectionViewController : TSViewController
                     buttonContainerOnlyDiamondBuySkin.objectContainer.SetActive(hasIAP == false && isGoldOptionUnlocked == false && hasPackId == false);
                 }
 
-                // Costs are cast to int for the labels; any fraction is dropped.
                 int diamondCost = currentVisualData.diamondCost;
                 int goldCost = currentVisualData.goldCost;
 
@@ -1820,7 +1819,7 @@ public sealed class SelectionViewController : TSViewController
 
     void CheckStatUpgradeAchievement()
     {
-        int statAmount = (GetStatOneLevel() + GetStatTwoLevel() + GetStatThreeLevel());
+        int statAmount = GetStatOneLevel() + GetStatTwoLevel() + GetStatThreeLevel();
         if (statAmount == 30)
         {
             if (SelectionType == SelectionType.Ride)

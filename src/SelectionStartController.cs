@@ -141,25 +141,25 @@ public class SelectionStartController : MonoBehaviour
             // Forced trying gear after X levels
             int showForcedRecommendedAfterXLevels = DataSheet.Settings.GetInt("show_forced_recommended_ride_or_character_after_levels");
             bool shouldShowForcedRecommended = false;
-            string forcedRecommendedWeapon = string.Empty;
+            string recommendedIdentifier = string.Empty;
 
             // A setting of -1 turns the forced offer off. It is also skipped once player data says
             // the forced try-out was used today.
             if(showForcedRecommendedAfterXLevels != -1 && !PlayerData.HasUsedForcedTryoutToday)
             {
-                string weaponMale = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
-                string weaponFemale = DataSheet.Settings.Get(Constants.C_FORCED_RECOMMENDED_CHAR_OR_RIDE_FEMALE);
-                bool hasForcedAsRide = PlayerData.RideUnlocks.HasUnlocked(weaponMale) || PlayerData.RideUnlocks.HasUnlocked(weaponFemale);
-                bool hasForcedAsCharacter = PlayerData.CharacterUnlocks.HasUnlocked(weaponMale) || PlayerData.CharacterUnlocks.HasUnlocked(weaponFemale);
+                string forcedMaleIdentifier = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
+                string forcedFemaleIdentifier = DataSheet.Settings.Get(Constants.C_FORCED_RECOMMENDED_CHAR_OR_RIDE_FEMALE);
+                bool hasForcedAsRide = PlayerData.RideUnlocks.HasUnlocked(forcedMaleIdentifier) || PlayerData.RideUnlocks.HasUnlocked(forcedFemaleIdentifier);
+                bool hasForcedAsCharacter = PlayerData.CharacterUnlocks.HasUnlocked(forcedMaleIdentifier) || PlayerData.CharacterUnlocks.HasUnlocked(forcedFemaleIdentifier);
                 var sex = PlayerData.CharacterSkinSelections.GetSelectedSex();
 
                 if(sex == Sex.Male)
                 {
-                    forcedRecommendedWeapon = weaponMale;
+                    recommendedIdentifier = forcedMaleIdentifier;
                 }
                 else
                 {
-                    forcedRecommendedWeapon = weaponFemale;
+                    recommendedIdentifier = forcedFemaleIdentifier;
                 }
 
                 if(!hasForcedAsRide && !hasForcedAsCharacter)
@@ -167,7 +167,7 @@ public class SelectionStartController : MonoBehaviour
                     // Fires on every Nth normal race start, with N from settings. For example, N =
                     // 5 fires at counts 5, 10 and 15, but never at 0. The setting must not be 0,
                     // because integer modulo by zero throws.
-                    shouldShowForcedRecommended = (PlayerData.NumberOfTimesStartedNormalRace % showForcedRecommendedAfterXLevels == 0 && PlayerData.NumberOfTimesStartedNormalRace != 0);
+                    shouldShowForcedRecommended = PlayerData.NumberOfTimesStartedNormalRace % showForcedRecommendedAfterXLevels == 0 && PlayerData.NumberOfTimesStartedNormalRace != 0;
                 }
             }
 
@@ -175,13 +175,13 @@ public class SelectionStartController : MonoBehaviour
             {
                 // The kind of identifier decides whether the character or the ride try-out popup
                 // opens.
-                if(IdentifierUtil.IsCharacterId(forcedRecommendedWeapon))
+                if(IdentifierUtil.IsCharacterId(recommendedIdentifier))
                 {
-                    selectionViewController.ShowTryOutRecommendedCharacter(forcedRecommendedWeapon, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier, true);
+                    selectionViewController.ShowTryOutRecommendedCharacter(recommendedIdentifier, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier, true);
                 }
                 else
                 {
-                    selectionViewController.ShowTryOutRecommendedRide(forcedRecommendedWeapon, true);
+                    selectionViewController.ShowTryOutRecommendedRide(recommendedIdentifier, true);
                 }
 
                 return;  // don't start the level yet
@@ -194,15 +194,15 @@ public class SelectionStartController : MonoBehaviour
                 // so one press opens at most one offer.
                 var sex = PlayerData.CharacterSkinSelections.GetSelectedSex();
                 string recommendedRideIdentifier = DataSheet.Levels.GetRecommendedRideById(PlayerData.selectedLevelIndex);
-                forcedRecommendedWeapon = (sex == Sex.Male ? DataSheet.Levels.GetRecommendedMaleCharacterById(PlayerData.selectedLevelIndex) : DataSheet.Levels.GetRecommendedFemaleCharacterById(PlayerData.selectedLevelIndex));
+                recommendedIdentifier = sex == Sex.Male ? DataSheet.Levels.GetRecommendedMaleCharacterById(PlayerData.selectedLevelIndex) : DataSheet.Levels.GetRecommendedFemaleCharacterById(PlayerData.selectedLevelIndex);
 
                 bool hasRecommendedRide = DataSheet.Rides.HasRide(recommendedRideIdentifier);
-                bool hasRecommendedCharacter = DataSheet.Characters.HasCharacter(forcedRecommendedWeapon);
+                bool hasRecommendedCharacter = DataSheet.Characters.HasCharacter(recommendedIdentifier);
 
                 // An offer is made only for gear the data sheet knows and the player has not
                 // unlocked yet.
                 bool alreadyUnlockedRecommendedRide = PlayerData.RideUnlocks.GetRideById(recommendedRideIdentifier) != null;
-                bool alreadyUnlockedRecommendedCharacter = PlayerData.CharacterUnlocks.GetCharacterById(forcedRecommendedWeapon) != null;
+                bool alreadyUnlockedRecommendedCharacter = PlayerData.CharacterUnlocks.GetCharacterById(recommendedIdentifier) != null;
 
                 if(!rideRecommended && !alreadyUnlockedRecommendedRide)
                 {
@@ -217,7 +217,7 @@ public class SelectionStartController : MonoBehaviour
                 {
                     if(hasRecommendedCharacter)
                     {
-                        selectionViewController.ShowTryOutRecommendedCharacter(forcedRecommendedWeapon, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier, false);
+                        selectionViewController.ShowTryOutRecommendedCharacter(recommendedIdentifier, PlayerData.CharacterSkinSelections.mainSelectedSkin.identifier, false);
                         return;  // don't start the level yet
                     }
                 }

@@ -23,7 +23,7 @@ public class CellLockIcons : MonoBehaviour
     {
         int unlockLevel = 0;
         bool showForUnlock = false;
-        bool has = false;
+        bool isOwned = false;
 
         if(!isPackExclusiveCell)
         {
@@ -35,7 +35,7 @@ public class CellLockIcons : MonoBehaviour
                     if(character != null)
                     {
                         unlockLevel = character.goldUnlockLevel;
-                        has = PlayerData.CharacterUnlocks.GetCharacterById(identifier) != null;
+                        isOwned = PlayerData.CharacterUnlocks.GetCharacterById(identifier) != null;
                     }
                     break;
 
@@ -45,7 +45,7 @@ public class CellLockIcons : MonoBehaviour
                     if(ride != null)
                     {
                         unlockLevel = ride.goldUnlockLevel;
-                        has = PlayerData.RideUnlocks.GetRideById(identifier) != null;
+                        isOwned = PlayerData.RideUnlocks.GetRideById(identifier) != null;
                     }
                     break;
             }
@@ -54,7 +54,7 @@ public class CellLockIcons : MonoBehaviour
         // A level of 0 or below means there is no level requirement.
         showForUnlock = unlockLevel > 0;
 
-        if(has)
+        if(isOwned)
         {
             objectLevelContainer.SetActive(false);
         }

@@ -58,9 +58,9 @@ public class DailyBonusGridCell : MonoBehaviour {
 
         // Maps the streak onto days 1 to 7 of the cycle, e.g. count 8 gives 1 and count 14 gives
         // 7; a count of 0 gives 0 in C#, so no day is marked.
-        int loginCount = (GameController.PlayerData.DailyLogins.DailyLoginCount - 1) % 7 + 1;
-        bool receivedInPast = loginCount > dayNumber;
-        this.isNewReceivedReward = loginCount == dayNumber;
+        int currentCycleDay = (GameController.PlayerData.DailyLogins.DailyLoginCount - 1) % 7 + 1;
+        bool receivedInPast = currentCycleDay > dayNumber;
+        this.isNewReceivedReward = currentCycleDay == dayNumber;
 
         // Resets to the unscaled size; only SetScaled enlarges the container.
         dayContainer.sizeDelta = Vector2.zero;

@@ -653,8 +653,8 @@ public sealed class MainMenuViewController : TSViewController
     void CheckForTeaseFacebookConnect()
     {
         string launchSceneName = "LaunchScene";
-        Scene mainScene = SceneManager.GetSceneByName(launchSceneName);
-        if(mainScene.isLoaded) {
+        Scene launchScene = SceneManager.GetSceneByName(launchSceneName);
+        if(launchScene.isLoaded) {
             StartCoroutine(WaitForSplashScreenRoutine(ShowTeaseFacebookConnect));
         } else {
             ShowTeaseFacebookConnect();
@@ -703,9 +703,9 @@ public sealed class MainMenuViewController : TSViewController
 
     IEnumerator WaitForSplashScreenRoutine(Action callback) {
         string launchSceneName = "LaunchScene";
-        Scene mainScene = SceneManager.GetSceneByName(launchSceneName);
+        Scene launchScene = SceneManager.GetSceneByName(launchSceneName);
 
-        while(mainScene.isLoaded) {
+        while(launchScene.isLoaded) {
             yield return CoroutineUtil.WaitForSeconds(0.1f);
         }
 

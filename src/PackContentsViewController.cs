@@ -88,9 +88,9 @@ public class PackContentsViewController : TSGUI.TSViewController
 
             // Seconds left are turned into an absolute end time; for example, 90 seconds left
             // gives now plus 90 seconds.
-            int returnedTimerTime = PlayerData.CooldownTimes.GetTimeLeftInSecondsOnCooldown(newValue.limitedOfferKey);
-            DateTime returnedDateTime = DateTime.Now.AddSeconds(returnedTimerTime);
-            timerLeftDisplay.SetData(returnedDateTime);
+            int secondsLeft = PlayerData.CooldownTimes.GetTimeLeftInSecondsOnCooldown(newValue.limitedOfferKey);
+            DateTime offerEndTime = DateTime.Now.AddSeconds(secondsLeft);
+            timerLeftDisplay.SetData(offerEndTime);
         }
         else
             limitedOfferContainer.SetActive(false);

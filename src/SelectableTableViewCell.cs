@@ -269,8 +269,8 @@ public class SelectableTableViewCell : EnhancedScrollerCellView
 		}
 		else if (isVIPCell)
 		{
-			string imagePathSprite = cachedData.GetLargeImagePath();
-			ResourceLoader.Instance.LoadSprite(imagePathSprite, (sprite) =>
+			string imagePath = cachedData.GetLargeImagePath();
+			ResourceLoader.Instance.LoadSprite(imagePath, (sprite) =>
 			{
 				// The load may finish after the cell has been reused for another entry, so the
 				// result is dropped unless the cell still holds VIP data.

@@ -120,9 +120,8 @@ public sealed class SettingsViewController : TSViewController
       if (PlayerData == null)
         return;
 
-      PlayerControlType activeControlType = PlayerData.activeControlType;
       // Other control types leave the radio selection as it was.
-      switch (activeControlType)
+      switch (PlayerData.activeControlType)
       {
         case PlayerControlType.Buttons:
           radioGroupControls.SetSelectedIndex(0);

@@ -139,7 +139,7 @@ public class SelectionStartController : MonoBehaviour
         if(!skipRecommendedStatsCheck)
         {
             // Forced trying gear after X levels
-            int showForcedRecommendedAfterXLevels = DataSheet.Settings.GetInt("show_forced_recommended_ride_or_character_after_levels");
+            int showForcedRecommendedAfterXLevels = DataSheet.Settings.GetInt(Constants.C_SHOW_CHAR_OR_RIDE_TRYOUT_AFTER_X_LEVELS);
             bool shouldShowForcedRecommended = false;
             string recommendedIdentifier = string.Empty;
 
@@ -147,7 +147,7 @@ public class SelectionStartController : MonoBehaviour
             // the forced try-out was used today.
             if(showForcedRecommendedAfterXLevels != -1 && !PlayerData.HasUsedForcedTryoutToday)
             {
-                string forcedMaleIdentifier = DataSheet.Settings.Get("forced_recommended_ride_or_character_male");
+                string forcedMaleIdentifier = DataSheet.Settings.Get(Constants.C_FORCED_RECOMMENDED_CHAR_OR_RIDE_MALE);
                 string forcedFemaleIdentifier = DataSheet.Settings.Get(Constants.C_FORCED_RECOMMENDED_CHAR_OR_RIDE_FEMALE);
                 bool hasForcedAsRide = PlayerData.RideUnlocks.HasUnlocked(forcedMaleIdentifier) || PlayerData.RideUnlocks.HasUnlocked(forcedFemaleIdentifier);
                 bool hasForcedAsCharacter = PlayerData.CharacterUnlocks.HasUnlocked(forcedMaleIdentifier) || PlayerData.CharacterUnlocks.HasUnlocked(forcedFemaleIdentifier);

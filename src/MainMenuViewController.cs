@@ -204,9 +204,8 @@ public sealed class MainMenuViewController : TSViewController
             } else if (hasError == true) {
                 ShowErrorPopup();
             } else {
-                string popupID = "PopupAppUpdate";
                 DailyChallengeController.StopGetScoreRoutine();
-                PopupUtil.Show(popupID, () => {
+                PopupUtil.Show("PopupAppUpdate", () => {
                     RateAppView.OpenAppStore();
                 });
             }
@@ -797,8 +796,7 @@ public sealed class MainMenuViewController : TSViewController
                 PopupUtil.Close("multiplayer_loading_match_list");
                 SetIgnoreInput(false);
                 DailyChallengeController.StopGetScoreRoutine();
-                string popupID = "PopupAppUpdate";
-                PopupUtil.Show(popupID, () => {
+                PopupUtil.Show("PopupAppUpdate", () => {
                     RateAppView.OpenAppStore();
                 });
             }

@@ -163,10 +163,10 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
             // An available starter pack with no running cooldown falls through to the next offers.
             if (PlayerData.CooldownTimes.IsOnCooldown(pack.limitedOfferKey))
             {
-                var displayTime = PlayerData.CooldownTimes.GetTimeLeftInSecondsOnCooldown(pack.limitedOfferKey);
+                var secondsLeft = PlayerData.CooldownTimes.GetTimeLeftInSecondsOnCooldown(pack.limitedOfferKey);
                 // Cooldown seconds are turned into a local end time, e.g. 3600 s left at 12:00
                 // gives 13:00.
-                var validUntilDateTime = DateTime.Now.AddSeconds(displayTime);
+                var validUntilDateTime = DateTime.Now.AddSeconds(secondsLeft);
 
                 displayData = new PackContentDiplayData(pack, validUntilDateTime);
                 return true;
@@ -181,8 +181,8 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
             {
                 var pack = DataSheet.IAPPacks.GetById(packID);
 
-                var displayTime = PlayerData.CooldownTimes.GetTimeLeftInSecondsOnCooldown("limited_offer_pack_1");
-                var validUntilDateTime = DateTime.Now.AddSeconds(displayTime);
+                var secondsLeft = PlayerData.CooldownTimes.GetTimeLeftInSecondsOnCooldown("limited_offer_pack_1");
+                var validUntilDateTime = DateTime.Now.AddSeconds(secondsLeft);
 
                 displayData = new PackContentDiplayData(pack, validUntilDateTime);
                 return true;
@@ -233,8 +233,7 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
             // Ids with no pack are skipped, but the counter has still moved.
             if (pack != null)
             {
-                var data = new PackContentDiplayData(pack, DateTime.Now.AddHours(1));
-                SetData(data);
+                SetData(new PackContentDiplayData(pack, DateTime.Now.AddHours(1)));
             }
         }
 
@@ -245,8 +244,7 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
 
             if (pack != null)
             {
-                var data = new PackContentDiplayData(pack, DateTime.Now.AddHours(1));
-                SetData(data);
+                SetData(new PackContentDiplayData(pack, DateTime.Now.AddHours(1)));
             }
         }
 
@@ -256,8 +254,7 @@ public class PackContentDisplay : DataDrivenUI<PackContentDiplayData>
 
             if (pack != null)
             {
-                var data = new PackContentDiplayData(pack, DateTime.Now.AddHours(1));
-                SetData(data);
+                SetData(new PackContentDiplayData(pack, DateTime.Now.AddHours(1)));
             }
         }
 

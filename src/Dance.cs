@@ -26,7 +26,7 @@ public class Dance : MonoBehaviour
 			skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
 		}
 		// There is one extra slot. Index 0 is computed and counts toward the normalizing sum, but
-		// only slots 1..n drive blend shapes k-1.
+		// each slot i of 1..n drives blend shape i-1.
 		weights = new float[skinnedMeshRenderer.sharedMesh.blendShapeCount + 1];
 		offset = UnityEngine.Random.value;
 	}
